@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IAccelerate
+{
+    void AccelerateObject(GameObject go);
+}

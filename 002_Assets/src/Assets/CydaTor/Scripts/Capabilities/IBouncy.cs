@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IBouncy
+{
+    void ApplyBounce(GameObject go, Vector3 dir, float force);
+}

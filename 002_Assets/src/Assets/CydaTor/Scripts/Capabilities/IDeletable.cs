@@ -1,0 +1,10 @@
+public interface IDeletable
+{
+    bool ReadyForDeletion
+    {
+        get;
+        set;
+    }
+
+    void RemoveItemsReadyForDeletion();
+}

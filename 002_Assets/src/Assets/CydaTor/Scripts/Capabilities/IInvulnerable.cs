@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface IInvulnerable
+{
+	void MakeInvulnerable(GameObject go);
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface ILocalFirer
+{
+	Vector3 GetFiringOffset();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public interface IObjectState
+{
+    void SaveObjectState();
+    void ResumeObjectState();
+    void ResetState();
+}

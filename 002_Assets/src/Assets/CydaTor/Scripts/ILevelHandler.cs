@@ -1,0 +1,6 @@
+using System.Xml;
+
+public interface ILevelHandler
+{
+    void LoadLevel(XmlNodeList rootNode);
+}

@@ -1,0 +1,5 @@
+public interface IThrowableProjectile
+{
+    float ThrowAngle { get ; set ; }
+    float ThrowMagnitude { get ; set ; }
+}

@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class SoundFX : MonoBehaviour {
+	public AudioClip soundFX;
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour {
+
+	void Awake() {
+
+		DontDestroyOnLoad(this);
+
+	}
+
+	void Start () {
+		
+	}
+
+	void Update () {
+	
+	}
+
+}

@@ -1,0 +1,6 @@
+public delegate void ListenerAction(MessageParams message);
+
+public enum MessageMode {
+	Update,
+	Immediate
+};

@@ -1,0 +1,7 @@
+using ZalvaZo;
+
+public interface IAbilityTool
+{	
+	bool IsActive();
+	void SetActive(bool active);
+}

@@ -1,0 +1,7 @@
+using System;
+
+public interface IShowsTutorialAtStartup
+{
+	String TutorialToShow { get ; }
+	void ShowTutorial();
+}
