@@ -1,10 +1,6 @@
 using UnityEngine;
 using System;
-using WorkshopFramework;
-using Brimedor;
-using P31;
 using ZalvaZo;
-using MenuFramework;
 
 public class InitLevel : MonoBehaviour {
 	

@@ -1,7 +1,5 @@
 using UnityEngine;
-using WorkshopFramework;
 using ZalvaZo;
-using MenuFramework;
 
 public class InitRescueCharacter : MonoBehaviour {
 	

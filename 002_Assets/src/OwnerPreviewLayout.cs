@@ -8,9 +8,9 @@ public class OwnerPreviewLayout : BaseLayout {
 	public LabelLayoutItem title;
 	public LabelLayoutItem description;
 	
-	private Owner owner;
+	private OwnerResponse owner;
 
-	public Owner Owner
+	public OwnerResponse Owner
 	{
 		get { 
 			return owner;

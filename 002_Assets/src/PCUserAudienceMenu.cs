@@ -332,7 +332,7 @@ public class PCUserAudienceMenu : MonoBehaviour, IShowsTutorialAtStartup {
 
 	private void BuildAudienceFromLevelPermissions() {
 		List<UserPermissionsData> perms = MenuManager.Instance.ActiveLevel.permissions;
-		if ((MenuManager.Instance.ActiveLevel.Visibility == Visibility.unlisted && MenuManager.Instance.ActiveLevel.publicPermissions.read) || MenuManager.Instance.ActiveLevel.GameLevelId == 0) {
+		if ((MenuManager.Instance.ActiveLevel.Visibility == Valtelor.PermissionsVisibility.PUBLIC && MenuManager.Instance.ActiveLevel.publicPermissions.read) || MenuManager.Instance.ActiveLevel.GameLevelId == 0) {
 			// If level is marked for community add community to update.
 			selectedMap[ConnectionType.EVERYONE + "_" + -1] = everyoneConn;
 			Debug.Log("Community will be published to");

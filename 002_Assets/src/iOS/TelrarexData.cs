@@ -465,7 +465,7 @@ public class LogInMenu : MonoBehaviour {
                     MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems.Clear();
                     foreach (PurchaseItemResponse item in purchaseResponse.items)
                     {
-                        MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems.Add(item);
+                        MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems.Add((PurchaseItemData)item);
                     }
                     MenuManager.Instance.profiles.SaveProfileToDisk(MenuManager.Instance.profiles.currentProfile.accountId);
                 }

@@ -817,7 +817,7 @@ public class FriendSelectorMenu : MonoBehaviour {
 		} else if(filter == Filters.FOLLOWING) {
 			myFollowingPics[index] = new Texture2D((int)picRect.width, (int)picRect.height,TextureFormat.ARGB32,false);
 			www.LoadImageIntoTexture(myFollowingPics[index]);
-		} else if(filter == Filters.NONE) {
+		} else if(filter == Filters.EXCLUDE_THIRD_PARTY) {
 			selectedFriendsPics[index] = new Texture2D((int)picRect.width, (int)picRect.height,TextureFormat.ARGB32,false);
 			www.LoadImageIntoTexture(selectedFriendsPics[index]);
 		}

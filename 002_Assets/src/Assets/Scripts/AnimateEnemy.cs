@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using P31RestKit;
 
 public class AnimateEnemy : MonoBehaviour
 {

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using ZalvaZo;
-using MenuFramework;
-using WorkshopFramework;
 
 public class FireProjectileScript : MonoBehaviour 
 {

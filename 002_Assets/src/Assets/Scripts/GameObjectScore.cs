@@ -1,7 +1,5 @@
 using System.Linq;
 using ZalvaZo;
-using MenuFramework;
-using WorkshopFramework;
 
 using UnityEngine;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 [XmlRootAttribute("OwnerResponse")]
 public class OwnerResponse{
 
-    [XmlElement("accountId", typeof(long))]
+    [XmlElement("accountId", typeof(int))]
     public int accountId;
 
     [XmlElement("display", typeof(string))]
@@ -16,5 +16,6 @@ public class OwnerResponse{
     [XmlElement("profileImage", typeof(string))]
     public string profileImage = string.Empty;
 
+    [XmlIgnore]
     public Texture2D displayImage;
 }

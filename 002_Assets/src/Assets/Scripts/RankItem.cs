@@ -7,8 +7,8 @@ namespace Valtelor
     public class RankItem
     {
 
-        [XmlElement("owner", typeof(Owner))]
-        public Owner owner = new Owner();
+        [XmlElement("owner", typeof(OwnerResponse))]
+        public OwnerResponse owner = new OwnerResponse();
 
         [XmlElement("rank", typeof(string))]
         public string rank { get { return returnEmptyStringIfNull(_rank); } set { _rank = value; } }

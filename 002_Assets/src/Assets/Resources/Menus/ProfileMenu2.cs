@@ -462,7 +462,7 @@ public class ProfileMenu : MonoBehaviour {
         request.ResultsInDescendingOrder = true;
         request.ReturnScores = true;
         
-        request.AddOwnershipFilters(new [] {Ownership.MISSION_OWNER});
+        request.AddOwnershipFilters(new [] {Ownership.MINE});
 
         request.ReturnGameObjectCount = true;
         request.AddPackIds(new int[] {-2});

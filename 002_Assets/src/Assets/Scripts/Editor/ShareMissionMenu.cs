@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using P31RestKit;
 using Valtelor;
 
 public class ShareMissionMenu : MonoBehaviour, IShowsTutorialAtStartup {

@@ -8,8 +8,8 @@ namespace Valtelor{
 	[XmlRootAttribute("ResponseConverter")]
 	public abstract class ResponseConverter<T> where T : DefaultTrackableGSONResponse
 	{
-		[XmlElement("owner", typeof(Owner))]
-		public Owner owner;
+		[XmlElement("owner", typeof(OwnerResponse))]
+		public OwnerResponse owner;
 		[XmlIgnore]
 		public ResultsData results;
 		[XmlElement("completed", typeof(bool))]

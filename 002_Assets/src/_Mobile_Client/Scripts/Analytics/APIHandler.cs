@@ -87,7 +87,7 @@ public class APIHandler : MonoBehaviour
 			}
 			if( request.RequestDone &&  !request.ProcessingResponse )
 			{
-				StartCoroutine(request.ReadyResponse ());
+				StartCoroutine(request.ReadyResponse (null));
 			}
 		}
 		apiList.RemoveAll( Valtelor.APIRequest.IsRequestDone );
@@ -132,7 +132,7 @@ public class APIHandler : MonoBehaviour
 
 			//put request into the list, the list will be eval'd in update
 			apiList.Add (request);
-			StartCoroutine (request.APICoroutine ());
+			StartCoroutine (request.APICoroutine (null));
 		}
 		else
 		{

@@ -427,7 +427,7 @@ public class SignUpMenu : MonoBehaviour
                 {
                     MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems.Clear();
 
-                    for (int i = 0; i < response.items.Count; i++)
+                    for (int i = 0; i < response.items.Length; i++)
                     {
                         MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems.Add((PurchaseItemData)response.items[i]);
                     }

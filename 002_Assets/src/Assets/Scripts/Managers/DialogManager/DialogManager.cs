@@ -24,7 +24,7 @@ public class DialogManager : MonoBehaviour
 
     public bool freezeGame = false;
 
-    public string WinnerDialog = "WinnerDialog";
+    public string WinnerDialog = "PCWinnerDialog";
 
     void Awake()
     {
@@ -416,7 +416,7 @@ public class DialogManager : MonoBehaviour
         HideDialog("LoadingDialog");
     }
 
-    public void ShowTimedDialog(float duration, String message, System.Action onTimeExpire)
+    public void ShowTimedDialog(float duration, String message, System.Action onTimeExpire = null)
     {
         TimedDialog dialog = GetDialog<TimedDialog>();
         dialog.setDepth(-100);

@@ -463,7 +463,7 @@ public class UserAudienceMenu : MonoBehaviour, IShowsTutorialAtStartup
 		List<UserPermissionsData> perms = MenuManager.Instance.ActiveLevel.permissions;
 		
 		//check community
-		if( (MenuManager.Instance.ActiveLevel.Visibility == GameLevelData.LevelVisibility.PUBLIC && MenuManager.Instance.ActiveLevel.publicPermissions.read) || MenuManager.Instance.ActiveLevel.GameLevelId == 0)
+		if( (MenuManager.Instance.ActiveLevel.Visibility == Valtelor.PermissionsVisibility.PUBLIC && MenuManager.Instance.ActiveLevel.publicPermissions.read) || MenuManager.Instance.ActiveLevel.GameLevelId == 0)
 		{
 			//add community to map
 			selectedMap[ ConnectionType.EVERYONE + "_-1"] = everyoneConn;

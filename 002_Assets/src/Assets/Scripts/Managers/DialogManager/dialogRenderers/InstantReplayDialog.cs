@@ -82,7 +82,7 @@ public class InstantReplayDialog : MonoBehaviour, IDialogRenderer
             }
             OnStop = null;
             setActive(false);
-            DialogManager.Instance.ShowDialog<WinnerDialog>(-10);
+            DialogManager.Instance.ShowDialog<PCWinnerDialog>(-10);
         }
 
         GUI.EndGroup();

@@ -458,7 +458,7 @@ public class RewardViewExtension : MonoBehaviour
                     responseData = new List<OfferData>();
 
                     foreach(OfferResponse offer in response.offers) {
-                        responseData.Add(offer);
+                        responseData.Add((OfferData)offer);
                     }
                 }
             }

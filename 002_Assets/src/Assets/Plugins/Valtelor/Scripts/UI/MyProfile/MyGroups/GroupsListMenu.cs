@@ -41,7 +41,7 @@ public class GroupsListMenu : MonoBehaviour
     Rect rowRect, underlineRect, arrowRect, nameRect, numberRect, dividerTitleRect;
 
 
-    private Valtelor.ProfileInfoData profileInfo;
+    private ProfileInfoData profileInfo;
     private Valtelor.UserProfile thisProfile;
 
     private GUIStyle nameStyle = new GUIStyle();

@@ -151,8 +151,8 @@ public sealed class DefaultGameLevel : IDeletable, IGameLevel
     public List<UserPermissionsData> permissions = new List<UserPermissionsData>();
     [XmlElement("publicPermissions", Type = typeof (PermissionsData))]
     public PermissionsData publicPermissions = new PermissionsData();
-    [XmlElement("owner", Type = typeof (Owner))]
-    public Owner owner;
+    [XmlElement("owner", Type = typeof (OwnerResponse))]
+    public OwnerResponse owner;
     [XmlElement("authorOverride", Type = typeof (string))]
     public string authorOverride = string.Empty;
     [XmlArray("scores")]

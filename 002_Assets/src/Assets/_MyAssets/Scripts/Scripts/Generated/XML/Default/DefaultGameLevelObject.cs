@@ -16,7 +16,7 @@ public class DefaultGameLevelObject : IDeletable, IGameLevelObject
     public DefaultGameLevelObject(LevelObjectResponse levelObject)
    	{
    		this.gameObjectId = levelObject.gameObjectId;
-   		foreach(LevelObjectItemResponse item in levelObject.items)
+   		foreach(NameValueResponse item in levelObject.items)
    		{
             string key = item.getName();
             this.keys.Add(key);

@@ -75,7 +75,7 @@ namespace Valtelor
 		public string authorOverride = string.Empty;
         [XmlArray("levels")]
 		public List<DefaultGameLevel> Levels = new List<DefaultGameLevel>();
-		[XmlEnum("sequenceType")]
+		[XmlElement("sequenceType")]
 		public SequenceType sequenceType;
         [XmlElement("updatedDate", Type = typeof (long))]
 		public long updatedDate;

@@ -42,7 +42,7 @@ namespace Valtelor
         {
             get
             {
-                var b64Username = _username + Valtelor.APIHandler.Instance.AppPrivateKey;
+                var b64Username = _username + APIHandler.Instance.AppPrivateKey;
                 var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(b64Username);
                 return System.Convert.ToBase64String(plainTextBytes);
             }
@@ -59,7 +59,7 @@ namespace Valtelor
         {
             get
             {
-                var b64Pass = _pass + Valtelor.APIHandler.Instance.AppPrivateKey;
+                var b64Pass = _pass + APIHandler.Instance.AppPrivateKey;
                 var plainTextBytes = System.Text.Encoding.UTF8.GetBytes(b64Pass);
                 string encpass = System.Convert.ToBase64String(plainTextBytes);
                 return encpass;

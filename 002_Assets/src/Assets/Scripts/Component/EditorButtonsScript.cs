@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// The level editor's palette, shown in editor mode (InitToolbar activates its object): a button for each item
+/// (obstacles, enemies, backgrounds, the pen). InitToolbar asks GetPrefab which item the mouse went down on.
+/// </summary>
+public class EditorButtonsScript : MonoBehaviour
+{
+    public ToolbarMenuItemScript[] items;
+    public ARRect buttonRect;
+    public Vector2[] buttonPositions;
+
+    void OnGUI()
+    {
+        for (int i = 0; i < items.Length && i < buttonPositions.Length; i++)
+        {
+            if (items[i] != null && items[i].toolbarTexture != null)
+            {
+                GUI.DrawTexture(buttonRect.GetRectAR(buttonPositions[i]), items[i].toolbarTexture);
+            }
+        }
+    }
+
+    // the prefab of the item at mousePos (GUI coordinates), or null
+    public GameObject GetPrefab(Vector3 mousePos)
+    {
+        for (int i = 0; i < items.Length && i < buttonPositions.Length; i++)
+        {
+            if (items[i] != null && buttonRect.GetRectAR(buttonPositions[i]).Contains(mousePos))
+            {
+                return items[i].prefab;
+            }
+        }
+        return null;
+    }
+}

@@ -1,0 +1,114 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Valtelor;
+
+/// <summary>
+/// The goal of a level (on "GoalPoint", tagged "Finish"). When the player reaches it during a run the level is won:
+/// the points are the seconds left of the time limit (the clock restarts with every run), the player leaves, the run stops
+/// and the winner dialog shows; while the player tests a level of their own the solution dialog shows instead.
+/// </summary>
+public class InitWin : MonoBehaviour
+{
+    public float timeLimit = 60f;
+    public int pointsPerSecond = 10;
+
+    // true while a finished run is replayed: the moving objects keep their places
+    public bool instantReplay = false;
+
+    private InitToolbar initToolbar;
+    private float startTime;
+    private bool won = false;
+
+    void Start()
+    {
+        initToolbar = GameObject.Find("GameScene").GetComponent<InitToolbar>();
+        startTime = Time.time;
+    }
+
+    // sent by InitLevel when a run starts
+    void RestartTime(bool restart)
+    {
+        if (restart)
+        {
+            startTime = Time.time;
+            won = false;
+        }
+    }
+
+    void OnTriggerEnter(Collider other)
+    {
+        if (other.gameObject.tag == "Player")
+        {
+            Win(other.gameObject);
+        }
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+        if (collision.gameObject.tag == "Player")
+        {
+            Win(collision.gameObject);
+        }
+    }
+
+    private void Win(GameObject player)
+    {
+        if (won || initToolbar == null || !initToolbar.playMode)
+        {
+            return;
+        }
+        won = true;
+
+        // the toolbar keeps a score for the active level (InitToolbar.restartLevel)
+        if (MenuManager.Instance.ActiveLevel != null)
+        {
+            float timeLeft = Mathf.Max(0f, timeLimit - (Time.time - startTime));
+            initToolbar.UpdatePoints(initToolbar.GetCurrentSolutionIndex(), Mathf.CeilToInt(timeLeft) * pointsPerSecond);
+        }
+        // the player leaves the level (OnDeathScript.OnWinner) and the run stops
+        player.SendMessage("OnWinner", SendMessageOptions.DontRequireReceiver);
+        initToolbar.StopPlay(false);
+
+        if (initToolbar.editable)
+        {
+            DialogManager.Instance.ShowDialog<SolutionDialog>(-10);
+        }
+        else
+        {
+            DialogManager.Instance.ShowWinnerDialog(false, null, initToolbar.restartLevel, null, null, null);
+        }
+    }
+
+    // the character rescued by finishing the pack: the character item the pack's tickets give
+    public static PurchaseItemData GetNextCharacterToUnlock(DefaultGamePack pack)
+    {
+        if (pack == null)
+        {
+            return null;
+        }
+
+        List<PurchaseItemData> items = MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems;
+        foreach (TicketData ticket in pack.tickets)
+        {
+            if (ticket.ObjectType != TicketObjectType.APPLICATION)
+            {
+                continue;
+            }
+
+            foreach (PurchaseItemData item in items)
+            {
+                if (item.Id == ticket.objectId && IsCharacter(item.Name))
+                {
+                    return item;
+                }
+            }
+        }
+        return null;
+    }
+
+    private static bool IsCharacter(string name)
+    {
+        return !string.IsNullOrEmpty(name) && Enum.IsDefined(typeof(ZalvaZo.Character), name);
+    }
+}

@@ -1,0 +1,10 @@
+using System.Xml.Serialization;
+using Valtelor;
+
+[XmlRoot("RegisterApnsTokenResponse")]
+public class RegisterApnsTokenResponse : DefaultGSONResponse
+{
+	public RegisterApnsTokenResponse() : base()
+	{
+	}
+}

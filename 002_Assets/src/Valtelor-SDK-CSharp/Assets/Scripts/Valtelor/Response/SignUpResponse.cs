@@ -1,0 +1,10 @@
+using System.Xml.Serialization;
+using Valtelor;
+
+[XmlRoot("SignUpResponse")]
+public class SignUpResponse : DefaultGSONResponse
+{
+	public SignUpResponse() : base()
+	{
+	}
+}

@@ -1,0 +1,267 @@
+// Stand-in of the game's server: accounts, sessions, profiles, purchase items, packs and app data held in memory, and their routes. Not the real server.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace ValtelorServer
+{
+	public class Account
+	{
+		public int Id;
+		public string Email, Password, Display;
+		public string FirstName = "", LastName = "", Gender = "", Age = "", LocationDisplay = "", ProfileImage = "", ZipCode = "";
+		public long AssetId;
+		public double Latitude, Longitude;
+		public double TicketsEarned, TicketsPurchased, TicketsUsed, Points;
+		// Purchase item id -> quantity held.
+		public Dictionary<long, long> Items = new Dictionary<long, long>();
+		// Mission id -> invite status (ACTIVE, ACCEPTED, PENDING, ...).
+		public Dictionary<int, string> Missions = new Dictionary<int, string>();
+
+		public double TicketsAvailable { get { return TicketsEarned + TicketsPurchased - TicketsUsed; } }
+	}
+
+	public class PurchaseItem
+	{
+		public long Id, Tickets, PurchaseLimit;
+		public string Name, Description, PurchaseType, PurchaseCode, ServiceAction;
+		public double Price;
+	}
+
+	public class Pack
+	{
+		public int Id;
+		public string Name, Description = "", Type = "BUILTIN";
+		public long Cost;
+		// The pack's levels, each the JSON object of a LevelResponse.
+		public List<object> Levels = new List<object>();
+	}
+
+	public class Mission
+	{
+		public int Id;
+		public string Title, Description = "";
+		public List<Pack> Packs = new List<Pack>();
+	}
+
+	public class Analytic
+	{
+		public string DeviceId, Tag;
+		public int AccountId;
+		public long CustomId;
+	}
+
+	public partial class Server
+	{
+		public List<Account> Accounts = new List<Account>();
+		// Device id -> the account logged in on it.
+		public Dictionary<string, int> Sessions = new Dictionary<string, int>();
+		public List<PurchaseItem> PurchaseItems = new List<PurchaseItem>();
+		public List<Pack> Packs = new List<Pack>();
+		// Missions besides the default one (id 0, holding every pack).
+		public List<Mission> Missions = new List<Mission>();
+		public List<Analytic> Analytics = new List<Analytic>();
+		// The newest app version; a client built older is told to update.
+		public string HighestAppVersion = "1.0";
+		int nextAccountId = 1001;
+
+		void MapAccounts()
+		{
+			foreach (string name in new[] { "Bundi", "Deevah", "Djane", "Martia", "Meana" })
+				PurchaseItems.Add(new PurchaseItem { Id = PurchaseItems.Count + 1, Name = name, Description = "Play as " + name + ".", PurchaseType = "VALTELOR", ServiceAction = "ADD_GIFT", PurchaseLimit = 1 });
+			foreach (string store in new[] { "GOOGLE", "AMAZON", "IOS" })
+				foreach (long tickets in new long[] { 100, 500 })
+					PurchaseItems.Add(new PurchaseItem { Id = PurchaseItems.Count + 1, Name = tickets + " Tickets", Description = tickets + " tickets to spend in the game.", PurchaseType = store, PurchaseCode = "tickets_" + tickets, ServiceAction = "ADD_TICKET", Tickets = tickets, Price = tickets == 100 ? 0.99 : 3.99 });
+
+			Map("/api/{v}/consumer/signup/validate", SignUp);
+			Map("/api/{v}/consumer/login/validate", LogIn);
+			Map("/api/{v}/consumer/logout", LogOut);
+			Map("/api/{v}/app/get", AppData);
+			Map("/api/{v}/purchase/list", PurchaseList);
+			Map("/api/1.1/consumer/profile/get", ProfileGet);
+			Map("/api/{v}/consumer/profile/edit", ProfileEdit);
+			Map("/api/{v}/analytics/usage", AnalyticsUsage);
+		}
+
+		public Account FindAccount(long id)
+		{
+			return Accounts.Find(a => a.Id == id);
+		}
+
+		public Account FindAccount(string email)
+		{
+			return Accounts.Find(a => a.Email.Equals(email.Trim(), StringComparison.OrdinalIgnoreCase));
+		}
+
+		// The account logged in on the calling device (and named by accountId, when the call names one).
+		public Account Caller(Call c)
+		{
+			int id;
+			if (!Sessions.TryGetValue(c["deviceId"], out id) || (c.Long("accountId") != 0 && c.Long("accountId") != id))
+				return null;
+			return FindAccount(id);
+		}
+
+		object SignUp(Call c)
+		{
+			string name = c["name"].Trim(), email = Decode(c["email"]), password = Decode(c["password"]);
+			if (email == null || password == null)
+				return Fail("The email and password could not be read.");
+			email = email.Trim();
+			if (name == "" || email == "" || password == "")
+				return Fail("Please provide an email, password and name.");
+			if (!email.Contains('@'))
+				return Fail("Please provide a valid email address.");
+			if (FindAccount(email) != null)
+				return Fail("An account with this email already exists.");
+			Account a = new Account { Id = nextAccountId++, Email = email, Password = password, Display = name, Latitude = c.Double("latitude"), Longitude = c.Double("longitude") };
+			Accounts.Add(a);
+			return Ok();
+		}
+
+		object LogIn(Call c)
+		{
+			string email = Decode(c["username"]), password = Decode(c["password"]);
+			if (email == null || password == null)
+				return Fail("The email and password could not be read.");
+			Account a = FindAccount(email);
+			if (a == null || a.Password != password)
+				return Fail("Invalid email or password.");
+			Sessions[c["deviceId"]] = a.Id;
+			if (c.Double("latitude") != 0 || c.Double("longitude") != 0)
+			{
+				a.Latitude = c.Double("latitude");
+				a.Longitude = c.Double("longitude");
+			}
+			return Ok("account", AccountJson(a));
+		}
+
+		object LogOut(Call c)
+		{
+			if (Caller(c) == null)
+				return Fail("You are not logged in.");
+			Sessions.Remove(c["deviceId"]);
+			return Ok();
+		}
+
+		// The app's data for the caller: its profile, the default mission with the packs, its active missions, its messages.
+		// No responseGroups: profile and default mission. Else only the groups named.
+		object AppData(Call c)
+		{
+			Account a = Caller(c);
+			List<string> groups = c.List("responseGroups");
+			bool all = groups.Count == 0;
+			List<object> missions = new List<object>();
+			if (all || groups.Any(g => g == "MISSION" || g.StartsWith("MISSION_DEFAULT")))
+				missions.Add(MissionJson(new Mission { Id = 0, Title = "Default", Packs = Packs }, "ACCEPTED", c));
+			if (a != null && groups.Contains("MISSION_ACTIVE"))
+				foreach (Mission m in Missions.Where(m => a.Missions.GetValueOrDefault(m.Id) == "ACTIVE"))
+					missions.Add(MissionJson(m, "ACTIVE", c));
+			bool profile = a != null && (all || groups.Any(g => g.StartsWith("PROFILE")));
+			return Ok("profile", profile ? ProfileJson(a, c) : null, "missions", List(missions), "messages", List(new object[0]));
+		}
+
+		object PurchaseList(Call c)
+		{
+			return List(PurchaseItemsJson(Caller(c), c));
+		}
+
+		object ProfileGet(Call c)
+		{
+			long id = c.Long("connectionAccountId");
+			Account a = id != 0 ? FindAccount(id) : Caller(c);
+			if (a == null)
+				return Fail(id != 0 ? "No such account." : "You are not logged in.");
+			return ProfileJson(a, c);
+		}
+
+		// Only the fields the call sends; the client sends age 0 and a 0,0 location when it doesn't change them.
+		object ProfileEdit(Call c)
+		{
+			Account a = Caller(c);
+			if (a == null)
+				return Fail("You are not logged in.");
+			if (c.Has("name"))
+				a.Display = c["name"];
+			if (c.Has("firstName"))
+				a.FirstName = c["firstName"];
+			if (c.Has("lastName"))
+				a.LastName = c["lastName"];
+			if (c.Has("gender"))
+				a.Gender = c["gender"].ToUpperInvariant();
+			if (c.Long("age") > 0)
+				a.Age = c["age"];
+			if (c.Has("zipcode"))
+				a.ZipCode = c["zipcode"];
+			if (c.Long("assetId") > 0)
+				a.AssetId = c.Long("assetId");
+			if (c.Double("latitude") != 0 || c.Double("longitude") != 0)
+			{
+				a.Latitude = c.Double("latitude");
+				a.Longitude = c.Double("longitude");
+			}
+			return ProfileInfoJson(a);
+		}
+
+		object AnalyticsUsage(Call c)
+		{
+			if (c["tag"] == "")
+				return Fail("An analytic needs a tag.");
+			Account a = Caller(c);
+			Analytics.Add(new Analytic { DeviceId = c["deviceId"], Tag = c["tag"], AccountId = a != null ? a.Id : 0, CustomId = c.Has("customId") ? c.Long("customId") : long.MinValue });
+			Write("analytic " + c["tag"] + (c.Has("customId") ? " " + c["customId"] : ""));
+			return Ok();
+		}
+
+		// LogInResponse.account
+		static object AccountJson(Account a)
+		{
+			return J("accountId", a.Id, "username", a.Email, "display", a.Display, "profileImage", a.ProfileImage, "locationDisplay", a.LocationDisplay, "accountType", "MEMBER", "gender", a.Gender);
+		}
+
+		// ProfileInfo
+		static Dictionary<string, object> ProfileInfoJson(Account a)
+		{
+			return Ok("accountId", a.Id, "username", a.Email, "display", a.Display, "locationDisplay", a.LocationDisplay, "gender", a.Gender, "age", a.Age,
+				"profileImage", a.ProfileImage, "latitude", a.Latitude, "longitude", a.Longitude, "accountType", "MEMBER", "interests", new string[0],
+				"contact", J("firstName", a.FirstName, "lastName", a.LastName, "display", a.Display));
+		}
+
+		// ProfileResponse: profileInfo, appInfo (tickets, points, rank, purchase items), friendInfo.
+		object ProfileJson(Account a, Call c)
+		{
+			int rank = 1 + Accounts.Count(o => o.Points > a.Points);
+			object appInfo = J("ticketsEarned", a.TicketsEarned, "ticketsPurchased", a.TicketsPurchased, "ticketsUsed", a.TicketsUsed, "ticketsAvailable", a.TicketsAvailable,
+				"points", a.Points, "rank", rank.ToString(), "purchaseItemListResponse", List(PurchaseItemsJson(a, c)));
+			object friendInfo = J("groups", new object[0], "privateGroupCount", 0, "itemCount", 0, "friendCount", 0, "followingCount", 0, "groupCount", 0);
+			return Ok("profileInfo", ProfileInfoJson(a), "appInfo", appInfo, "friendInfo", friendInfo,
+				"isBlocked", false, "isFlagged", false, "isFollowing", false, "isFriend", false, "isFriendRequestPending", false, "isFriendRequested", false, "isTrusted", false);
+		}
+
+		// PurchaseItemResponse items of the purchase types the call names (all when it names none), with the quantity the account holds.
+		IEnumerable<object> PurchaseItemsJson(Account a, Call c)
+		{
+			List<string> types = c.List("purchaseType");
+			return PurchaseItems.Where(i => types.Count == 0 || types.Contains(i.PurchaseType)).Select(i => (object)Ok(
+				"id", i.Id, "gameType", c["gameType"], "name", i.Name, "description", i.Description, "tickets", i.Tickets, "price", i.Price,
+				"purchaseType", i.PurchaseType, "purchaseCode", i.PurchaseCode, "purchaseLimit", i.PurchaseLimit,
+				"quantity", a != null ? a.Items.GetValueOrDefault(i.Id) : 0, "serviceAction", i.ServiceAction, "giftable", false, "assetable", false)).ToList();
+		}
+
+		// MissionResponse: its one game (id 0) holds the mission's packs.
+		object MissionJson(Mission m, string status, Call c)
+		{
+			object game = Ok("gameId", 0, "packs", List(m.Packs.Select(p => PackJson(p, c))));
+			return Ok("missionId", m.Id, "title", m.Title, "description", m.Description, "costToPlay", 0, "inviteStatus", status, "sequenceType", "ALL_AVAILABLE",
+				"highestAppVersion", HighestAppVersion, "rewards", new object[0], "rules", List(new object[0]), "games", List(new[] { game }));
+		}
+
+		// PackResponse
+		object PackJson(Pack p, Call c)
+		{
+			return Ok("packId", p.Id, "gameType", c["gameType"], "name", p.Name, "description", p.Description, "active", true, "levels", List(p.Levels),
+				"highestAppVersion", HighestAppVersion, "costToRedeem", p.Cost, "downloaded", false, "completed", false, "sequenceType", "ALL_AVAILABLE",
+				"packType", p.Type, "authorOverride", "");
+		}
+	}
+}
