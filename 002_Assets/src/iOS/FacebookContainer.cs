@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The Facebook session of the app (sign in, sign out, share a level to the wall).
-/// No Facebook sign-in is available on this device, so the session stays closed: log in reports failure,
-/// AccessToken is empty and nothing is shared.
+/// Handed on to the device's Facebook (the Platform.Facebook stand-in): log in succeeds only when the device has a
+/// Facebook user; AccessToken is the session's token (empty while signed out); shared levels go to that user's wall.
 /// </summary>
 public class FacebookContainer : MonoBehaviour {
 	private static FacebookContainer instance = null;
@@ -20,16 +20,14 @@ public class FacebookContainer : MonoBehaviour {
 	// set when the web page hands the Facebook token over (standalone build)
 	public bool webTokenSet = false;
 
-	private string accessToken = string.Empty;
-
 	public string AccessToken
 	{
-		get { return accessToken; }
+		get { return Platform.Facebook.AccessToken ?? string.Empty; }
 	}
 
 	public bool IsSessionValid
 	{
-		get { return !string.IsNullOrEmpty(accessToken); }
+		get { return !string.IsNullOrEmpty(AccessToken); }
 	}
 
 	void Awake()
@@ -46,7 +44,7 @@ public class FacebookContainer : MonoBehaviour {
 
 	public void performFacebookLogIn(Action onLoggedIn, Action onFailed)
 	{
-		if (IsSessionValid)
+		if (IsSessionValid || Platform.Facebook.LogIn())
 		{
 			if (onLoggedIn != null)
 			{
@@ -64,7 +62,7 @@ public class FacebookContainer : MonoBehaviour {
 
 	public void performFacebookLogout(Action onLoggedOut)
 	{
-		accessToken = string.Empty;
+		Platform.Facebook.LogOut();
 		webTokenSet = false;
 		if (onLoggedOut != null)
 		{
@@ -88,6 +86,6 @@ public class FacebookContainer : MonoBehaviour {
 			return;
 		}
 
-		Debug.Log(string.Format("Sharing level {0} \"{1}\" by {2} to Facebook: {3} ({4})", levelId, title, author, description, thumbURL));
+		Platform.Facebook.Share(new Platform.FacebookPost { LevelId = levelId, Title = title, Author = author, Description = description, Picture = thumbURL });
 	}
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The last location the device reported. No location service is available on this device, so it stays 0,0.
+/// The last location the device reported, handed on to the device's location service (the Platform.Location stand-in).
 /// </summary>
 public class LocationContainer : MonoBehaviour {
 	private static LocationContainer instance = null;
@@ -11,17 +11,14 @@ public class LocationContainer : MonoBehaviour {
 		get { return instance; }
 	}
 
-	private float lastLatitude = 0f;
-	private float lastLongitude = 0f;
-
 	public float LastLatitude
 	{
-		get { return lastLatitude; }
+		get { return Platform.Location.Latitude; }
 	}
 
 	public float LastLongitude
 	{
-		get { return lastLongitude; }
+		get { return Platform.Location.Longitude; }
 	}
 
 	void Awake()

@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Device services of the app: push notification registration and the photo picker.
-/// No push service and no photo picker are available on this device: no push token ever arrives
-/// (so the Enable/Disable callbacks are not called) and every photo pick is cancelled.
+/// Handed on to the device (the Platform.Push and Platform.Photos stand-ins): registering for push makes a device token,
+/// which goes to EnablePushNotificationSuccess; the photo picker gives the photo the device's user picks, or is cancelled.
 /// </summary>
 public class EtceteraContainer : MonoBehaviour
 {
@@ -35,13 +35,46 @@ public class EtceteraContainer : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
+    // Registers the device for push notifications; its token is kept in PlayerPrefs and handed to EnablePushNotificationSuccess
+    public void RegisterForPushNotifications()
+    {
+        string token = Platform.Push.Register();
+        PlayerPrefs.SetString(PUSH_TOKEN, token);
+        if (EnablePushNotificationSuccess != null)
+        {
+            EnablePushNotificationSuccess(token);
+        }
+    }
+
+    // Unregisters the device from push notifications; DisablePushNotificationSuccess gets the token it had
+    public void UnregisterForPushNotifications()
+    {
+        string token = Platform.Push.Unregister() ?? string.Empty;
+        if (DisablePushNotificationSuccess != null)
+        {
+            DisablePushNotificationSuccess(token);
+        }
+    }
+
     // Lets the user pick a photo (scaled to width x height, saved as fileName); onPicked gets the file path and the texture
     public void GetPhotoFromDevice(int width, int height, float quality, string fileName, Action<string, Texture2D> onPicked, Action onCancelled)
     {
-        Debug.Log("Photo picker: no photo library on this device, cancelled.");
-        if (onCancelled != null)
+        string path = Platform.Photos.Pick(Application.persistentDataPath, fileName);
+        if (path == null)
         {
-            onCancelled();
+            Debug.Log("Photo picker: cancelled.");
+            if (onCancelled != null)
+            {
+                onCancelled();
+            }
+            return;
+        }
+
+        Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
+        texture.name = fileName;
+        if (onPicked != null)
+        {
+            onPicked(path, texture);
         }
     }
 }
