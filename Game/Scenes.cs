@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace Game
 {
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public const string MainMenuScene = "MainMenuScene";
 		public const string GameScene = "GameScene";
@@ -241,21 +241,6 @@ namespace Game
 			GameObject go = new GameObject(typeof(T).Name);
 			go.tag = "Dialog";
 			return go.AddComponent<T>();
-		}
-
-		// GameScene: built by a later issue (InitToolbar on "GameScene", OnClickScript, LoadGame, the camera,
-		// start and goal points, background, prefabs). For now only its plain objects.
-		static void BuildGameScene()
-		{
-			new GameObject("TextureManager").AddComponent<TextureManager>().sceneType = TextureManager.SceneType.GAME;
-			AddDialogs();
-		}
-
-		// StoryScene: built by a later issue (the story menus, FadeStoryMessage). For now only its plain objects.
-		static void BuildStoryScene()
-		{
-			new GameObject("TextureManager").AddComponent<TextureManager>().sceneType = TextureManager.SceneType.STORY;
-			AddDialogs();
 		}
 	}
 }

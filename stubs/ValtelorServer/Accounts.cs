@@ -1,11 +1,11 @@
-// Stand-in of the game's server: accounts, sessions, profiles, purchase items, packs and app data held in memory, and their routes. Not the real server.
+// Stand-in of the game's server: accounts, sessions, profiles, purchase items and app data (its packs, levels and missions: Packs.cs) held in memory, and their routes. Not the real server.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace ValtelorServer
 {
-	public class Account
+	public partial class Account
 	{
 		public int Id;
 		public string Email, Password, Display;
@@ -28,22 +28,6 @@ namespace ValtelorServer
 		public double Price;
 	}
 
-	public class Pack
-	{
-		public int Id;
-		public string Name, Description = "", Type = "BUILTIN";
-		public long Cost;
-		// The pack's levels, each the JSON object of a LevelResponse.
-		public List<object> Levels = new List<object>();
-	}
-
-	public class Mission
-	{
-		public int Id;
-		public string Title, Description = "";
-		public List<Pack> Packs = new List<Pack>();
-	}
-
 	public class Analytic
 	{
 		public string DeviceId, Tag;
@@ -57,9 +41,6 @@ namespace ValtelorServer
 		// Device id -> the account logged in on it.
 		public Dictionary<string, int> Sessions = new Dictionary<string, int>();
 		public List<PurchaseItem> PurchaseItems = new List<PurchaseItem>();
-		public List<Pack> Packs = new List<Pack>();
-		// Missions besides the default one (id 0, holding every pack).
-		public List<Mission> Missions = new List<Mission>();
 		public List<Analytic> Analytics = new List<Analytic>();
 		// The newest app version; a client built older is told to update.
 		public string HighestAppVersion = "1.0";
@@ -144,21 +125,15 @@ namespace ValtelorServer
 			return Ok();
 		}
 
-		// The app's data for the caller: its profile, the default mission with the packs, its active missions, its messages.
+		// The app's data for the caller: its profile, the default mission with the packs and its missions (Packs.AppMissions), its messages.
 		// No responseGroups: profile and default mission. Else only the groups named.
 		object AppData(Call c)
 		{
 			Account a = Caller(c);
 			List<string> groups = c.List("responseGroups");
 			bool all = groups.Count == 0;
-			List<object> missions = new List<object>();
-			if (all || groups.Any(g => g == "MISSION" || g.StartsWith("MISSION_DEFAULT")))
-				missions.Add(MissionJson(new Mission { Id = 0, Title = "Default", Packs = Packs }, "ACCEPTED", c));
-			if (a != null && groups.Contains("MISSION_ACTIVE"))
-				foreach (Mission m in Missions.Where(m => a.Missions.GetValueOrDefault(m.Id) == "ACTIVE"))
-					missions.Add(MissionJson(m, "ACTIVE", c));
 			bool profile = a != null && (all || groups.Any(g => g.StartsWith("PROFILE")));
-			return Ok("profile", profile ? ProfileJson(a, c) : null, "missions", List(missions), "messages", List(new object[0]));
+			return Ok("profile", profile ? ProfileJson(a, c) : null, "missions", List(AppMissions(a, c)), "messages", List(new object[0]));
 		}
 
 		object PurchaseList(Call c)
@@ -194,7 +169,10 @@ namespace ValtelorServer
 			if (c.Has("zipcode"))
 				a.ZipCode = c["zipcode"];
 			if (c.Long("assetId") > 0)
+			{
 				a.AssetId = c.Long("assetId");
+				a.ProfileImage = MediaUrl((int)a.AssetId);
+			}
 			if (c.Double("latitude") != 0 || c.Double("longitude") != 0)
 			{
 				a.Latitude = c.Double("latitude");
@@ -227,15 +205,14 @@ namespace ValtelorServer
 				"contact", J("firstName", a.FirstName, "lastName", a.LastName, "display", a.Display));
 		}
 
-		// ProfileResponse: profileInfo, appInfo (tickets, points, rank, purchase items), friendInfo.
+		// ProfileResponse: profileInfo, appInfo (tickets, points, rank, purchase items), friendInfo, and how the caller sees the account (Community.cs).
 		object ProfileJson(Account a, Call c)
 		{
 			int rank = 1 + Accounts.Count(o => o.Points > a.Points);
 			object appInfo = J("ticketsEarned", a.TicketsEarned, "ticketsPurchased", a.TicketsPurchased, "ticketsUsed", a.TicketsUsed, "ticketsAvailable", a.TicketsAvailable,
 				"points", a.Points, "rank", rank.ToString(), "purchaseItemListResponse", List(PurchaseItemsJson(a, c)));
-			object friendInfo = J("groups", new object[0], "privateGroupCount", 0, "itemCount", 0, "friendCount", 0, "followingCount", 0, "groupCount", 0);
-			return Ok("profileInfo", ProfileInfoJson(a), "appInfo", appInfo, "friendInfo", friendInfo,
-				"isBlocked", false, "isFlagged", false, "isFollowing", false, "isFriend", false, "isFriendRequestPending", false, "isFriendRequested", false, "isTrusted", false);
+			Account asker = Caller(c);
+			return Ok(new object[] { "profileInfo", ProfileInfoJson(a), "appInfo", appInfo, "friendInfo", FriendInfoJson(a, asker == a) }.Concat(SeenFrom(asker, a)).ToArray());
 		}
 
 		// PurchaseItemResponse items of the purchase types the call names (all when it names none), with the quantity the account holds.
@@ -246,22 +223,6 @@ namespace ValtelorServer
 				"id", i.Id, "gameType", c["gameType"], "name", i.Name, "description", i.Description, "tickets", i.Tickets, "price", i.Price,
 				"purchaseType", i.PurchaseType, "purchaseCode", i.PurchaseCode, "purchaseLimit", i.PurchaseLimit,
 				"quantity", a != null ? a.Items.GetValueOrDefault(i.Id) : 0, "serviceAction", i.ServiceAction, "giftable", false, "assetable", false)).ToList();
-		}
-
-		// MissionResponse: its one game (id 0) holds the mission's packs.
-		object MissionJson(Mission m, string status, Call c)
-		{
-			object game = Ok("gameId", 0, "packs", List(m.Packs.Select(p => PackJson(p, c))));
-			return Ok("missionId", m.Id, "title", m.Title, "description", m.Description, "costToPlay", 0, "inviteStatus", status, "sequenceType", "ALL_AVAILABLE",
-				"highestAppVersion", HighestAppVersion, "rewards", new object[0], "rules", List(new object[0]), "games", List(new[] { game }));
-		}
-
-		// PackResponse
-		object PackJson(Pack p, Call c)
-		{
-			return Ok("packId", p.Id, "gameType", c["gameType"], "name", p.Name, "description", p.Description, "active", true, "levels", List(p.Levels),
-				"highestAppVersion", HighestAppVersion, "costToRedeem", p.Cost, "downloaded", false, "completed", false, "sequenceType", "ALL_AVAILABLE",
-				"packType", p.Type, "authorOverride", "");
 		}
 	}
 }

@@ -50,6 +50,9 @@ namespace ValtelorServer
 		public Server()
 		{
 			MapAccounts();
+			MapCommunity();
+			MapFacebook();
+			MapPacks();
 		}
 
 		// A route per API path; "{v}" as the version segment matches any version.
@@ -127,9 +130,10 @@ namespace ValtelorServer
 				reply = Fail(e.Message);
 				Write(ctx.Request.HttpMethod + " " + ctx.Request.Url.AbsolutePath + " -> 500 " + e);
 			}
-			byte[] body = Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply, JsonOptions));
+			byte[] raw = reply as byte[];
+			byte[] body = raw ?? Encoding.UTF8.GetBytes(JsonSerializer.Serialize(reply, JsonOptions));
 			ctx.Response.StatusCode = status;
-			ctx.Response.ContentType = "application/json";
+			ctx.Response.ContentType = raw != null ? "application/octet-stream" : "application/json";
 			ctx.Response.ContentLength64 = body.Length;
 			ctx.Response.OutputStream.Write(body, 0, body.Length);
 			ctx.Response.Close();
