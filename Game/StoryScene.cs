@@ -29,11 +29,10 @@ namespace Game
 			GameObject stories = new GameObject("Stories");
 			stories.AddComponent<FadeStoryMessage>();
 
-			Intro1Story intro1 = AddStory<Intro1Story>(stories);
-			intro1.toMainMenuTexture = Resources.Load("Textures/Stories/loading") as Texture2D;
+			AddStory<Intro1Story>(stories);
 			AddStory<Intro2Story>(stories);
 
-			// the helicopter stops above the girls (who is leaving then) before Intro4Story follows
+			// the helicopter flies in and stops (the chosen girl then runs after it) well before Intro4Story follows
 			Intro3Story intro3 = AddStory<Intro3Story>(stories);
 			intro3.heliStartPos = new Vector2(1.2f, 0.3f);
 			intro3.heliMiddlePos = new Vector2(0.5f, 0.3f);

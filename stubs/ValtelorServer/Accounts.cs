@@ -201,7 +201,7 @@ namespace ValtelorServer
 		static Dictionary<string, object> ProfileInfoJson(Account a)
 		{
 			return Ok("accountId", a.Id, "username", a.Email, "display", a.Display, "locationDisplay", a.LocationDisplay, "gender", a.Gender, "age", a.Age,
-				"profileImage", a.ProfileImage, "latitude", a.Latitude, "longitude", a.Longitude, "accountType", "MEMBER", "interests", new string[0],
+				"profileImage", a.ProfileImage, "latitude", a.Latitude, "longitude", a.Longitude, "accountType", "MEMBER", "summaryTitle", "Member", "interests", new string[0],
 				"contact", J("firstName", a.FirstName, "lastName", a.LastName, "display", a.Display));
 		}
 

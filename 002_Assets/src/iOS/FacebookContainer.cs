@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The Facebook session of the app (sign in, sign out, share a level to the wall).
 /// Handed on to the device's Facebook (the Platform.Facebook stand-in): log in succeeds only when the device has a
-/// Facebook user; AccessToken is the session's token (empty while signed out); shared levels go to that user's wall.
+/// Facebook user (else it alerts, unless the caller handles the failure); AccessToken is the session's token (empty while signed out); shared levels go to that user's wall.
 /// </summary>
 public class FacebookContainer : MonoBehaviour {
 	private static FacebookContainer instance = null;
@@ -57,6 +57,10 @@ public class FacebookContainer : MonoBehaviour {
 		if (onFailed != null)
 		{
 			onFailed();
+		}
+		else
+		{
+			DialogManager.Instance.ShowAlert("Facebook login failed.");
 		}
 	}
 

@@ -572,6 +572,7 @@ public class LogInMenu : MonoBehaviour {
 
     public void enableApnsSelected()
     {
+        EtceteraContainer.Instance.RegisterForPushNotifications();
     }
 
     void performRegisterApnsToken(string deviceTokenForPush)
@@ -663,6 +664,12 @@ public class LogInMenu : MonoBehaviour {
 
     public void ResumeStartUp()
     {
+        if (MenuManager.Instance.AppSettings.EnablePushNotifications)
+        {
+            performAskIfEnableApns();
+            enableApnsSelected();
+            return;
+        }
         GotoMainMenu("Log in Successful.");
     }
 

@@ -129,6 +129,16 @@ public class AppSettingsMenu : MonoBehaviour
         MenuManager.Instance.AppSettings.VolumeSFX = sFXValue;
         VolumeSettings.SetVolume();
 
+        // Push Notifications
+        GUI.Label(textRect.GetRectAR(enablePushTextPos), "enable push notifications", titleStyle);
+        pushEnabled = GUI.Toggle(toggleRect.GetRectAR(enablePushPos), pushEnabled, new GUIContent(string.Empty), GUI.skin.toggle);
+        if (pushEnabled != pushComparison)
+        {
+            pushComparison = pushEnabled;
+            performAskIfEnableApns();
+            if (pushEnabled) enableApnsSelected(); else disableApnsSelected();
+        }
+
         // If showing tutorial button
         if(isTutorialButtonVisible)
         {
@@ -261,10 +271,12 @@ public class AppSettingsMenu : MonoBehaviour
 
     public void enableApnsSelected()
     {
+        EtceteraContainer.Instance.RegisterForPushNotifications();
     }
 
     public void disableApnsSelected()
     {
+        EtceteraContainer.Instance.UnregisterForPushNotifications();
     }
 
     private void performRegisterApnsToken(string deviceTokenForPush)
@@ -312,6 +324,7 @@ public class AppSettingsMenu : MonoBehaviour
                 if (registerApnsTokenResponse.message.Length > 0)
                 {
                 }
+                MenuManager.Instance.AppSettings.EnablePushNotifications = true;
 
                 // Success
                 DialogManager.Instance.ShowTimedDialog(2, "Successfully enabled push notifications.");

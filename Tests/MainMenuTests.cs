@@ -1,0 +1,304 @@
+using System.Collections.Generic;
+using System.Linq;
+using Game;
+using UnityEngine;
+using Valtelor;
+using Xunit;
+using ServerAccount = ValtelorServer.Account;
+using ServerMission = ValtelorServer.Mission;
+
+// Jobs 4 and 7 to 15: the main menus of both sets, the about and settings menus, dialogs, tutorials, scene loads,
+// volume and textures, and analytics, through the game as Game/Program starts it against the server stand-in.
+public class MainMenuTests
+{
+	const string NeedToLogIn = "Please log in or create an account in order to access the rest of the app!";
+
+	// An account the server already holds.
+	static ServerAccount Member(Play play)
+	{
+		ServerAccount account = new ServerAccount { Id = 2001, Email = "bob@example.org", Password = "secret1", Display = "Bob" };
+		play.Server.Accounts.Add(account);
+		return account;
+	}
+
+	// Logs Bob in through LogInMenu, opened by the main menu button named.
+	static string LogIn(Play play, string logInButton)
+	{
+		return play.Do("click " + logInButton, "type email bob@example.org", "type password secret1", "click sign in", "wait 1");
+	}
+
+	// A PC account that has picked its character: the pick belongs to the story scene's character selection
+	// (no other way in the code), so it is stored as that menu stores it, then the game is reopened.
+	static void PcMemberWithCharacter(Play play)
+	{
+		play.SignUp("Ann", "ann@example.org", "secret1");
+		PlayerPrefs.SetString("OriginalCharacter" + MenuManager.Instance.LoginAccountId, "Deevah");
+		play.Start(true);
+	}
+
+	// Tutorials are scene data on MenuManager (the scenes built in Game/ set none).
+	static Tutorial TwoPageTutorial()
+	{
+		Tutorial tutorial = new Tutorial { tutorialId = 3, name = "Welcome" };
+		foreach (string title in new[] { "Place tools", "Test it" })
+		{
+			Page page = new Page { title = title };
+			page.messages.Add(new PageItem { text = title + " here." });
+			tutorial.pages.Add(page);
+		}
+		return tutorial;
+	}
+
+	// Job 4
+	[Fact]
+	public void LogInOffersToResumeAnActiveMissionAndDecliningTellsTheServer()
+	{
+		using Play play = new Play();
+		ServerAccount bob = Member(play);
+		play.Server.Missions.Add(new ServerMission { Id = 7, Title = "Treasure Hunt" });
+		bob.Missions[7] = "ACTIVE";
+
+		string screen = LogIn(play, "SignInMenuButton");
+		Assert.Contains("box \"Active Mission\"", screen);
+		Assert.Contains("You have an active mission.", screen);
+
+		screen = play.Do("click cancel", "wait 3");
+		Assert.Equal("ACCEPTED", bob.Missions[7]);
+		Assert.DoesNotContain("Active Mission", screen);
+		Assert.Contains("what's popular?", screen);
+	}
+
+	[Fact]
+	public void LogInNagsToUpdateWhenTheServerKnowsANewerAppInsteadOfAskingToResume()
+	{
+		using Play play = new Play(true);
+		play.Server.HighestAppVersion = "1.1";
+		play.Server.Missions.Add(new ServerMission { Id = 7, Title = "Treasure Hunt" });
+		Member(play).Missions[7] = "ACTIVE";
+
+		string screen = LogIn(play, "Sign In");
+		Assert.Contains("There is an update for this app. Get it to get new features and levels!", screen);
+		Assert.DoesNotContain("Active Mission", screen);
+		Assert.Contains("Log in Successful.", play.Do("wait 2"));
+		Assert.True(MenuManager.Instance.LoginStatus);
+	}
+
+	// Job 7, mobile set
+	[Fact]
+	public void MainMenuShowsAGuestHowToJoinAndAMemberItsTicketsAndMenus()
+	{
+		using Play play = new Play();
+		string guest = play.Do("wait 0");
+		Assert.Contains("create a profile!", guest);
+		Assert.Contains(NeedToLogIn, guest);
+		Assert.Contains("version: 1.0-0", guest);
+		Assert.DoesNotContain("\"settings\"", guest);
+		Assert.Contains("choose a pack", play.Do("click PlayMenuButton"));
+		play.Do("click back");
+
+		Member(play).TicketsEarned = 40;
+		LogIn(play, "SignInMenuButton");
+		string member = play.Do("wait 3");
+		Assert.Contains("what's popular?", member);
+		Assert.Contains("label \"40\"", member);
+		Assert.Contains("button \"missions\"", member);
+		Assert.Contains("window \"Settings\"", play.Do("click settings"));
+	}
+
+	// Job 7, PC set: a guest is welcomed; an account without a character goes to the intro story first.
+	[Fact]
+	public void PcMainMenuWelcomesAGuestAndSendsANewAccountToTheIntroStory()
+	{
+		using Play play = new Play(true);
+		string guest = play.Do("wait 0");
+		Assert.Contains("box \"Welcome Guest\"", guest);
+		Assert.Contains("button \"Sign In\"", guest);
+		Assert.Contains("button \"Terms of Service\"", guest);
+		Assert.DoesNotContain("button \"Play\"", guest);
+
+		play.Do("click register", "type name Ann", "type email ann@example.org", "type password secret1", "click sign up", "wait 3");
+		Assert.True(MenuManager.Instance.LoginStatus);
+		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void PcMainMenuOffersAMemberTheAcademyPlayCreateAndTheSlideMenu()
+	{
+		using Play play = new Play(true);
+		PcMemberWithCharacter(play);
+
+		string member = play.Do("wait 0");
+		Assert.Equal(Scenes.MainMenuScene, Application.loadedLevelName);
+		Assert.Contains("button \"ZalvaZo Academy\"", member);
+		Assert.Contains("button \"Create\"", member);
+		Assert.DoesNotContain("Welcome Guest", member);
+		Assert.Contains("button \"leaderboards\"", play.Do("click menu"));
+		Assert.Contains("window \"choose a pack\"", play.Do("click Play"));
+	}
+
+	// Job 8
+	[Fact]
+	public void AboutShowsTheVersionAndItsIntroButtonReplaysTheIntroStory()
+	{
+		using Play play = new Play(true);
+		PcMemberWithCharacter(play);
+
+		string about = play.Do("click menu", "click about");
+		Assert.Contains("window \"About\"", about);
+		Assert.Contains("Version: 1.0.0", about);
+		Assert.Contains("ZalvaZo Academy", play.Do("click back"));
+
+		play.Do("click menu", "click about", "click intro");
+		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
+		Assert.Equal("true", PlayerPrefs.GetString("ReplayIntro"));
+	}
+
+	// Job 9, from both main menus
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void SettingsReEnableTheTutorialsAlreadySeen(bool pc)
+	{
+		using Play play = new Play(pc);
+		if (pc)
+			PcMemberWithCharacter(play);
+		else
+			play.SignUp("Ann", "ann@example.org", "secret1");
+		MenuManager.Instance.tutorials.tutorials.Add(TwoPageTutorial());
+		DialogManager.Instance.ShowTutorial("Welcome", null);
+		play.Do("wait 0", "click close");
+
+		string settings = play.Do(pc ? "click menu" : "wait 0", "click settings", "click Re-enable Tutorials");
+		Assert.Contains("box \"Reset Tutorials?\"", settings);
+		Assert.Contains("All of the tutorials have been reset for you!", play.Do("click ok"));
+		play.Do("click ok");
+		DialogManager.Instance.ShowTutorial("Welcome", null);
+		Assert.Contains("box \"Place tools\"", play.Do("wait 0"));
+	}
+
+	// Job 10: activated nowhere in the code, so opened as a menu would open it.
+	[Fact]
+	public void LegacySettingsToggleLocallyStubTheConnectsAndOpenEditProfile()
+	{
+		using Play play = new Play();
+		MenuManager.Instance.ActivateMenu("SettingsMenu");
+		Assert.Contains("toggle \"yes\" [on]", play.Do("wait 0", "click yes"));
+
+		string alert = play.Do("click facebook connect");
+		Assert.Contains("box \"alert!\"", alert);
+		Assert.Contains("label \"facebook connect\"", alert);
+		Assert.Contains("window \"Edit Profile\"", play.Do("click ok", "click edit profile"));
+		Assert.Contains("show my online status", play.Do("click back"));
+		Assert.Contains("get started!", play.Do("click Back"));
+	}
+
+	// Job 11
+	[Fact]
+	public void DialogsRunTheActionOfTheButtonPressedThenClose()
+	{
+		using Play play = new Play();
+		DialogManager dialogs = DialogManager.Instance;
+		List<string> done = new List<string>();
+
+		dialogs.ShowChoice("Which?", "Left or right", false, true, "left", () => done.Add("left"), "right", () => done.Add("right"));
+		play.Do("wait 0", "click right");
+		dialogs.ShowChoice("Which?", "Left or right", false, true, "left", () => done.Add("left"), "right", () => done.Add("right"));
+		play.Do("wait 0", "click CancelXButton");
+		dialogs.ShowConfirm(yes => done.Add("confirm " + yes), "Sure?", "Really?");
+		play.Do("wait 0", "click cancel");
+		dialogs.ShowMultibuttonDialog("Pick one", true, new[] { "red", "blue" }, () => done.Add("red"), () => done.Add("blue"));
+		play.Do("wait 0", "click blue");
+		Assert.Equal(new[] { "right", "confirm False", "blue" }, done);
+
+		dialogs.ShowTimedDialog(2f, "Saved.", () => done.Add("timed"));
+		Assert.Contains("label \"Saved.\"", play.Do("wait 1"));
+		string screen = play.Do("wait 1.5");
+		Assert.DoesNotContain("Saved.", screen);
+		Assert.DoesNotContain("Overlay", screen);
+		Assert.Equal("timed", done.Last());
+	}
+
+	// Job 12: a menu that names a tutorial shows it when opened, page by page, once.
+	[Fact]
+	public void AMenuShowsItsTutorialPageByPageOnlyUntilItIsClosed()
+	{
+		using Play play = new Play();
+		MenuManager.Instance.tutorials.tutorials.Add(TwoPageTutorial());
+		play.Menu<SelectGameMenu>().tutorialToShow = "Welcome";
+
+		string first = play.Do("click PlayMenuButton", "click back");
+		Assert.Contains("box \"Place tools\"", first);
+		Assert.DoesNotContain("button \"prev\"", first);
+		string second = play.Do("click next");
+		Assert.Contains("box \"Test it\"", second);
+		Assert.Contains("label \"Test it here.\"", second);
+		Assert.DoesNotContain("button \"next\"", second);
+		Assert.Contains("box \"Place tools\"", play.Do("click prev"));
+
+		play.Do("click close", "click PlayMenuButton");
+		Assert.DoesNotContain("Place tools", play.Do("click back"));
+	}
+
+	// Job 13
+	[Fact]
+	public void LoadLevelLoadsTheGameSceneOrTheSceneNamed()
+	{
+		using Play play = new Play();
+		bool begun = false;
+		DialogManager.Instance.ShowLoadLevel("Levels/Schoolyard 1.xml", () => begun = true);
+		play.Do("wait 0");
+		Assert.True(begun);
+		Assert.Equal(Scenes.GameScene, Application.loadedLevelName);
+
+		DialogManager.Instance.ShowLoadLevel("Intro", Scenes.StoryScene);
+		play.Do("wait 0");
+		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
+	}
+
+	// Job 14: no fonts ship (FontLoader loads none), so the volume and the textures are what shows.
+	[Fact]
+	public void ScenesApplyTheSavedVolumeAndLoadTexturesForTheScreenResolution()
+	{
+		using Play play = new Play();
+		AudioSource music = new GameObject("Music").AddComponent<AudioSource>();
+		Object.DontDestroyOnLoad(music.gameObject);
+		MenuManager.Instance.AppSettings.VolumeSFX = 0.25f;
+
+		DialogManager.Instance.ShowLoadLevel("Levels/Schoolyard 1.xml");
+		play.Do("wait 0");
+		// the screen is 1024 wide: the high-resolution parts of the guest's character (Martia by default)
+		Assert.Equal("Textures/Parts@2x/martia_head1@2x", TextureManager.Instance.frontHead[3].name);
+
+		Application.LoadLevel(Scenes.MainMenuScene);
+		play.Do("wait 0");
+		Assert.Equal(0.25f, music.volume);
+	}
+
+	// Job 15
+	[Fact]
+	public void TheServerHoldsTheAnalyticsTheMenusSend()
+	{
+		using Play play = new Play();
+		// sent together, so they may arrive in either order
+		Assert.Equal(new[] { "App_Started", "MainMenu_Viewed" }, play.Server.Analytics.Select(a => a.Tag).OrderBy(t => t));
+		play.Do("click PlayMenuButton");
+		Assert.Equal("Packs_Viewed", play.Server.Analytics.Last().Tag);
+	}
+
+	[Fact]
+	public void AnalyticsNeedingAnObjectIdOrAConnectionAreNotSent()
+	{
+		using Play play = new Play();
+		int before = play.Server.Analytics.Count;
+		ValtelorAPI.SendAnalytic(AnalyticDefinedTags.Level_Played);
+		ValtelorAPI.SendAnalytic(AnalyticDefinedTags.Level_Played, 12);
+		play.Do("wait 0");
+		APIHandler.Instance.DebugOffline = true;
+		ValtelorAPI.SendAnalytic(AnalyticDefinedTags.Level_Played, 13);
+		string screen = play.Do("wait 0");
+
+		ValtelorServer.Analytic sent = Assert.Single(play.Server.Analytics.Skip(before));
+		Assert.Equal(("Level_Played", 12L), (sent.Tag, sent.CustomId));
+		Assert.DoesNotContain("Overlay", screen);
+	}
+}
