@@ -15,8 +15,8 @@ namespace Game
 		public const string AppPrivateKey = "DoodleDropsPrivateKey";
 
 		// The menus each set names on MenuManager: mobile ("Doodle") and PC ("ZalvaZo").
-		static readonly string[] MobileMenuNames = { "SelectGameMenu", "SelectPackMenu", "CommunityMenu", "CommunityUserMenu", "ProfileMenu", "UserProfileMenu" };
-		static readonly string[] PcMenuNames = { "PCSelectGameMenu", "PCSelectPackMenu", "PCCommunityMenu", "PCCommunityUserMenu", "PCProfileMenu", "PCUserProfileMenu" };
+		static readonly string[] MobileMenuNames = { "SelectGameMenu", "SelectPackMenu", "CommunityMenu", "CommunityUserMenu", "ProfileMenu", "UserProfileMenu", "MissionMenu" };
+		static readonly string[] PcMenuNames = { "PCSelectGameMenu", "PCSelectPackMenu", "PCCommunityMenu", "PCCommunityUserMenu", "PCProfileMenu", "PCUserProfileMenu", "PCMissionMenu" };
 
 		// The PC main menu's slide-out buttons: caption and the PCSelectGameMenu method each calls.
 		static readonly string[,] SlideItems =
@@ -70,6 +70,7 @@ namespace Game
 			menuManager.CommunityUserMenu = names[3];
 			menuManager.ProfileMenu = names[4];
 			menuManager.UserProfileMenu = names[5];
+			menuManager.MissionMenu = names[6];
 
 			APIHandler apiHandler = new GameObject("APIHandler").AddComponent<APIHandler>();
 			apiHandler.AppSettings = settings;
@@ -114,7 +115,9 @@ namespace Game
 
 			AddMenu<SelectPackMenu>().gameObject.AddComponent<PackExtension>();
 			AddMenu<PCSelectPackMenu>().gameObject.AddComponent<PackExtension>();
-			AddMenu<SelectLevelMenu>();
+			SelectLevelMenu selectLevel = AddMenu<SelectLevelMenu>();
+			selectLevel.buttonsPerRow = 5;
+			selectLevel.lockTexture = Resources.Load("Textures/GUI/menus/lock") as Texture2D;
 
 			AddMenu<CommunityMenu>();
 			AddMenu<PCCommunityMenu>(true);
@@ -133,25 +136,263 @@ namespace Game
 			AddMenu<CreateGroupMenu>(true);
 			AddMenu<LevelsListMenu>();
 			AddMenu<LeaderboardMenu>(true);
-			AddMenu<ShopMenu>(true);
+			ShopMenu shop = AddMenu<ShopMenu>(true);
+			shop.ticketsToggled = true;
+			// the items its scene lists (a RedeemableList): the characters, by their ids in the server's catalog
+			string[] characters = { "Bundi", "Deevah", "Djane", "Martia", "Meana" };
+			for (int i = 0; i < characters.Length; i++)
+				shop.items.Add(new PurchaseItemData { Id = i + 1, Name = characters[i], PurchaseType = Valtelor.PurchaseType.VALTELOR, PurchaseLimit = 1 });
+			shop.gameObject.AddComponent<MessageListener>();
+			shop.gameObject.AddComponent<TicketExtension>();
 			AddMenu<CommentsMenu>();
 
 			AddMenu<AppSettingsMenu>().isTutorialButtonVisible = true;
 			AddMenu<SettingsMenu>().skin = SkinFiles.Load("SettingsSkin");
 			AddMenu<PCAboutMenu>();
 
-			AddMenu<UserAudienceMenu>();
-			AddMenu<PCUserAudienceMenu>(true);
-			AddMenu<ShareMissionMenu>(true);
+			UserAudienceMenu audience = AddMenu<UserAudienceMenu>();
+			audience.selectedTexture = Texture("selected");
+			audience.unselectedTexture = Texture("unselected");
+			audience.upArrow = Texture("arrow_up");
+			audience.downArrow = Texture("arrow_down");
+			audience.searchTexture = Texture("search");
+			PCUserAudienceMenu pcAudience = AddMenu<PCUserAudienceMenu>(true);
+			pcAudience.selectedTexture = audience.selectedTexture;
+			pcAudience.unselectedTexture = audience.unselectedTexture;
+			pcAudience.upArrow = audience.upArrow;
+			pcAudience.downArrow = audience.downArrow;
+			pcAudience.searchTexture = audience.searchTexture;
+			ShareMissionMenu shareMission = AddMenu<ShareMissionMenu>(true);
+			shareMission.selectedTexture = audience.selectedTexture;
+			shareMission.unselectedTexture = audience.unselectedTexture;
+			shareMission.upArrow = audience.upArrow;
+			shareMission.downArrow = audience.downArrow;
+			shareMission.searchTexture = audience.searchTexture;
 			AddMenu<UserLevelObjectsMenu>();
 
 			AddMenu<PCCharacterSelectionMenu>();
 			AddMenu<PCCharacterSelectionDetailMenu>().gameObject.AddComponent<UnlockCharacter>();
 
-			AddMenu<RewardsDetailMenu>();
 			AddMenu<ChatListMenu>();
 			AddMenu<GamesListMenu>();
+
+			AddComposedMenus();
 		}
+
+		// The menus no script draws on its own, composed of the layout framework and an extension on an object of the menu's name
+		// (MenuManager shows and hides its behaviours together). Window ids: 1 banner, 2 content, 3 search or action bar.
+		static void AddComposedMenus()
+		{
+			GameObject levelPreview = new GameObject("LevelPreviewMenu");
+			AddBanner(levelPreview, "preview");
+			AddOwnerPreview(levelPreview);
+			AddActionBar(levelPreview, "play", "Play", "comments", "Comments", "flag", "Flag");
+			AddPart<LevelPreviewExtension>(levelPreview);
+
+			GameObject userLevels = new GameObject("SelectUserLevelMenu");
+			AddBanner(userLevels, "my levels").buttons.Add(Button("new level", "NewLevel", userLevels, new Vector2(0.98f, 0.5f), Alignment.MIDDLE_RIGHT));
+			AddList(userLevels);
+			UserLevelViewExtension levels = AddPart<UserLevelViewExtension>(userLevels);
+			levels.rect_Row = Row();
+			levels.rect_Row_Name = Rect(new Rect(0, 0, 600, 36), new Vector2(0.03f, 0.05f), Alignment.TOP_LEFT);
+			levels.rect_Row_Description = Rect(new Rect(0, 0, 600, 36), new Vector2(0.03f, 0.5f), Alignment.TOP_LEFT);
+
+			GameObject missions = new GameObject("MissionMenu");
+			AddBanner(missions, "missions");
+			AddList(missions);
+			MissionViewExtension missionView = AddPart<MissionViewExtension>(missions);
+			missionView.rect_root = ListRoot();
+			missionView.rect_ListView = ListView();
+			missionView.rect_ListView_List = ListViewList();
+			missionView.rect_Row = Row();
+			missionView.rect_Row_Pic = RowPic();
+			missionView.rect_Row_Name = RowName();
+			missionView.rect_Row_Description = RowDescription();
+			missionView.rect_Row_Expand = RowExpand();
+			missionView.rect_Row_Quit = RowQuit();
+			missionView.rect_Row_Status = RowStatus();
+			missionView.rect_Row_Underline = RowUnderline();
+			missionView.dividerTitleARRect = RowDividerTitle();
+			missionView.quit = Texture("quit");
+			missionView.activeMission = Texture("mission_active");
+			missionView.updatedMission = Texture("mission_updated");
+			missionView.acceptedMission = Texture("mission_accepted");
+			missionView.pendingMission = Texture("mission_pending");
+			missionView.underline = Texture("underline");
+			missionView.arrowDownForDivider = Texture("arrow_down");
+			missionView.arrowUpForDivider = Texture("arrow_up");
+
+			GameObject pcMissions = new GameObject("PCMissionMenu");
+			AddBanner(pcMissions, "missions");
+			AddList(pcMissions);
+			PCMissionViewExtension pcMissionView = AddPart<PCMissionViewExtension>(pcMissions);
+			pcMissionView.rect_root = ListRoot();
+			pcMissionView.rect_ListView = ListView();
+			pcMissionView.rect_ListView_List = ListViewList();
+			pcMissionView.windowRect = ListRoot();
+			pcMissionView.rect_Row = Row();
+			pcMissionView.rect_Row_Pic = RowPic();
+			pcMissionView.rect_Row_Name = RowName();
+			pcMissionView.rect_Row_Description = RowDescription();
+			pcMissionView.rect_Row_Expand = RowExpand();
+			pcMissionView.rect_Row_Quit = RowQuit();
+			pcMissionView.rect_Row_Status = RowStatus();
+			pcMissionView.rect_Row_Underline = RowUnderline();
+			pcMissionView.dividerTitleARRect = RowDividerTitle();
+			pcMissionView.underline = Texture("underline");
+			pcMissionView.arrowDownForDivider = Texture("arrow_down");
+			pcMissionView.arrowUpForDivider = Texture("arrow_up");
+
+			GameObject missionPreview = new GameObject("MissionPreviewMenu");
+			AddBanner(missionPreview, "mission");
+			AddOwnerPreview(missionPreview);
+			AddActionBar(missionPreview, "play", "Play");
+			AddPart<MissionPreviewExtension>(missionPreview);
+
+			GameObject rewards = new GameObject("RewardsMenu");
+			AddBanner(rewards, "rewards");
+			AddList(rewards);
+			RewardViewExtension rewardView = AddPart<RewardViewExtension>(rewards);
+			rewardView.rect_root = ListRoot();
+			rewardView.rect_ListView = ListView();
+			rewardView.rect_ListView_List = ListViewList();
+			rewardView.rect_Row = Row();
+			rewardView.rect_Row_Pic = RowPic();
+			rewardView.rect_Row_Name = RowName();
+			rewardView.rect_Row_Description = RowDescription();
+			rewardView.rect_Row_Expand = RowExpand();
+			rewardView.rect_Row_Quit = RowQuit();
+			rewardView.rect_Row_Status = RowStatus();
+			rewardView.rect_Row_Underline = RowUnderline();
+			rewardView.dividerTitleARRect = RowDividerTitle();
+			rewardView.quit = Texture("quit");
+			rewardView.activeMission = Texture("mission_active");
+			rewardView.underline = Texture("underline");
+			rewardView.arrowDownForDivider = Texture("arrow_down");
+			rewardView.arrowUpForDivider = Texture("arrow_up");
+
+			GameObject rewardDetail = new GameObject("RewardsDetailMenu");
+			AddBanner(rewardDetail, "reward");
+			AddOwnerPreview(rewardDetail);
+			AddPart<RewardsDetailMenu>(rewardDetail);
+		}
+
+		// A part of a composed menu, disabled until MenuManager shows the menu.
+		static T AddPart<T>(GameObject menu) where T : MonoBehaviour
+		{
+			T part = menu.AddComponent<T>();
+			part.enabled = false;
+			return part;
+		}
+
+		// The banner across the top with its title and "back" (MenuBannerLayout hands it to MenuManager.onBack).
+		static MenuBannerLayout AddBanner(GameObject menu, string title)
+		{
+			MenuBannerLayout banner = AddPart<MenuBannerLayout>(menu);
+			banner.banner = Window(1, title, "BannerWindow", Rect(new Rect(0, 0, 800, 80), Vector2.zero, Alignment.TOP_LEFT));
+			banner.backButton = Button("back", null, null, new Vector2(0.02f, 0.5f), Alignment.MIDDLE_LEFT);
+			return banner;
+		}
+
+		// The owner's picture, a title and a description under the banner.
+		static void AddOwnerPreview(GameObject menu)
+		{
+			OwnerPreviewLayout preview = AddPart<OwnerPreviewLayout>(menu);
+			preview.ownerWindow = Window(2, string.Empty, "ContainerWindow", Rect(new Rect(0, 0, 800, 300), new Vector2(0f, 80f / 480f), Alignment.TOP_LEFT));
+			preview.ownerPic = new TextureLayoutItem();
+			preview.ownerPic.layoutStyleName = "Image";
+			preview.ownerPic.layoutRect = Rect(new Rect(0, 0, 160, 160), new Vector2(0.03f, 0.5f), Alignment.MIDDLE_LEFT);
+			preview.title = Label("PrimaryTextMedium", Rect(new Rect(0, 0, 560, 50), new Vector2(0.26f, 0.08f), Alignment.TOP_LEFT));
+			preview.description = Label("SecondaryTextSmall", Rect(new Rect(0, 0, 560, 180), new Vector2(0.26f, 0.3f), Alignment.TOP_LEFT));
+		}
+
+		// The action bar along the bottom: pairs of caption and the method its button calls on the menu's object.
+		static void AddActionBar(GameObject menu, params string[] buttons)
+		{
+			ActionBarWindowLayout actionBar = AddPart<ActionBarWindowLayout>(menu);
+			actionBar.actionBarWindow = Window(3, string.Empty, "ActionBarWindow", Rect(new Rect(0, 0, 800, 80), new Vector2(0f, 1f), Alignment.BOTTOM_LEFT));
+			int count = buttons.Length / 2;
+			for (int i = 0; i < count; i++)
+				actionBar.buttons.Add(Button(buttons[2 * i], buttons[2 * i + 1], menu, new Vector2((i + 0.5f) / count, 0.5f), Alignment.MIDDLE_CENTER));
+		}
+
+		// The search bar under the banner and the scrolling list below it (the extension lays the list out).
+		static void AddList(GameObject menu)
+		{
+			ScrollViewWindowLayout list = AddPart<ScrollViewWindowLayout>(menu);
+			list.window.layoutId = 2;
+			list.window.layoutStyleName = "ContainerWindow";
+			list.scrollViewer.layoutStyleName = "Image";
+			LocalSearchBarLayout search = AddPart<LocalSearchBarLayout>(menu);
+			search.searchWindow = Window(3, string.Empty, "BannerWindow", Rect(new Rect(0, 0, 800, 60), new Vector2(0f, 80f / 480f), Alignment.TOP_LEFT));
+			search.searchBar = new TextFieldLayoutItem();
+			search.searchBar.layoutName = "search";
+			search.searchBar.layoutStyleName = "SearchBar";
+			search.searchBar.layoutRect = Rect(new Rect(0, 0, 600, 44), new Vector2(0.02f, 0.5f), Alignment.MIDDLE_LEFT);
+			search.searchResetButton = Button("clear", null, null, new Vector2(0.98f, 0.5f), Alignment.MIDDLE_RIGHT);
+		}
+
+		static WindowLayoutItem Window(int id, string title, string style, ARRect rect)
+		{
+			WindowLayoutItem window = new WindowLayoutItem();
+			window.layoutId = id;
+			window.layoutTitle = title;
+			window.layoutStyleName = style;
+			window.layoutRect = rect;
+			return window;
+		}
+
+		static ButtonLayoutItem Button(string title, string callMethod, GameObject sendMessageTo, Vector2 position, Alignment alignment)
+		{
+			ButtonLayoutItem button = new ButtonLayoutItem();
+			button.layoutName = title;
+			button.layoutTitle = title;
+			button.layoutStyleName = "NavButton";
+			button.layoutRect = Rect(new Rect(0, 0, 160, 56), position, alignment);
+			button.sendMessageTo = sendMessageTo;
+			button.callMethod = callMethod ?? string.Empty;
+			return button;
+		}
+
+		static LabelLayoutItem Label(string style, ARRect rect)
+		{
+			LabelLayoutItem label = new LabelLayoutItem();
+			label.layoutStyleName = style;
+			label.layoutRect = rect;
+			return label;
+		}
+
+		static Texture2D Texture(string name)
+		{
+			return Resources.Load("Textures/GUI/menus/" + name) as Texture2D;
+		}
+
+		// The list of the mission and reward views: the whole screen, the list window under the search bar, and the list in it.
+		static ARRect ListRoot()
+		{
+			return Rect(new Rect(0, 0, 800, 480), Vector2.zero, Alignment.TOP_LEFT);
+		}
+
+		static ARRect ListView()
+		{
+			return Rect(new Rect(0, 0, 800, 340), new Vector2(0f, 140f / 480f), Alignment.TOP_LEFT);
+		}
+
+		static ARRect ListViewList()
+		{
+			return Rect(new Rect(0, 0, 800, 340), Vector2.zero, Alignment.TOP_LEFT);
+		}
+
+		// A list row (in the list) and its parts (in the row).
+		static ARRect Row() { return Rect(new Rect(0, 0, 800, 80), Vector2.zero, Alignment.TOP_LEFT); }
+		static ARRect RowPic() { return Rect(new Rect(0, 0, 64, 64), new Vector2(0.02f, 0.5f), Alignment.MIDDLE_LEFT); }
+		static ARRect RowName() { return Rect(new Rect(0, 0, 420, 36), new Vector2(0.12f, 0.05f), Alignment.TOP_LEFT); }
+		static ARRect RowDescription() { return Rect(new Rect(0, 0, 420, 36), new Vector2(0.12f, 0.5f), Alignment.TOP_LEFT); }
+		static ARRect RowExpand() { return Rect(new Rect(0, 0, 32, 32), new Vector2(0.98f, 0.5f), Alignment.MIDDLE_RIGHT); }
+		static ARRect RowQuit() { return Rect(new Rect(0, 0, 100, 48), new Vector2(0.75f, 0.5f), Alignment.MIDDLE_RIGHT); }
+		static ARRect RowStatus() { return Rect(new Rect(0, 0, 100, 48), new Vector2(0.9f, 0.5f), Alignment.MIDDLE_RIGHT); }
+		static ARRect RowUnderline() { return Rect(new Rect(0, 0, 800, 4), new Vector2(0f, 1f), Alignment.BOTTOM_LEFT); }
+		static ARRect RowDividerTitle() { return Rect(new Rect(0, 0, 400, 40), new Vector2(0.5f, 0.5f), Alignment.MIDDLE_CENTER); }
 
 		// A menu on an object of its own name; scrollable menus read the touch scrolling from a ScrollableView beside them.
 		static T AddMenu<T>(bool scrollable = false) where T : MonoBehaviour
@@ -188,11 +429,12 @@ namespace Game
 			manager.slideButtons = new[] { slide };
 		}
 
-		static ARRect Rect(Rect rect, Vector2 screenPosition)
+		static ARRect Rect(Rect rect, Vector2 screenPosition, Alignment alignment = Alignment.MIDDLE_CENTER)
 		{
 			ARRect r = new ARRect();
 			r.rect = rect;
 			r.screenPosition = screenPosition;
+			r.alignment = alignment;
 			return r;
 		}
 
@@ -220,7 +462,17 @@ namespace Game
 			AddDialog<MultibuttonDialog>();
 			AddDialog<LoadLevelDialog>();
 			AddDialog<FlagDialog>();
-			AddDialog<PublishDialog>();
+			// what publishing says, by audience: everyone (1), friends (2), groups (4) added up (ShareMissionMenu's words)
+			PublishDialog publish = AddDialog<PublishDialog>();
+			publish.audienceResponses.AddRange(new[] {
+				"your level has been saved to your device. Try sharing it with the community,your friends or groups!",
+				"your level has been saved to your device and published to the community!",
+				"this mission has shared with your friends!",
+				"your level has been saved to your device, published to the community, and shared with your friends!",
+				"this mission has shared with your groups!",
+				"your level has been saved to your device, published to the community, and shared with your groups!",
+				"this mission has shared with your friends and groups!",
+				"your level has been saved to your device, published to the community, and shared with your friends and groups!" });
 			AddDialog<SaveDialog>();
 			AddDialog<SelectOptionsDialog>();
 			AddDialog<ShowLevelDialog>();

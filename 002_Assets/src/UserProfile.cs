@@ -16,13 +16,12 @@ namespace Valtelor
     public class UserProfile
     {
         /// <summary>
-        /// A new (guest) profile, with empty info and no packs or missions.
+        /// A new (guest) profile, with empty info, no friend info (its readers check for none) and no packs or missions.
         /// </summary>
         public UserProfile()
         {
             this.profileInfo = new ProfileInfoData();
             this.appInfo = new AppInfoData();
-            this.friendInfo = new FriendInfoData();
             this.username = this.profileInfo.username;
         }
 

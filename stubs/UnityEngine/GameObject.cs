@@ -409,9 +409,12 @@ namespace UnityEngine
 			}
 		}
 
-		// Host.Reset: everything goes without messages, prefabs too.
+		// Host.Reset: the scene's objects are destroyed as when the player quits (OnDestroy), then everything, prefabs too, goes without messages.
 		internal static void Clear()
 		{
+			foreach (GameObject go in objects.ToArray())
+				if (!go.destroyed && go.transform.parent == null)
+					DestroyObject(go);
 			foreach (GameObject go in objects)
 				MarkDestroyed(go);
 			foreach (MonoBehaviour b in behaviours)

@@ -31,7 +31,7 @@ namespace UnityEngine
 			get { return GuiScreen.Text; }
 		}
 
-		// Everything destroyed (no messages), no scenes, time 0.
+		// Everything destroyed (the scene's objects get OnDestroy, as at quit), no scenes, time 0.
 		public static void Reset()
 		{
 			Scene.Clear();

@@ -125,15 +125,16 @@ namespace ValtelorServer
 			return Ok();
 		}
 
-		// The app's data for the caller: its profile, the default mission with the packs and its missions (Packs.AppMissions), its messages.
+		// The app's data for the caller: its profile (or that of ownerId, whose levels it asks for), the default mission with the packs and its missions (Packs.AppMissions), its messages.
 		// No responseGroups: profile and default mission. Else only the groups named.
 		object AppData(Call c)
 		{
 			Account a = Caller(c);
 			List<string> groups = c.List("responseGroups");
 			bool all = groups.Count == 0;
-			bool profile = a != null && (all || groups.Any(g => g.StartsWith("PROFILE")));
-			return Ok("profile", profile ? ProfileJson(a, c) : null, "missions", List(AppMissions(a, c)), "messages", List(new object[0]));
+			Account owner = c.Long("ownerId") != 0 ? FindAccount(c.Long("ownerId")) : a;
+			bool profile = a != null && owner != null && (all || groups.Any(g => g.StartsWith("PROFILE")));
+			return Ok("profile", profile ? ProfileJson(owner, c) : null, "missions", List(AppMissions(a, c)), "messages", List(new object[0]));
 		}
 
 		object PurchaseList(Call c)

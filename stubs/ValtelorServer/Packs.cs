@@ -690,7 +690,7 @@ namespace ValtelorServer
 
 		// The missions of an app data answer. The default one (id 0) with MISSION or MISSION_DEFAULT*: the game's packs (all groups, MISSION,
 		// MISSION_DEFAULT, _DATA, _PACKS_INCLUDED; packIds narrows them), the caller's own levels as pack -1 (all groups, _LEVELS_SAVED) and the
-		// community's as pack -2 (_LEVELS_COMMUNITY). Then the caller's missions: MISSION all, MISSION_ACTIVE the active one, MISSION_INVITED* the pending ones.
+		// community's as pack -2 (_LEVELS_COMMUNITY). Then the caller's missions: MISSION (or no group) all, MISSION_ACTIVE the active one, MISSION_INVITED* the pending ones.
 		List<object> AppMissions(Account a, Call c)
 		{
 			List<string> groups = c.List("responseGroups"), packIds = c.List("packIds");
@@ -709,7 +709,7 @@ namespace ValtelorServer
 			}
 			if (a != null)
 				foreach (KeyValuePair<Mission, string> x in MissionsOf(a))
-					if (groups.Contains("MISSION") || groups.Contains("MISSION_ACTIVE") && x.Value == "ACTIVE" || groups.Any(g => g.StartsWith("MISSION_INVITED")) && x.Value == "PENDING")
+					if (all || groups.Contains("MISSION") || groups.Contains("MISSION_ACTIVE") && x.Value == "ACTIVE" || groups.Any(g => g.StartsWith("MISSION_INVITED")) && x.Value == "PENDING")
 						missions.Add(MissionJson(x.Key, x.Value, a, c));
 			return missions;
 		}

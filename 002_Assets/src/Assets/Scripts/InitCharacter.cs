@@ -107,7 +107,7 @@ public class InitCharacter : MonoBehaviour
         bool isBad = false;
         isBad |= CheckPart("CurrentHead");
         isBad |= CheckPart("CurrentBody");
-        isBad |= CheckPart("CurrentFeet");
+        isBad |= CheckPart("CurrentFoot");
 
         if (isBad)
         {

@@ -56,6 +56,7 @@ public class SaveFunctions : MonoBehaviour {
 		level.Author = MenuManager.Instance.profiles.currentProfile.name;
 		level.Completed = false;
 		level.LevelData = sb.ToString ();
+		level.displayImageData = Camera.main.GetComponent<ScreenShotScript> ().CaptureScreenshot ();
 		level.LevelDescription = description;
 		level.levelDifficulty = "EASY";
 		level.LevelName = name;

@@ -14,9 +14,10 @@ public class EditorButtonsScript : MonoBehaviour
     {
         for (int i = 0; i < items.Length && i < buttonPositions.Length; i++)
         {
+            // the press itself is read by InitToolbar.Update (GetPrefab)
             if (items[i] != null && items[i].toolbarTexture != null)
             {
-                GUI.DrawTexture(buttonRect.GetRectAR(buttonPositions[i]), items[i].toolbarTexture);
+                GUI.Button(buttonRect.GetRectAR(buttonPositions[i]), items[i].toolbarTexture);
             }
         }
     }

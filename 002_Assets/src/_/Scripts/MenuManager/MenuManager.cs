@@ -5,7 +5,7 @@ using Valtelor;
 
 /// <summary>
 /// Singleton of the main menu scene, kept across scene loads.
-/// Every menu is a disabled MonoBehaviour on its own GameObject; ActivateMenu enables one
+/// Every menu is a disabled MonoBehaviour on its own GameObject (or that object, composed of layouts); ActivateMenu enables one
 /// (by its class name) and disables the one shown before. The back stack remembers where to go back to.
 /// </summary>
 public class MenuManager : MonoBehaviour
@@ -367,12 +367,12 @@ public class MenuManager : MonoBehaviour
 	{
 		if (activeMenu != null)
 		{
-			activeMenu.enabled = false;
+			SetMenuEnabled(activeMenu, activeMenuName, false);
 		}
 
 		activeMenu = menu;
 		activeMenuName = menuName;
-		menu.enabled = true;
+		SetMenuEnabled(menu, menuName, true);
 
 		IShowsTutorialAtStartup tutorialMenu = menu as IShowsTutorialAtStartup;
 		if (tutorialMenu != null && activeMenu == menu && !string.IsNullOrEmpty(tutorialMenu.TutorialToShow))
@@ -390,7 +390,22 @@ public class MenuManager : MonoBehaviour
 				return obj as MonoBehaviour;
 			}
 		}
-		return null;
+		GameObject menuObject = GameObject.Find(menuName);
+		return menuObject != null ? menuObject.GetComponent<MonoBehaviour>() : null;
+	}
+
+	// A menu composed in the scene is the object of its name (layouts and their extensions): they show and hide together.
+	private void SetMenuEnabled(MonoBehaviour menu, string menuName, bool value)
+	{
+		if (menu.gameObject.name != menuName)
+		{
+			menu.enabled = value;
+			return;
+		}
+		foreach (MonoBehaviour behaviour in menu.gameObject.GetComponents<MonoBehaviour>())
+		{
+			behaviour.enabled = value;
+		}
 	}
 
 	#endregion

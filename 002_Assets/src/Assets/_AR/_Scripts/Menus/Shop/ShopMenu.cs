@@ -160,6 +160,7 @@ public class ShopMenu : MonoBehaviour, IShowsTutorialAtStartup
 		}
 
 		GUI.Window (2, containerARRect.GetRectAR (), ContainerWindow, string.Empty, containerWindowStyle);
+		GUI.Window (3, actionBarARRect.GetRectAR (), ActionBarWindow, string.Empty, actionBarWindowStyle);
 	
 		GUI.Window (1000, windowRect.GetRectAR (), BackgroundWindow, string.Empty, MenuManager.Instance.menuSkin.FindStyle ("Background"));
 	}

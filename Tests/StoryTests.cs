@@ -1,0 +1,89 @@
+using System.Text.RegularExpressions;
+using Game;
+using UnityEngine;
+using Xunit;
+
+// Jobs 55 and 56, and the intro replay of job 8: the stories of the StoryScene on the PC menus.
+public class StoryTests
+{
+	[Fact]
+	public void FirstRunGoesThroughTheStoriesAndTheCharacterChoiceToTheFirstLevel()
+	{
+		using Play play = new Play(true);
+		Assert.Contains("The legendary Book of Dreams.", play.SignUp("Ann", "ann@example.org", "secret1"));
+		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
+
+		string screen = play.Do("wait 38");
+		Assert.Contains("Choose Character", screen);
+		Assert.Contains("Meana's for you.", play.Do("click " + CharacterButton(screen, 1)));
+		Assert.Contains("Evil Scientist: \"You see, girls,", play.Do("click go!"));
+		ValtelorServer.Account ann = play.Server.FindAccount("ann@example.org");
+		Assert.Equal("Meana", PlayerPrefs.GetString("OriginalCharacter" + ann.Id));
+		Assert.Equal(1, ann.Items[play.Server.PurchaseItems.Find(i => i.Name == "Meana").Id]);
+
+		Assert.Contains("Meana: \"Don't fret...\"", play.Do("wait 8"));
+		play.Do("wait 13");
+		Assert.Equal(Scenes.GameScene, Application.loadedLevelName);
+		Assert.Equal(101, MenuManager.Instance.LevelId);
+	}
+
+	[Fact]
+	public void ReplayingTheIntroFromAboutComesBackToTheMainMenu()
+	{
+		using Play play = new Play(true);
+		SignUpAndSkipTheFirstRun(play);
+		play.Start(true);
+		Assert.Contains("\"Play\"", play.Do("wait 1"));
+
+		Assert.Contains("The legendary Book of Dreams.", play.Do("click menu", "click about", "click intro"));
+		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
+		Assert.DoesNotContain("Choose Character", play.Do("wait 40"));
+		string screen = play.Do("wait 19");
+		Assert.Equal(Scenes.MainMenuScene, Application.loadedLevelName);
+		Assert.True(play.Menu<PCSelectGameMenu>().enabled);
+		Assert.Contains("\"Play\"", screen);
+		Assert.Equal("false", PlayerPrefs.GetString("ReplayIntro"));
+	}
+
+	[Fact]
+	public void FinishingAPackPlaysItsRescueStoryThenTheNextPacksFirstLevel()
+	{
+		using Play play = new Play(true);
+		ValtelorServer.Level lunchLine = new ValtelorServer.Level { Id = 301, Name = "Lunch Line", GameData = play.Server.FindLevel(201).GameData, Public = true };
+		ValtelorServer.Pack cafeteria = new ValtelorServer.Pack { Id = 3, Name = "Cafeteria" };
+		cafeteria.Levels.Add(lunchLine);
+		cafeteria.Rewards.Add(play.Server.PurchaseItems.Find(i => i.Name == "Djane").Id);
+		play.Server.Levels.Add(lunchLine);
+		play.Server.Packs.Add(cafeteria);
+		SignUpAndSkipTheFirstRun(play);
+
+		// the last level of the second pack (Hallway, which rescues Bundi) is won, as InitWin shows it
+		MenuManager.Instance.PackId = 2;
+		MenuManager.Instance.LevelId = 201;
+		DialogManager.Instance.ShowWinnerDialog(false, null, null, null, null, null);
+		Assert.Contains("You've completed the pack!", play.Do("wait 0"));
+
+		Assert.Contains("Meana: \"Quit messing with my friends, bozo!\"", play.Do("click next"));
+		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
+		Assert.Contains("It's all good, Bundi! I'm here to rescue you!", play.Do("wait 5"));
+		play.Do("wait 24");
+		Assert.Equal(Scenes.GameScene, Application.loadedLevelName);
+		Assert.Equal(3, MenuManager.Instance.PackId);
+		Assert.Equal(301, MenuManager.Instance.LevelId);
+	}
+
+	// A new account's first run with every story skipped and Meana chosen: it ends loading the first level.
+	static void SignUpAndSkipTheFirstRun(Play play)
+	{
+		play.SignUp("Ann", "ann@example.org", "secret1");
+		string screen = play.Do("click skip", "click skip");
+		play.Do("click " + CharacterButton(screen, 1), "click go!", "click skip", "click start");
+		Assert.Equal(Scenes.GameScene, Application.loadedLevelName);
+	}
+
+	// The character buttons of PCCharacterSelectionMenu have no label: the k-th of them (Martia, Meana, Bundi, Djane, Deevah).
+	static string CharacterButton(string screen, int k)
+	{
+		return Regex.Matches(screen, "^#(\\d+) button \"\"$", RegexOptions.Multiline)[k].Groups[1].Value;
+	}
+}
