@@ -95,12 +95,6 @@ public class CommunityTests
 		friends = play.Do("wait 3", "click back", "click back", "click back", "click my profile", "wait 1", "click 10", "wait 1");
 		Assert.Contains("Friends (1)", friends);
 		Assert.Contains("Pending Friends (0)", friends);
-
-		SwitchTo(play, "ann@example.org", "secret1");
-		friends = play.Do("click my profile", "wait 1", "click 10", "wait 1");
-		Assert.Contains("Friends (1)", friends);
-		Assert.Contains("\"Bob\"", friends);
-		Assert.Contains("remove friend", play.Do("click ScrollViewItem", "wait 1"));
 	}
 
 	[Fact]

@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Jobs 19-23 and 57-76: a level played in the game scene (as Game builds it) from the level XML SaveFunctions writes,
+// Jobs 16 and 18-23 and 57-76: a level played in the game scene (as Game builds it) from the level XML SaveFunctions writes,
 // the level editor, and the behaviours of the objects in a level. The mouse is typed at the objects' screen places.
 public class GameplayTests
 {
@@ -94,28 +94,6 @@ public class GameplayTests
 		Assert.True(MenuManager.Instance.ActiveLevel.Completed);
 	}
 
-	// Job 23: winning the last level of the second pack goes on to the pack's story.
-	[Fact]
-	public void TheLastLevelOfAPackGoesOnToItsStory()
-	{
-		using Play play = new Play();
-		play.Server.Accounts.Add(new ValtelorServer.Account { Id = 2001, Email = "bob@example.org", Password = "secret1", Display = "Bob", TicketsEarned = 5 });
-		play.Do("click SignInMenuButton", "type email bob@example.org", "type password secret1", "click sign in", "wait 3");
-		play.Do("click PlayMenuButton", "click 3 Tickets", "click ok", "wait 1");
-		// as the level menus do
-		MenuManager.Instance.PackId = 2;
-		MenuManager.Instance.LevelId = 201;
-		DialogManager.Instance.ShowLoadLevel(MenuManager.Instance.ActiveLevel.LevelName);
-		play.Do("wait 6");
-		Assert.Equal("Hall Pass", MenuManager.Instance.ActiveLevel.LevelName);
-
-		Launch(play, 30f, 5.51f);
-		Assert.Contains("Good job! You've completed the pack!", play.Do("wait 8"));
-		play.Do("click next", "wait 1");
-		Assert.Equal(Game.Scenes.StoryScene, Application.loadedLevelName);
-		Assert.True(play.Menu<CompletedPackStory>().enabled);
-	}
-
 	[Fact]
 	public void ABallLeavingTheLevelEndsTheRunAndPutsTheLevelBack()
 	{
@@ -160,22 +138,27 @@ public class GameplayTests
 		Assert.True(play.Menu<SelectGameMenu>().enabled);
 	}
 
-	// The whole job from the start: a member opens the first level of the first pack, places a tool, launches,
-	// wins, and goes on to the next level.
+	// The whole job from the start (jobs 16 and 18 on the way): a member chooses the first pack, then its first level (the others
+	// locked), previews and opens it, places a tool, launches, wins, and goes on to the next level.
 	[Fact]
 	public void APackLevelIsPlayedFromThePackMenuToTheNextLevel()
 	{
 		using Play play = new Play();
-		play.Server.Accounts.Add(new ValtelorServer.Account { Id = 2001, Email = "bob@example.org", Password = "secret1", Display = "Bob" });
+		play.Member();
 		play.Do("click SignInMenuButton", "type email bob@example.org", "type password secret1", "click sign in", "wait 3");
-		play.Do("click PlayMenuButton", "click LevelTitle", "pick 4 0", "click play", "wait 6");
+		string screen = play.Do("click PlayMenuButton", "click LevelTitle");
+		Assert.Contains("window \"Schoolyard\"", screen);
+		Assert.Contains("grid \"1|lock|lock\"", screen);
+		Assert.Contains("\"First Drop\"", play.Do("pick 4 0"));
+		Assert.Equal(1, MenuManager.Instance.PackId);
+		play.Do("click play", "wait 6");
 		Assert.Equal("First Drop", MenuManager.Instance.ActiveLevel.LevelName);
 
 		Vector3 place = OnScreen(GameObject.Find("StartPoint")) + new Vector3(0f, -200f, 0f);
 		play.Do(Mouse("down", ToolSlot(1)), Mouse("move", place), Mouse("up", place), "wait 1");
 		Vector3 placed = GameObject.Find("FulcrumTool").transform.position;
 		Launch(play, 0f, 4.67f);
-		string screen = play.Do("wait 4");
+		screen = play.Do("wait 4");
 		Assert.Contains("Good job! Play the next level!", screen);
 		Assert.Contains("\"" + PlayerPrefs.GetInt("CurrentScore") + "\"", screen);
 		Assert.Equal(placed, GameObject.Find("FulcrumTool").transform.position);

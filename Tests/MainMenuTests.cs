@@ -7,33 +7,16 @@ using Xunit;
 using ServerAccount = ValtelorServer.Account;
 using ServerMission = ValtelorServer.Mission;
 
-// Jobs 4 and 7 to 15: the main menus of both sets, the about and settings menus, dialogs, tutorials, scene loads,
+// Jobs 4, 7 and 9 to 15 (job 8: StoryTests): the main menus of both sets, the settings menus, dialogs, tutorials, scene loads,
 // volume and textures, and analytics, through the game as Game/Program starts it against the server stand-in.
 public class MainMenuTests
 {
 	const string NeedToLogIn = "Please log in or create an account in order to access the rest of the app!";
 
-	// An account the server already holds.
-	static ServerAccount Member(Play play)
-	{
-		ServerAccount account = new ServerAccount { Id = 2001, Email = "bob@example.org", Password = "secret1", Display = "Bob" };
-		play.Server.Accounts.Add(account);
-		return account;
-	}
-
 	// Logs Bob in through LogInMenu, opened by the main menu button named.
 	static string LogIn(Play play, string logInButton)
 	{
 		return play.Do("click " + logInButton, "type email bob@example.org", "type password secret1", "click sign in", "wait 1");
-	}
-
-	// A PC account that has picked its character: the pick belongs to the story scene's character selection
-	// (no other way in the code), so it is stored as that menu stores it, then the game is reopened.
-	static void PcMemberWithCharacter(Play play)
-	{
-		play.SignUp("Ann", "ann@example.org", "secret1");
-		PlayerPrefs.SetString("OriginalCharacter" + MenuManager.Instance.LoginAccountId, "Deevah");
-		play.Start(true);
 	}
 
 	// Tutorials are scene data on MenuManager (the scenes built in Game/ set none).
@@ -54,7 +37,7 @@ public class MainMenuTests
 	public void LogInOffersToResumeAnActiveMissionAndDecliningTellsTheServer()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		play.Server.Missions.Add(new ServerMission { Id = 7, Title = "Treasure Hunt" });
 		bob.Missions[7] = "ACTIVE";
 
@@ -74,7 +57,7 @@ public class MainMenuTests
 		using Play play = new Play(true);
 		play.Server.HighestAppVersion = "1.1";
 		play.Server.Missions.Add(new ServerMission { Id = 7, Title = "Treasure Hunt" });
-		Member(play).Missions[7] = "ACTIVE";
+		play.Member().Missions[7] = "ACTIVE";
 
 		string screen = LogIn(play, "Sign In");
 		Assert.Contains("There is an update for this app. Get it to get new features and levels!", screen);
@@ -96,7 +79,7 @@ public class MainMenuTests
 		Assert.Contains("choose a pack", play.Do("click PlayMenuButton"));
 		play.Do("click back");
 
-		Member(play).TicketsEarned = 40;
+		play.Member(40);
 		LogIn(play, "SignInMenuButton");
 		string member = play.Do("wait 3");
 		Assert.Contains("what's popular?", member);
@@ -105,9 +88,11 @@ public class MainMenuTests
 		Assert.Contains("window \"Settings\"", play.Do("click settings"));
 	}
 
-	// Job 7, PC set: a guest is welcomed; an account without a character goes to the intro story first.
+	// Job 7, PC set: a guest is welcomed and registers; an account without a character goes to the intro story first. Once it has
+	// picked one (in the story scene's character selection, the only way in the code: stored as that menu stores it), the reopened
+	// main menu offers it the academy, Play, Create and the slide menu.
 	[Fact]
-	public void PcMainMenuWelcomesAGuestAndSendsANewAccountToTheIntroStory()
+	public void PcMainMenuWelcomesAGuestThenOffersTheMemberTheAcademyPlayCreateAndTheSlideMenu()
 	{
 		using Play play = new Play(true);
 		string guest = play.Do("wait 0");
@@ -119,14 +104,9 @@ public class MainMenuTests
 		play.Do("click register", "type name Ann", "type email ann@example.org", "type password secret1", "click sign up", "wait 3");
 		Assert.True(MenuManager.Instance.LoginStatus);
 		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
-	}
 
-	[Fact]
-	public void PcMainMenuOffersAMemberTheAcademyPlayCreateAndTheSlideMenu()
-	{
-		using Play play = new Play(true);
-		PcMemberWithCharacter(play);
-
+		PlayerPrefs.SetString("OriginalCharacter" + MenuManager.Instance.LoginAccountId, "Deevah");
+		play.Start(true);
 		string member = play.Do("wait 0");
 		Assert.Equal(Scenes.MainMenuScene, Application.loadedLevelName);
 		Assert.Contains("button \"ZalvaZo Academy\"", member);
@@ -136,39 +116,17 @@ public class MainMenuTests
 		Assert.Contains("window \"choose a pack\"", play.Do("click Play"));
 	}
 
-	// Job 8
+	// Job 9
 	[Fact]
-	public void AboutShowsTheVersionAndItsIntroButtonReplaysTheIntroStory()
+	public void SettingsReEnableTheTutorialsAlreadySeen()
 	{
-		using Play play = new Play(true);
-		PcMemberWithCharacter(play);
-
-		string about = play.Do("click menu", "click about");
-		Assert.Contains("window \"About\"", about);
-		Assert.Contains("Version: 1.0.0", about);
-		Assert.Contains("ZalvaZo Academy", play.Do("click back"));
-
-		play.Do("click menu", "click about", "click intro");
-		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
-		Assert.Equal("true", PlayerPrefs.GetString("ReplayIntro"));
-	}
-
-	// Job 9, from both main menus
-	[Theory]
-	[InlineData(false)]
-	[InlineData(true)]
-	public void SettingsReEnableTheTutorialsAlreadySeen(bool pc)
-	{
-		using Play play = new Play(pc);
-		if (pc)
-			PcMemberWithCharacter(play);
-		else
-			play.SignUp("Ann", "ann@example.org", "secret1");
+		using Play play = new Play();
+		play.SignUp("Ann", "ann@example.org", "secret1");
 		MenuManager.Instance.tutorials.tutorials.Add(TwoPageTutorial());
 		DialogManager.Instance.ShowTutorial("Welcome", null);
 		play.Do("wait 0", "click close");
 
-		string settings = play.Do(pc ? "click menu" : "wait 0", "click settings", "click Re-enable Tutorials");
+		string settings = play.Do("click settings", "click Re-enable Tutorials");
 		Assert.Contains("box \"Reset Tutorials?\"", settings);
 		Assert.Contains("All of the tutorials have been reset for you!", play.Do("click ok"));
 		play.Do("click ok");

@@ -5,18 +5,10 @@ using Valtelor;
 using Xunit;
 using ServerAccount = ValtelorServer.Account;
 
-// Jobs 16 to 18, 24, 26, 29 to 32 and 50 to 53: packs, levels, saving and publishing, missions, rewards and the shop,
+// Jobs 16 (PC), 17, 24, 26, 29 to 32 and 50 to 53 (jobs 16 and 18 on the mobile menus: GameplayTests): packs, levels, saving and publishing, missions, rewards and the shop,
 // through the game as Game/Program starts it against the server stand-in.
 public class PackTests
 {
-	// An account the server already holds, with tickets earned.
-	static ServerAccount Member(Play play, double tickets = 0)
-	{
-		ServerAccount account = new ServerAccount { Id = 2001, Email = "bob@example.org", Password = "secret1", Display = "Bob", TicketsEarned = tickets };
-		play.Server.Accounts.Add(account);
-		return account;
-	}
-
 	// Cat, a friend of Bob's.
 	static ServerAccount Friend(Play play, ServerAccount bob)
 	{
@@ -35,45 +27,12 @@ public class PackTests
 		return play.Do("click " + (pc ? "login" : "SignInMenuButton"), "type email bob@example.org", "type password secret1", "click sign in", "wait 3");
 	}
 
-	// Job 16, 18: a pack, then a level of it, then its preview, whose play loads the game scene with the level.
-	[Fact]
-	public void ChoosingAPackThenALevelPreviewsItAndPlaysIt()
-	{
-		using Play play = new Play();
-		Member(play);
-		LogIn(play);
-
-		string screen = play.Do("click PlayMenuButton", "click LevelTitle");
-		Assert.Contains("window \"Schoolyard\"", screen);
-		Assert.Contains("grid \"1|lock|lock\"", screen);
-		Assert.Contains("\"First Drop\"", play.Do("pick 4 0"));
-		Assert.Equal(1, MenuManager.Instance.PackId);
-
-		play.Do("click play", "wait 1");
-		Assert.Equal(Scenes.GameScene, Application.loadedLevelName);
-		Assert.Equal("First Drop", MenuManager.Instance.ActiveLevel.LevelName);
-	}
-
-	// Job 16 (PC): the unlocked pack opens its levels.
-	[Fact]
-	public void OnThePcAnUnlockedPackOpensItsLevels()
-	{
-		using Play play = new Play(true);
-		Member(play);
-		LogIn(play, true);
-
-		string screen = play.Do("click Play");
-		Assert.Contains("Tap on one of the unlocked packs to play!", screen);
-		Assert.Contains("finish 3 levels", screen);
-		Assert.Contains("window \"Schoolyard\"", play.Do("click ScrollViewItem"));
-	}
-
 	// Jobs 26 and 24: the preview flags the level; once played and won, the winner dialog likes it.
 	[Fact]
 	public void APreviewedLevelIsFlaggedThenLikedOnceWon()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		LogIn(play);
 		play.Do("click PlayMenuButton", "click LevelTitle", "pick 4 0");
 
@@ -93,7 +52,7 @@ public class PackTests
 	public void UnlockingALockedPackSpendsItsTickets()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play, 5);
+		ServerAccount bob = play.Member(5);
 		LogIn(play);
 
 		string screen = play.Do("click PlayMenuButton", "click 3 Tickets");
@@ -105,29 +64,32 @@ public class PackTests
 		Assert.Contains("window \"Hallway\"", play.Do("click " + RowButton(screen, "Hallway")));
 	}
 
-	// Job 17 (PC): the first packs open by levels finished; those after the sixth are bought with tickets.
+	// Jobs 16 and 17 (PC): the first packs open by levels finished, an unlocked one opens its levels; those after the sixth are bought with tickets.
 	[Fact]
-	public void OnThePcAPackAfterTheSixthIsBoughtWithTickets()
+	public void OnThePcAPackAfterTheSixthIsBoughtWithTicketsAndAnUnlockedOneOpensItsLevels()
 	{
 		using Play play = new Play(true);
 		for (int id = 3; id <= 7; id++)
 			play.Server.Packs.Add(new ValtelorServer.Pack { Id = id, Name = "Pack " + id, Type = "BUILTIN", Cost = id == 7 ? 4 : 0 });
-		ServerAccount bob = Member(play, 5);
+		ServerAccount bob = play.Member(5);
 		LogIn(play, true);
 
 		string screen = play.Do("click Play");
+		Assert.Contains("Tap on one of the unlocked packs to play!", screen);
+		Assert.Contains("finish 3 levels", screen);
 		Assert.Contains("costs 4 tokens", screen);
 		Assert.Contains("would you like to use 4 tickets to get this pack?", play.Do("click " + RowButton(screen, "costs 4 tokens", true)));
 		play.Do("click ok", "wait 1");
 		Assert.Contains(7, bob.PacksRedeemed);
 		Assert.Equal(1, bob.TicketsAvailable);
+		Assert.Contains("window \"Schoolyard\"", play.Do("click ScrollViewItem"));
 	}
 
 	[Fact]
 	public void WithTooFewTicketsThePackOffersTicketsWhichTheStoreDoesNotSell()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play, 2);
+		ServerAccount bob = play.Member(2);
 		LogIn(play);
 
 		string screen = play.Do("click PlayMenuButton", "click 3 Tickets", "click ok");
@@ -146,7 +108,7 @@ public class PackTests
 	public void ANewLevelIsSavedOnlineAndListedUnderMyLevels()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		LogIn(play);
 		Assert.Contains("window \"my levels\"", play.Do("click CreatorMenuButton"));
 		NewLevel(play);
@@ -165,7 +127,7 @@ public class PackTests
 	public void OfflineANewLevelIsSavedOnTheDevice()
 	{
 		using Play play = new Play();
-		Member(play);
+		play.Member();
 		LogIn(play);
 		play.Do("click CreatorMenuButton");
 		NewLevel(play);
@@ -181,7 +143,7 @@ public class PackTests
 	public void ASolvedLevelIsPublishedToEveryoneAndAFriendWithItsScreenshot()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		ServerAccount cat = Friend(play, bob);
 		LogIn(play);
 		play.Do("click CreatorMenuButton");
@@ -211,18 +173,18 @@ public class PackTests
 		Assert.Contains("window \"my levels\"", play.Do("click no", "wait 1"));
 	}
 
-	// Job 31 (mobile audience menu, which nothing opens by name): a saved level shared with a friend only stays off the community.
+	// Job 31 (mobile audience menu, which nothing opens by name): a new level shared with a friend only stays off the community.
 	[Fact]
 	public void OnTheMobileAudienceMenuALevelIsSharedWithAFriendOnly()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		ServerAccount cat = Friend(play, bob);
 		LogIn(play);
-		play.Do("click CreatorMenuButton");
-		NewLevel(play);
-		SaveLevel(play);
-		play.Do("click ok", "click pause", "click menu", "wait 1");
+		// a new level, as the editor hands it over
+		MenuManager.Instance.PackId = -1;
+		MenuManager.Instance.LevelId = 0;
+		MenuManager.Instance.levelToPreview = new DefaultGameLevel { levelName = "Big Drop", levelDescription = "Drop it big.", levelData = play.Server.Packs[0].Levels[0].GameData };
 
 		MenuManager.Instance.ActivateMenu("UserAudienceMenu");
 		string screen = play.Do("wait 0", "click my friends");
@@ -238,7 +200,7 @@ public class PackTests
 	public void AMissionIsSharedWithAFriend()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		ServerAccount cat = Friend(play, bob);
 		ValtelorServer.Mission mission = new ValtelorServer.Mission { Id = 50, OwnerId = bob.Id, Title = "Bob's Week" };
 		mission.Packs.Add(play.Server.Packs[0]);
@@ -260,7 +222,7 @@ public class PackTests
 	public void AMissionIsAcceptedPreviewedAndPlayed()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		LogIn(play);
 
 		string screen = play.Do("click missions", "wait 1");
@@ -283,7 +245,7 @@ public class PackTests
 	public void OnThePcAMissionIsAcceptedThenQuit()
 	{
 		using Play play = new Play(true);
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		LogIn(play, true);
 
 		play.Do("click menu", "click missions", "click Accept", "wait 1");
@@ -299,7 +261,7 @@ public class PackTests
 	public void RewardsShowTheWalletsOffersAndDiscardOne()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		bob.Wallet.Add(new ValtelorServer.Offer { TransactionId = 9, Reward = play.Server.FindMission(1).Rewards[0] });
 		LogIn(play);
 
@@ -325,7 +287,7 @@ public class PackTests
 		try
 		{
 			using Play play = new Play();
-			ServerAccount bob = Member(play);
+			ServerAccount bob = play.Member();
 			LogIn(play);
 
 			play.Do("click shop", "wait 4");
@@ -345,7 +307,7 @@ public class PackTests
 	public void RedeemingAShopItemGivesItOnce()
 	{
 		using Play play = new Play();
-		ServerAccount bob = Member(play);
+		ServerAccount bob = play.Member();
 		LogIn(play);
 
 		string screen = play.Do("click shop", "wait 4", "click Items");

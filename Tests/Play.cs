@@ -41,6 +41,14 @@ public class Play : IDisposable
 		return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
 	}
 
+	// Bob, an account the server already holds, with the tickets given.
+	public ValtelorServer.Account Member(double tickets = 0)
+	{
+		ValtelorServer.Account bob = new ValtelorServer.Account { Id = 2001, Email = "bob@example.org", Password = "secret1", Display = "Bob", TicketsEarned = tickets };
+		Server.Accounts.Add(bob);
+		return bob;
+	}
+
 	// Signs up through SignUpMenu from the main menu, which also logs in.
 	public string SignUp(string name, string email, string password)
 	{

@@ -3,7 +3,7 @@ using Game;
 using UnityEngine;
 using Xunit;
 
-// Jobs 55 and 56, and the intro replay of job 8: the stories of the StoryScene on the PC menus.
+// Jobs 55 and 56, and job 8 (the about menu and its intro replay): the stories of the StoryScene on the PC menus.
 public class StoryTests
 {
 	[Fact]
@@ -35,7 +35,10 @@ public class StoryTests
 		play.Start(true);
 		Assert.Contains("\"Play\"", play.Do("wait 1"));
 
-		Assert.Contains("The legendary Book of Dreams.", play.Do("click menu", "click about", "click intro"));
+		string about = play.Do("click menu", "click about");
+		Assert.Contains("window \"About\"", about);
+		Assert.Contains("Version: 1.0.0", about);
+		Assert.Contains("The legendary Book of Dreams.", play.Do("click intro"));
 		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
 		Assert.DoesNotContain("Choose Character", play.Do("wait 40"));
 		string screen = play.Do("wait 19");

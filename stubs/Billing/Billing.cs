@@ -23,6 +23,7 @@ public static class AmazonIAPManager
 	// Never raised: the item data request always answers.
 	public static event Action itemDataRequestFailedEvent;
 	public static event Action<string> purchaseFailedEvent;
+	// Never raised: no test buys through the Amazon store.
 	public static event Action<AmazonReceipt> purchaseSuccessfulEvent;
 
 	internal static void ItemDataRequestFinished(List<string> unavailableSkus, List<AmazonItem> items)
@@ -36,19 +37,10 @@ public static class AmazonIAPManager
 		if (purchaseFailedEvent != null)
 			purchaseFailedEvent(sku);
 	}
-
-	internal static void PurchaseSuccessful(AmazonReceipt receipt)
-	{
-		if (purchaseSuccessfulEvent != null)
-			purchaseSuccessfulEvent(receipt);
-	}
 }
 
 public static class AmazonIAP
 {
-	// Test-only: when a test sets it, purchases succeed. The game never sets it.
-	public static bool TestPurchasesSucceed;
-
 	// Answers at once with one blank item (sku only) for each sku asked.
 	public static void initiateItemDataRequest(string[] skus)
 	{
@@ -58,13 +50,10 @@ public static class AmazonIAP
 		AmazonIAPManager.ItemDataRequestFinished(new List<string>(), items);
 	}
 
-	// Fails at once, unless a test set TestPurchasesSucceed.
+	// Fails at once.
 	public static void initiatePurchaseRequest(string sku)
 	{
-		if (TestPurchasesSucceed)
-			AmazonIAPManager.PurchaseSuccessful(new AmazonReceipt { sku = sku });
-		else
-			AmazonIAPManager.PurchaseFailed(sku);
+		AmazonIAPManager.PurchaseFailed(sku);
 	}
 }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 		static int pendingLevel = -1;
 		static AsyncOperation pendingOperation;
 		static string dataPath;
-		internal static readonly List<string> openedUrls = new List<string>();
 
 		internal static string DefaultDataPath
 		{
@@ -55,19 +54,6 @@ namespace UnityEngine
 			get { return (NetworkReachability)2; }
 		}
 
-		public static void LoadLevel(int index)
-		{
-			if (index < 0 || index >= sceneNames.Count)
-			{
-				Debug.LogError("Level with index " + index + " couldn't be loaded because it has not been added to the build settings.");
-				return;
-			}
-			if (Host.InFrame)
-				pendingLevel = index;
-			else
-				Load(index);
-		}
-
 		public static void LoadLevel(string name)
 		{
 			int index = sceneNames.IndexOf(name);
@@ -76,7 +62,10 @@ namespace UnityEngine
 				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 				return;
 			}
-			LoadLevel(index);
+			if (Host.InFrame)
+				pendingLevel = index;
+			else
+				Load(index);
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)
@@ -127,7 +116,6 @@ namespace UnityEngine
 
 		public static void OpenURL(string url)
 		{
-			openedUrls.Add(url);
 			Host.Output.WriteLine("open url " + url);
 		}
 
@@ -150,7 +138,6 @@ namespace UnityEngine
 			loadedName = "";
 			pendingLevel = -1;
 			pendingOperation = null;
-			openedUrls.Clear();
 		}
 	}
 

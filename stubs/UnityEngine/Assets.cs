@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: renderers, materials, meshes, textures (blank), fonts, sounds (recorded, not played) and other assets. Not Unity's code.
+// Stand-in of the Unity engine: renderers, materials, meshes, textures (blank), fonts, sounds (not played) and other assets. Not Unity's code.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +35,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
 			Renderer r = (Renderer)source;
 			enabled = r.enabled;
@@ -83,7 +83,7 @@ namespace UnityEngine
 			set { current = value; }
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
 			current = ((MeshFilter)source).current;
 		}
@@ -254,34 +254,27 @@ namespace UnityEngine
 		}
 	}
 
-	// Nothing is heard: what is played is recorded.
+	// Nothing is heard.
 	public class AudioSource : Behaviour
 	{
-		internal readonly List<AudioClip> played = new List<AudioClip>();
-		internal bool isPlaying;
-
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
 
 		public void Play()
 		{
-			played.Add(clip);
-			isPlaying = true;
 		}
 
 		public void PlayOneShot(AudioClip clip)
 		{
-			played.Add(clip);
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
-			base.CopyFrom(source, map);
+			base.CopyFrom(source);
 			AudioSource a = (AudioSource)source;
 			clip = a.clip;
 			volume = a.volume;

@@ -6,16 +6,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal Type[] types;
-
 		public RequireComponent(Type requiredComponent)
 		{
-			types = new Type[] { requiredComponent };
 		}
 
 		public RequireComponent(Type requiredComponent, Type requiredComponent2)
 		{
-			types = new Type[] { requiredComponent, requiredComponent2 };
 		}
 	}
 

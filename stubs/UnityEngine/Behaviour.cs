@@ -36,7 +36,7 @@ namespace UnityEngine
 				Messages.Call(b, live ? "OnEnable" : "OnDisable");
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
 			enabledFlag = ((Behaviour)source).enabledFlag;
 		}

@@ -1,6 +1,4 @@
 // Stand-in of the Unity engine: Camera, an orthographic mapping between screen pixels and the world around it. Not Unity's code.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class Camera : Behaviour
@@ -67,9 +65,9 @@ namespace UnityEngine
 		{
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
-			base.CopyFrom(source, map);
+			base.CopyFrom(source);
 			targetTexture = ((Camera)source).targetTexture;
 		}
 	}

@@ -1,6 +1,4 @@
 // Stand-in of the Unity engine: Component, a part of a GameObject. Not Unity's code.
-using System.Collections.Generic;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -65,16 +63,8 @@ namespace UnityEngine
 		}
 
 		// Instantiate: engine components copy their own state here (scripts are copied by the serializer).
-		internal virtual void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal virtual void CopyFrom(Component source)
 		{
-		}
-
-		internal static Object Mapped(Object o, Dictionary<Object, Object> map)
-		{
-			Object mapped;
-			if (!ReferenceEquals(o, null) && map.TryGetValue(o, out mapped))
-				return mapped;
-			return o;
 		}
 	}
 }

@@ -99,14 +99,8 @@ namespace UnityEngine
 		{
 			foreach (Coroutine c in running.ToArray())
 			{
-				if (c.done)
-					continue;
-				if (c.owner.destroyed || !c.owner.gameObject.activeSelf)
-				{
-					Finish(c);
-					continue;
-				}
-				if (!Ready(c, endOfFramePhase))
+				// A destroyed or deactivated owner's coroutines were stopped then (Scene).
+				if (c.done || !Ready(c, endOfFramePhase))
 					continue;
 				c.waitFor = null;
 				c.endOfFrame = false;

@@ -57,7 +57,7 @@ namespace UnityEngine
 
 		public static void Label(Rect position, string text, GUIStyle style)
 		{
-			GuiScreen.Label(position, text, null, null, style);
+			GuiScreen.Label(position, text, null, null);
 		}
 
 		public static void Label(Rect position, Texture image)
@@ -67,12 +67,12 @@ namespace UnityEngine
 
 		public static void Label(Rect position, Texture image, GUIStyle style)
 		{
-			GuiScreen.Label(position, null, image, null, style);
+			GuiScreen.Label(position, null, image, null);
 		}
 
 		public static void Label(Rect position, GUIContent content, GUIStyle style)
 		{
-			GuiScreen.Label(position, content.text, content.image, content.tooltip, style);
+			GuiScreen.Label(position, content.text, content.image, content.tooltip);
 		}
 
 		public static bool Button(Rect position, string text)
@@ -157,18 +157,13 @@ namespace UnityEngine
 
 		public static int SelectionGrid(Rect position, int selected, GUIContent[] contents, int xCount, GUIStyle style)
 		{
-			return GuiScreen.Grid(position, selected, contents, xCount, style);
+			return GuiScreen.Grid(position, selected, contents, xCount);
 		}
 
 		// Not listed and not driven by typed commands: the value stays.
 		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue)
 		{
 			return value;
-		}
-
-		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
-		{
-			return GuiScreen.Window(id, clientRect, func, text, null, null);
 		}
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)
@@ -181,14 +176,13 @@ namespace UnityEngine
 			return GuiScreen.Window(id, clientRect, func, content.text, content.image, style);
 		}
 
+		// The screen lists windows in draw order: none is brought forward or back.
 		public static void BringWindowToFront(int windowID)
 		{
-			GuiScreen.frontWindow = windowID;
 		}
 
 		public static void BringWindowToBack(int windowID)
 		{
-			GuiScreen.backWindow = windowID;
 		}
 
 		public static void BeginGroup(Rect position)
@@ -220,12 +214,6 @@ namespace UnityEngine
 			GuiScreen.PopClip();
 		}
 
-		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
-		{
-			GuiScreen.PushClip(position, scrollPosition);
-			return scrollPosition;
-		}
-
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
 		{
 			GuiScreen.PushClip(position, scrollPosition);
@@ -248,9 +236,9 @@ namespace UnityEngine
 			GuiScreen.SetNextControlName(name);
 		}
 
+		// Typed text names its field, so no control needs the focus.
 		public static void FocusControl(string name)
 		{
-			GuiScreen.focusedControl = name;
 		}
 	}
 }

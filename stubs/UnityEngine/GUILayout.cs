@@ -35,12 +35,12 @@ namespace UnityEngine
 
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options)
 		{
-			GuiScreen.Label(Next(text, null, style, options), text, null, null, style);
+			GuiScreen.Label(Next(text, null, style, options), text, null, null);
 		}
 
 		public static void Label(Texture image, GUIStyle style, params GUILayoutOption[] options)
 		{
-			GuiScreen.Label(Next(null, image, style, options), null, image, null, style);
+			GuiScreen.Label(Next(null, image, style, options), null, image, null);
 		}
 
 		public static bool Button(string text, params GUILayoutOption[] options)
@@ -137,11 +137,6 @@ namespace UnityEngine
 		public static void EndArea()
 		{
 			GuiScreen.PopClip();
-		}
-
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
-		{
-			return BeginScrollView(scrollPosition, false, false, GUI.skin.horizontalScrollbar, GUIStyle.none, options);
 		}
 
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar, params GUILayoutOption[] options)

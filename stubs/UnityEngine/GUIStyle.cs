@@ -183,10 +183,6 @@ namespace UnityEngine
 		internal Texture image;
 		internal string tooltip;
 
-		internal GUIContent() : this("", null, "")
-		{
-		}
-
 		public GUIContent(string text) : this(text, null, "")
 		{
 		}

@@ -13,10 +13,6 @@ namespace UnityEngine
 		string objectTag = "Untagged";
 		readonly Transform ownTransform;
 
-		public GameObject() : this("New Game Object")
-		{
-		}
-
 		public GameObject(string name)
 		{
 			this.name = name;

@@ -31,11 +31,8 @@ namespace UnityEngine
 			internal List<LayoutGroup> groups = new List<LayoutGroup>();
 		}
 
-		enum Act { Click, Pick, Type }
-
 		sealed class Pending
 		{
-			internal Act act;
 			internal string kind;
 			internal string text;
 			internal int occurrence;
@@ -51,9 +48,6 @@ namespace UnityEngine
 		static string screenText = "";
 		static string nextControlName;
 		internal static string tooltip = "";
-		internal static string focusedControl = "";
-		internal static int frontWindow = -1;
-		internal static int backWindow = -1;
 
 		internal static string Text
 		{
@@ -91,9 +85,6 @@ namespace UnityEngine
 			screenText = "";
 			nextControlName = null;
 			tooltip = "";
-			focusedControl = "";
-			frontWindow = -1;
-			backWindow = -1;
 			GUI.ResetState();
 			Input.Reset();
 		}
@@ -120,7 +111,7 @@ namespace UnityEngine
 			Line line = Find(target, new[] { "button", "toggle" }, new[] { "window" });
 			if (line == null)
 				return false;
-			Queue(line, Act.Click, 0, null);
+			Queue(line, 0, null);
 			Input.Press(line.area.x + line.area.width / 2f, line.area.y + line.area.height / 2f);
 			return true;
 		}
@@ -131,7 +122,7 @@ namespace UnityEngine
 			Line line = shown.Find(l => l.number == n);
 			if (line == null || line.kind != "grid" || k < 0 || k >= line.count)
 				return false;
-			Queue(line, Act.Pick, k, null);
+			Queue(line, k, null);
 			int columns = Math.Max(1, line.columns);
 			int rows = Math.Max(1, (line.count + columns - 1) / columns);
 			float w = line.area.width / columns;
@@ -146,7 +137,7 @@ namespace UnityEngine
 			Line line = Find(target, new[] { "text", "password" });
 			if (line == null)
 				return false;
-			Queue(line, Act.Type, 0, text ?? "");
+			Queue(line, 0, text ?? "");
 			return true;
 		}
 
@@ -186,10 +177,9 @@ namespace UnityEngine
 			return Short(s).Trim().TrimEnd(':').Trim().ToLowerInvariant();
 		}
 
-		static void Queue(Line line, Act act, int option, string typed)
+		static void Queue(Line line, int option, string typed)
 		{
 			Pending p = new Pending();
-			p.act = act;
 			p.kind = line.kind;
 			p.text = line.text;
 			p.option = option;
@@ -327,7 +317,7 @@ namespace UnityEngine
 		}
 
 		// A label with no text and no image (a layout spacer) is not listed; an image-only label is a texture.
-		internal static void Label(Rect rect, string text, Texture image, string tip, GUIStyle style)
+		internal static void Label(Rect rect, string text, Texture image, string tip)
 		{
 			if (!string.IsNullOrEmpty(text))
 				Add("label", text, null, ToScreen(rect), tip);
@@ -371,7 +361,7 @@ namespace UnityEngine
 			return value;
 		}
 
-		internal static int Grid(Rect rect, int selected, GUIContent[] contents, int xCount, GUIStyle style)
+		internal static int Grid(Rect rect, int selected, GUIContent[] contents, int xCount)
 		{
 			int count = contents == null ? 0 : contents.Length;
 			string[] captions = new string[count];

@@ -67,7 +67,7 @@ namespace UnityEngine
 		}
 
 		// One frame of the player loop.
-		public static void Frame()
+		static void Frame()
 		{
 			InFrame = true;
 			try
@@ -112,22 +112,20 @@ namespace UnityEngine
 			}
 		}
 
+		// Start first for a behaviour that went live earlier in this frame.
 		static void Send(MonoBehaviour b, string message)
 		{
-			if (b.destroyed || !b.isLive)
-				return;
 			b.EnsureStarted();
 			if (!b.destroyed && b.isLive)
 				Messages.Call(b, message);
 		}
 
-		// Runs the frames of that much game time (at least one); returns how many.
-		public static int RunFrames(float seconds)
+		// Runs the frames of that much game time (at least one).
+		static void RunFrames(float seconds)
 		{
 			int frames = Math.Max(1, (int)Math.Ceiling(seconds / Time.FrameSeconds - 1e-4));
 			for (int i = 0; i < frames; i++)
 				Frame();
-			return frames;
 		}
 
 		// At least two frames, and on while a web request was started in the last three frames.

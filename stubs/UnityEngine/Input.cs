@@ -248,12 +248,9 @@ namespace UnityEngine
 
 	public static class GUIUtility
 	{
+		// The text screen lists controls unturned, so the GUI matrix is left as it is.
 		public static void RotateAroundPivot(float angle, Vector2 pivotPoint)
 		{
-			Matrix4x4 toPivot = Matrix4x4.TRS(new Vector3(pivotPoint.x, pivotPoint.y, 0f), Quaternion.identity, Vector3.one);
-			Matrix4x4 rotate = Matrix4x4.TRS(Vector3.zero, Quaternion.AngleAxis(angle, Vector3.forward), Vector3.one);
-			Matrix4x4 back = Matrix4x4.TRS(new Vector3(-pivotPoint.x, -pivotPoint.y, 0f), Quaternion.identity, Vector3.one);
-			GUI.matrix = Matrix4x4.Multiply(Matrix4x4.Multiply(Matrix4x4.Multiply(toPivot, rotate), back), GUI.matrix);
 		}
 	}
 

@@ -317,11 +317,6 @@ namespace UnityEngine
 				d = 0.0;
 			return (float)d;
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		}
 	}
 
 	public struct Rect
@@ -391,11 +386,6 @@ namespace UnityEngine
 		{
 			return !(a == b);
 		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-		}
 	}
 
 	public struct Color
@@ -424,27 +414,21 @@ namespace UnityEngine
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
 		public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
-	// Row-major 4x4: m[row, column]; points are column vectors (M * p).
+	// Row-major: mRC is row R, column C; points are column vectors (M * p). The bottom row is always 0 0 0 1, so it is not kept.
 	public struct Matrix4x4
 	{
 		internal float m00, m01, m02, m03;
 		internal float m10, m11, m12, m13;
 		internal float m20, m21, m22, m23;
-		internal float m30, m31, m32, m33;
 
 		public static Matrix4x4 identity
 		{
 			get
 			{
 				Matrix4x4 m = new Matrix4x4();
-				m.m00 = m.m11 = m.m22 = m.m33 = 1f;
+				m.m00 = m.m11 = m.m22 = 1f;
 				return m;
 			}
 		}
@@ -459,47 +443,6 @@ namespace UnityEngine
 			m.m00 = ax.x; m.m01 = ay.x; m.m02 = az.x; m.m03 = pos.x;
 			m.m10 = ax.y; m.m11 = ay.y; m.m12 = az.y; m.m13 = pos.y;
 			m.m20 = ax.z; m.m21 = ay.z; m.m22 = az.z; m.m23 = pos.z;
-			m.m33 = 1f;
-			return m;
-		}
-
-		internal float this[int row, int column]
-		{
-			get
-			{
-				switch (row * 4 + column)
-				{
-					case 0: return m00; case 1: return m01; case 2: return m02; case 3: return m03;
-					case 4: return m10; case 5: return m11; case 6: return m12; case 7: return m13;
-					case 8: return m20; case 9: return m21; case 10: return m22; case 11: return m23;
-					case 12: return m30; case 13: return m31; case 14: return m32; case 15: return m33;
-				}
-				throw new IndexOutOfRangeException();
-			}
-			set
-			{
-				switch (row * 4 + column)
-				{
-					case 0: m00 = value; break; case 1: m01 = value; break; case 2: m02 = value; break; case 3: m03 = value; break;
-					case 4: m10 = value; break; case 5: m11 = value; break; case 6: m12 = value; break; case 7: m13 = value; break;
-					case 8: m20 = value; break; case 9: m21 = value; break; case 10: m22 = value; break; case 11: m23 = value; break;
-					case 12: m30 = value; break; case 13: m31 = value; break; case 14: m32 = value; break; case 15: m33 = value; break;
-					default: throw new IndexOutOfRangeException();
-				}
-			}
-		}
-
-		internal static Matrix4x4 Multiply(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-				for (int c = 0; c < 4; c++)
-				{
-					float sum = 0f;
-					for (int k = 0; k < 4; k++)
-						sum += a[r, k] * b[k, c];
-					m[r, c] = sum;
-				}
 			return m;
 		}
 
@@ -528,12 +471,6 @@ namespace UnityEngine
 		internal Vector3 size { get { return halfSize * 2f; } }
 		internal Vector3 min { get { return center - halfSize; } }
 		internal Vector3 max { get { return center + halfSize; } }
-
-		internal bool Contains(Vector3 p)
-		{
-			Vector3 lo = min, hi = max;
-			return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z;
-		}
 
 		internal bool Intersects(Bounds other)
 		{
@@ -602,22 +539,15 @@ namespace UnityEngine
 			this.origin = origin;
 			this.direction = direction.normalized;
 		}
-
-		internal Vector3 GetPoint(float distance)
-		{
-			return origin + direction * distance;
-		}
 	}
 
 	public struct RaycastHit
 	{
 		Collider hitCollider;
-		internal float distance;
 
 		internal RaycastHit(Collider collider)
 		{
 			hitCollider = collider;
-			distance = 0f;
 		}
 
 		public Collider collider { get { return hitCollider; } }

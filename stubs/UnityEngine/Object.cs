@@ -151,7 +151,7 @@ namespace UnityEngine
 				if (from == null || from is Transform)
 					continue;
 				Component to = (Component)pair.Value;
-				to.CopyFrom(from, map);
+				to.CopyFrom(from);
 				if (to is MonoBehaviour)
 					Serializer.Copy(from, to, map);
 			}

@@ -33,7 +33,6 @@ namespace UnityEngine
 				{
 					best = d;
 					hitInfo = new RaycastHit(c);
-					hitInfo.distance = d;
 					hit = true;
 				}
 			}
@@ -48,11 +47,7 @@ namespace UnityEngine
 			{
 				float d;
 				if (c.bounds.Grown(radius).IntersectRay(ray, out d) && d <= distance)
-				{
-					RaycastHit h = new RaycastHit(c);
-					h.distance = d;
-					hits.Add(h);
-				}
+					hits.Add(new RaycastHit(c));
 			}
 			return hits.ToArray();
 		}
@@ -191,7 +186,7 @@ namespace UnityEngine
 				transform.rotation = Quaternion.Multiply(Quaternion.AngleAxis(turn * dt * Mathf.Rad2Deg, angularVelocity), transform.rotation);
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
 			Rigidbody r = (Rigidbody)source;
 			velocity = r.velocity;
@@ -251,7 +246,7 @@ namespace UnityEngine
 			return new Bounds(t.position, extents * 2f);
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
 			Collider c = (Collider)source;
 			enabled = c.enabled;
@@ -283,9 +278,9 @@ namespace UnityEngine
 			return new Bounds(transform.position, new Vector3(r, r, r));
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
-			base.CopyFrom(source, map);
+			base.CopyFrom(source);
 			radius = ((SphereCollider)source).radius;
 		}
 	}
@@ -311,9 +306,9 @@ namespace UnityEngine
 			return new Bounds((lo + hi) * 0.5f, hi - lo);
 		}
 
-		internal override void CopyFrom(Component source, Dictionary<Object, Object> map)
+		internal override void CopyFrom(Component source)
 		{
-			base.CopyFrom(source, map);
+			base.CopyFrom(source);
 			MeshCollider m = (MeshCollider)source;
 			convex = m.convex;
 			sharedMesh = m.sharedMesh;

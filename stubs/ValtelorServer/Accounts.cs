@@ -9,7 +9,7 @@ namespace ValtelorServer
 	{
 		public int Id;
 		public string Email, Password, Display;
-		public string FirstName = "", LastName = "", Gender = "", Age = "", LocationDisplay = "", ProfileImage = "", ZipCode = "";
+		public string FirstName = "", LastName = "", Gender = "", Age = "", LocationDisplay = "", ProfileImage = "";
 		public long AssetId;
 		public double Latitude, Longitude;
 		public double TicketsEarned, TicketsPurchased, TicketsUsed, Points;
@@ -30,8 +30,7 @@ namespace ValtelorServer
 
 	public class Analytic
 	{
-		public string DeviceId, Tag;
-		public int AccountId;
+		public string Tag;
 		public long CustomId;
 	}
 
@@ -109,12 +108,8 @@ namespace ValtelorServer
 			if (a == null || a.Password != password)
 				return Fail("Invalid email or password.");
 			Sessions[c["deviceId"]] = a.Id;
-			if (c.Double("latitude") != 0 || c.Double("longitude") != 0)
-			{
-				a.Latitude = c.Double("latitude");
-				a.Longitude = c.Double("longitude");
-			}
-			return Ok("account", AccountJson(a));
+			SetLocation(a, c);
+			return Ok("account", ProfileInfoJson(a));
 		}
 
 		object LogOut(Call c)
@@ -134,7 +129,7 @@ namespace ValtelorServer
 			bool all = groups.Count == 0;
 			Account owner = c.Long("ownerId") != 0 ? FindAccount(c.Long("ownerId")) : a;
 			bool profile = a != null && owner != null && (all || groups.Any(g => g.StartsWith("PROFILE")));
-			return Ok("profile", profile ? ProfileJson(owner, c) : null, "missions", List(AppMissions(a, c)), "messages", List(new object[0]));
+			return AppJson(profile ? ProfileJson(owner, c) : null, AppMissions(a, c), new object[0]);
 		}
 
 		object PurchaseList(Call c)
@@ -167,18 +162,12 @@ namespace ValtelorServer
 				a.Gender = c["gender"].ToUpperInvariant();
 			if (c.Long("age") > 0)
 				a.Age = c["age"];
-			if (c.Has("zipcode"))
-				a.ZipCode = c["zipcode"];
 			if (c.Long("assetId") > 0)
 			{
 				a.AssetId = c.Long("assetId");
 				a.ProfileImage = MediaUrl((int)a.AssetId);
 			}
-			if (c.Double("latitude") != 0 || c.Double("longitude") != 0)
-			{
-				a.Latitude = c.Double("latitude");
-				a.Longitude = c.Double("longitude");
-			}
+			SetLocation(a, c);
 			return ProfileInfoJson(a);
 		}
 
@@ -186,19 +175,22 @@ namespace ValtelorServer
 		{
 			if (c["tag"] == "")
 				return Fail("An analytic needs a tag.");
-			Account a = Caller(c);
-			Analytics.Add(new Analytic { DeviceId = c["deviceId"], Tag = c["tag"], AccountId = a != null ? a.Id : 0, CustomId = c.Has("customId") ? c.Long("customId") : long.MinValue });
+			Analytics.Add(new Analytic { Tag = c["tag"], CustomId = c.Has("customId") ? c.Long("customId") : long.MinValue });
 			Write("analytic " + c["tag"] + (c.Has("customId") ? " " + c["customId"] : ""));
 			return Ok();
 		}
 
-		// LogInResponse.account
-		static object AccountJson(Account a)
+		// The location the call sends (log in, profile edit); 0,0 is none.
+		static void SetLocation(Account a, Call c)
 		{
-			return J("accountId", a.Id, "username", a.Email, "display", a.Display, "profileImage", a.ProfileImage, "locationDisplay", a.LocationDisplay, "accountType", "MEMBER", "gender", a.Gender);
+			if (c.Double("latitude") != 0 || c.Double("longitude") != 0)
+			{
+				a.Latitude = c.Double("latitude");
+				a.Longitude = c.Double("longitude");
+			}
 		}
 
-		// ProfileInfo
+		// ProfileInfo (also LogInResponse.account)
 		static Dictionary<string, object> ProfileInfoJson(Account a)
 		{
 			return Ok("accountId", a.Id, "username", a.Email, "display", a.Display, "locationDisplay", a.LocationDisplay, "gender", a.Gender, "age", a.Age,

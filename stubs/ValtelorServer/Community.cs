@@ -47,7 +47,7 @@ namespace ValtelorServer
 		// Account id -> the friend requests it has sent (the INVITATIONS ranking).
 		public Dictionary<int, int> Invitations = new Dictionary<int, int>();
 		// Accounts this far apart (km) or closer are on each other's local leaderboard.
-		public double LocalRadiusKm = 100;
+		const double LocalRadiusKm = 100;
 		int nextLinkId = 1, nextGroupId = 1, nextCommentId = 1;
 
 		void MapCommunity()
@@ -192,14 +192,14 @@ namespace ValtelorServer
 
 		// ----- friends -----
 
-		// The caller and the account friendAccountId names, both there and not the same. Else the refusal.
-		object Pair(Call c, out Account me, out Account other)
+		// The caller and the account the field names, both there and not the same. Else the refusal.
+		object Pair(Call c, string field, out Account me, out Account other)
 		{
 			me = Caller(c);
 			other = null;
 			if (me == null)
 				return Fail("You are not logged in.");
-			other = FindAccount(c.Long("friendAccountId"));
+			other = FindAccount(c.Long(field));
 			if (other == null)
 				return Fail("No such account.");
 			if (other == me)
@@ -210,7 +210,7 @@ namespace ValtelorServer
 		object FriendRequest(Call c)
 		{
 			Account me, other;
-			object refusal = Pair(c, out me, out other);
+			object refusal = Pair(c, "friendAccountId", out me, out other);
 			if (refusal != null)
 				return refusal;
 			if (AreFriends(me, other))
@@ -230,7 +230,7 @@ namespace ValtelorServer
 		object FriendAccept(Call c)
 		{
 			Account me, other;
-			object refusal = Pair(c, out me, out other);
+			object refusal = Pair(c, "friendAccountId", out me, out other);
 			if (refusal != null)
 				return refusal;
 			Link back = FindLink(other, me);
@@ -245,7 +245,7 @@ namespace ValtelorServer
 		object FriendReject(Call c)
 		{
 			Account me, other;
-			object refusal = Pair(c, out me, out other);
+			object refusal = Pair(c, "friendAccountId", out me, out other);
 			if (refusal != null)
 				return refusal;
 			Link back = FindLink(other, me);
@@ -259,7 +259,7 @@ namespace ValtelorServer
 		object FriendRemove(Call c)
 		{
 			Account me, other;
-			object refusal = Pair(c, out me, out other);
+			object refusal = Pair(c, "friendAccountId", out me, out other);
 			if (refusal != null)
 				return refusal;
 			Link link = FindLink(me, other), back = FindLink(other, me);
@@ -277,14 +277,10 @@ namespace ValtelorServer
 		// Sets the caller's link to the account connectionAccountId names: the isFollowing, isBlocked, isTrusted fields it sends.
 		object ConnectionAdd(Call c)
 		{
-			Account me = Caller(c);
-			if (me == null)
-				return Fail("You are not logged in.");
-			Account other = FindAccount(c.Long("connectionAccountId"));
-			if (other == null)
-				return Fail("No such account.");
-			if (other == me)
-				return Fail("That is your own account.");
+			Account me, other;
+			object refusal = Pair(c, "connectionAccountId", out me, out other);
+			if (refusal != null)
+				return refusal;
 			if (c.Bool("isFollowing") && HasBlocked(other, me))
 				return Fail("You can't follow this user.");
 			Link link = FindLink(me, other, true);
@@ -300,14 +296,10 @@ namespace ValtelorServer
 		// blockFlagValue true blocks, false unblocks; removeFromGroupsIfBlocked takes the account out of the caller's groups.
 		object BlockAccount(Call c)
 		{
-			Account me = Caller(c);
-			if (me == null)
-				return Fail("You are not logged in.");
-			Account other = FindAccount(c.Long("accountIdBeingBlocked"));
-			if (other == null)
-				return Fail("No such account.");
-			if (other == me)
-				return Fail("You can't block yourself.");
+			Account me, other;
+			object refusal = Pair(c, "accountIdBeingBlocked", out me, out other);
+			if (refusal != null)
+				return refusal;
 			bool block = !c.Has("blockFlagValue") || c.Bool("blockFlagValue");
 			Link link = FindLink(me, other, true);
 			if (link.Blocked == block)
@@ -369,8 +361,7 @@ namespace ValtelorServer
 			List<object> groups = new List<object>();
 			if (own)
 			{
-				groups.Add(Ok("name", "Friends", "description", "", "connections", Friends(a).Select(f => ConnectionJson(a, f, FindLink(a, f))).ToList(), "thumbnailURL", "",
-					"groupPermissions", J("canViewProfileInfo", true, "canViewGameInfo", true, "canViewFriendInfo", true), "ownerId", a.Id, "connectionGroupId", 0, "groupType", "FRIENDS"));
+				groups.Add(GroupJson(new Group { OwnerId = a.Id, Name = "Friends", Members = Friends(a).Select(f => f.Id).ToList() }));
 				groups.AddRange(mine.Select(g => GroupJson(g)));
 			}
 			return J("groups", groups, "privateGroupCount", mine.Count, "itemCount", mine.Count + 1, "friendCount", Friends(a).Count(),
@@ -388,13 +379,14 @@ namespace ValtelorServer
 
 		// ----- groups -----
 
-		// ConnectionGroupResponse (a ConnectionGroupResponseJacked too): its members as connections of the owner.
+		// ConnectionGroupResponse (a ConnectionGroupResponseJacked too): its members as connections of the owner. Group 0 is the owner's friends (FRIENDS).
 		object GroupJson(Group g)
 		{
 			Account owner = FindAccount(g.OwnerId);
-			return Ok("name", g.Name, "description", g.Description, "connections", GroupMembers(g.Id).Select(m => ConnectionJson(owner, m, FindLink(owner, m))).ToList(), "thumbnailURL", "",
+			IEnumerable<Account> members = g.Members.Select(id => FindAccount(id)).Where(m => m != null);
+			return Ok("name", g.Name, "description", g.Description, "connections", members.Select(m => ConnectionJson(owner, m, FindLink(owner, m))).ToList(), "thumbnailURL", "",
 				"groupPermissions", J("canViewProfileInfo", g.CanViewProfileInfo, "canViewGameInfo", g.CanViewGameInfo, "canViewFriendInfo", g.CanViewFriendInfo),
-				"ownerId", g.OwnerId, "connectionGroupId", g.Id, "groupType", "PRIVATE");
+				"ownerId", g.OwnerId, "connectionGroupId", g.Id, "groupType", g.Id == 0 ? "FRIENDS" : "PRIVATE");
 		}
 
 		// GetGroupsResponse: the caller's private groups.

@@ -54,12 +54,8 @@ namespace ValtelorServer
 			}
 			Sessions[c["deviceId"]] = a.Id;
 			FacebookTokens[c["deviceId"]] = c["token"];
-			if (c.Double("latitude") != 0 || c.Double("longitude") != 0)
-			{
-				a.Latitude = c.Double("latitude");
-				a.Longitude = c.Double("longitude");
-			}
-			return Ok("account", AccountJson(a));
+			SetLocation(a, c);
+			return Ok("account", ProfileInfoJson(a));
 		}
 
 		// GetFBTokenResponse: the token the device logged in with and its user's name; an empty token when it has none.

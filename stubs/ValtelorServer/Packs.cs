@@ -575,8 +575,7 @@ namespace ValtelorServer
 			if (a == null)
 				return Fail("You are not logged in.");
 			long since = c.Long("addedSince");
-			List<object> missions = MissionsOf(a).Where(x => a.MissionTimes.GetValueOrDefault(x.Key.Id, x.Key.Created) > since).Select(x => MissionJson(x.Key, x.Value, a, c)).ToList();
-			return Ok("profile", null, "missions", List(missions), "messages", List(new object[0]));
+			return AppJson(null, MissionsOf(a).Where(x => a.MissionTimes.GetValueOrDefault(x.Key.Id, x.Key.Created) > since).Select(x => MissionJson(x.Key, x.Value, a, c)), new object[0]);
 		}
 
 		// status ACCEPTED, ACTIVE (the one mission played: any other active one goes back to accepted), QUIT, or COMPLETED once the caller has
@@ -619,7 +618,7 @@ namespace ValtelorServer
 			if (c.Has("returnAppResponse") && !c.Bool("returnAppResponse"))
 				return Ok();
 			string after = MissionStatusOf(a, m);
-			return Ok("profile", null, "missions", List(after != null ? new[] { MissionJson(m, after, a, c) } : new object[0]), "messages", List(messages));
+			return AppJson(null, after != null ? new[] { MissionJson(m, after, a, c) } : new object[0], messages);
 		}
 
 		// The mission's reward offers go in the wallet.
@@ -683,7 +682,7 @@ namespace ValtelorServer
 			messages.Insert(0, Message(6001, ids, s.Points.ToString(), ""));
 			messages.Add(Message(2007, "", a.TicketsAvailable.ToString(), ""));
 			messages.Add(Message(2008, "", a.TicketsEarned.ToString(), ""));
-			return Ok("profile", ProfileJson(a, c), "missions", List(new object[0]), "messages", List(messages));
+			return AppJson(ProfileJson(a, c), new object[0], messages);
 		}
 
 		// ----- app data -----
@@ -756,7 +755,13 @@ namespace ValtelorServer
 		// The answer of app post and ticket update: the caller's profile and default mission, and the messages.
 		object AppReply(Account a, Call c, List<object> messages)
 		{
-			return Ok("profile", ProfileJson(a, c), "missions", List(AppMissions(a, c)), "messages", List(messages));
+			return AppJson(ProfileJson(a, c), AppMissions(a, c), messages);
+		}
+
+		// AppResponse: a profile, missions and messages.
+		static object AppJson(object profile, IEnumerable<object> missions, IEnumerable<object> messages)
+		{
+			return Ok("profile", profile, "missions", List(missions), "messages", List(messages));
 		}
 
 		// ----- JSON -----
@@ -789,11 +794,10 @@ namespace ValtelorServer
 				.Select(s => (object)Ok("scoreId", s.Id, "gameType", c["gameType"], "status", "COMPLETED", "points", s.Points, "timeTaken", s.TimeTaken, "ticketsEarned", s.TicketsEarned)).ToList();
 			List<object> users = new List<object>();
 			if (l.AllFriends)
-				users.Add(J("permissions", Permissions(true), "friendGroup", true, "exclude", false, "blocked", false));
+				users.Add(UserPermission("friendGroup", true));
 			foreach (Reader r in l.Readers)
-				users.Add(r.GroupId != 0
-					? J("permissions", Permissions(true), "connectionGroup", J("connectionGroupId", r.GroupId, "name", r.Display), "friendGroup", false, "exclude", false, "blocked", false)
-					: J("permissions", Permissions(true), "connection", J("connectionAccountId", r.AccountId.ToString(), "display", r.Display), "friendGroup", false, "exclude", false, "blocked", false));
+				users.Add(r.GroupId != 0 ? UserPermission("connectionGroup", J("connectionGroupId", r.GroupId, "name", r.Display))
+					: UserPermission("connection", J("connectionAccountId", r.AccountId.ToString(), "display", r.Display)));
 			return Ok("gameLevelId", l.Id, "gameType", c["gameType"], "active", true, "name", l.Name, "description", l.Description, "winnerMessage", l.WinnerMessage,
 				"difficulty", l.Difficulty, "appVersion", l.AppVersion, "likesCount", l.Likes.Count, "dislikesCount", 0, "commentsCount", comments.Count, "downloadCount", Players(l),
 				"comments", comments, "locked", Locked(a, l), "gameObjects", List(new object[0]), "hasLiked", a != null && l.Likes.Contains(a.Id),
@@ -806,6 +810,14 @@ namespace ValtelorServer
 		static object Permissions(bool read)
 		{
 			return J("read", read, "write", false, "delete", false, "add", false);
+		}
+
+		// UserPermissionsResponse: read for all friends (friendGroup true), a connectionGroup or a connection.
+		static object UserPermission(string name, object value)
+		{
+			Dictionary<string, object> u = J("permissions", Permissions(true), "friendGroup", false, "exclude", false, "blocked", false);
+			u[name] = value;
+			return u;
 		}
 
 		// OwnerResponse; id 0 is the game.

@@ -35,8 +35,6 @@ namespace ValtelorServer
 		// The app key pair: the public key comes in the Application-Key header; the private one signs each request and ends each encoded field.
 		public string AppKey = DefaultAppKey;
 		public string AppPrivateKey = DefaultAppPrivateKey;
-		// Requests whose Signature header doesn't match are refused (401).
-		public bool CheckSignature = true;
 		// Where each call is logged (null: nowhere).
 		public TextWriter Log;
 
@@ -112,7 +110,7 @@ namespace ValtelorServer
 					status = 404;
 					reply = Fail("No such API: " + call.Path);
 				}
-				else if (ctx.Request.HttpMethod == "POST" && CheckSignature && !Signed(ctx.Request, call))
+				else if (ctx.Request.HttpMethod == "POST" && !Signed(ctx.Request, call))
 				{
 					status = 401;
 					reply = Fail("The request's signature is not valid.");

@@ -16,17 +16,11 @@ public class IntroStory : MonoBehaviour
 	public ARRect backButtonARRect;
 
 	public Texture2D backgroundTexture;
-	public AudioClip sound;
 
 	protected GUIStyle containerWindowStyle;
 	protected GUIStyle navButtonStyle;
 	protected GUIStyle bannerWindowStyle;
 	protected AudioSource source;
-
-	protected void Awake()
-	{
-		enabled = false;
-	}
 
 	// Says the message after the delay; speed is how fast it fades (0 keeps it up)
 	protected IEnumerator TimerCoroutine(float delay, string message, float speed)
@@ -56,9 +50,9 @@ public class IntroStory : MonoBehaviour
 
 	protected void PlaySound()
 	{
-		if (source != null && sound != null)
+		if (source != null)
 		{
-			source.PlayOneShot(sound);
+			source.Play();
 		}
 	}
 

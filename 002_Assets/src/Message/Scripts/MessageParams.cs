@@ -1,23 +1,11 @@
 using System.Collections.Generic;
 
 /// <summary>
-/// A named message and its parameters, handed to the ListenerAction registered for that name.
+/// The parameters of a message, handed to the ListenerAction registered for its name.
 /// </summary>
 public class MessageParams
 {
-	public string message;
-
 	private Dictionary<string, object> parameters = new Dictionary<string, object>();
-
-	public MessageParams(string message)
-	{
-		this.message = message;
-	}
-
-	public void SetParameter(string key, object value)
-	{
-		parameters[key] = value;
-	}
 
 	public T GetParameter<T>(string key)
 	{

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-/// <summary>Keeps the app's InAppPurchaseScript (on the same GameObject) reachable from every menu and dialog.</summary>
+/// <summary>Keeps the app's InAppPurchaseScript (set in the scene) reachable from every menu and dialog.</summary>
 public class IAPSingleton : MonoBehaviour
 {
 	public InAppPurchaseScript purchaseScript;
@@ -21,11 +21,6 @@ public class IAPSingleton : MonoBehaviour
 		}
 
 		instance = this;
-		if (purchaseScript == null)
-		{
-			purchaseScript = GetComponent<InAppPurchaseScript>();
-		}
-
 		DontDestroyOnLoad(this.gameObject);
 	}
 }

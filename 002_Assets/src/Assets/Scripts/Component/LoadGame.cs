@@ -13,7 +13,7 @@ using UnityEngine;
 public class LoadGame : MonoBehaviour, ILevelHandler
 {
     // location of a level that names none (InitToolbar's default background)
-    public const string DefaultLocation = "outdoor";
+    private const string DefaultLocation = "outdoor";
 
     // the tools of the toolbox; 2 to 6 are the characters' own tools (see InitToolbar.setCharacterTool)
     public GameObject[] toolPrefabs;

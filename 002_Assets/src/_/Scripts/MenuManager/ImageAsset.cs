@@ -5,7 +5,7 @@ namespace Valtelor
 	/// <summary>An image of the AssetCache: downloaded with WWW, or predefined.</summary>
 	public class ImageAsset
 	{
-		public string url;
+		private string url;
 		public AssetStatus assetStatus = AssetStatus.UNFETCHED;
 
 		private Texture2D image;

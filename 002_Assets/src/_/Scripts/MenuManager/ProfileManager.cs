@@ -11,7 +11,7 @@ using Valtelor;
 /// </summary>
 public class ProfileManager
 {
-	public const int GUEST_ACCOUNT_ID = 0;
+	private const int GUEST_ACCOUNT_ID = 0;
 
 	public List<MessageData> messageList = new List<MessageData>();
 

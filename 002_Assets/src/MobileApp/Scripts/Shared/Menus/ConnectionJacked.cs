@@ -27,7 +27,7 @@ public class ConnectionJacked {
 		return returnEmptyStringIfNull(profileImage);
 	}
 	
-	protected string returnEmptyStringIfNull (string toCheck)
+	private string returnEmptyStringIfNull (string toCheck)
 	{
 		if (toCheck == null) { return string.Empty; }
 		return toCheck;
