@@ -382,4 +382,115 @@ public class GameplayTests
 		Assert.Equal(points, GameObject.Find("FreehandPen").GetComponent<PolyMeshScript>().MeshData.LinePoints2D.Count);
 		Assert.Contains("\"edit\"", Host.Screen);
 	}
+
+	// Job 61: a zone wall turns a walker back before its path's end (FlipPathDirectionLink turns its Pathing) and throws
+	// a flying enemy back.
+	[Fact]
+	public void EnemiesTurnBackAtTheZoneWalls()
+	{
+		using Play play = new Play();
+		Open(play, Level("-40,20,0", "40,-20,0", obstacles:
+			"<obstacle type=\"MovingJanitorTool\" pos=\"-58,0,0\" rot=\"0,0,0,1\" scale=\"2,2,1\" />"
+			+ "<obstacle type=\"FlyingScienceTeacher\" pos=\"55,0,0\" rot=\"0,0,0,1\" scale=\"3,3,1\" magnitude=\"6\" rotation=\"0\" />"));
+		GameObject walker = GameObject.Find("MovingJanitorToolBlock(Clone)");
+		float least = float.MaxValue;
+		for (int i = 0; i < 30; i++)
+		{
+			play.Do("wait 0.1");
+			least = System.Math.Min(least, walker.transform.position.x);
+		}
+		// the path runs to -66; the level's left wall (-64) meets the walker's side at -62.5
+		Assert.InRange(least, -63f, -62f);
+
+		GameObject flying = GameObject.Find("FlyingScienceTeacher");
+		Launch(play, 0f, 1f);
+		play.Do("wait 2");
+		Assert.True(flying.rigidbody.velocity.x < 0f);
+		Assert.InRange(flying.transform.position.x, 55f, 62.5f);
+	}
+
+	// Job 68: the ball holds the collision while it passes through a placed tool (OnCollision), and lets it go after.
+	[Fact]
+	public void TheBallHoldsTheCollisionWhileItTouchesATool()
+	{
+		using Play play = new Play();
+		Open(play, Level("-40,20,0", "40,-20,0", "<tool type=\"FulcrumTool\" count=\"1\" />"));
+		Vector3 place = Camera.main.WorldToScreenPoint(new Vector3(-7f, 10f, 0f));
+		play.Do(Mouse("down", ToolSlot(1)), Mouse("move", place), Mouse("up", place), "wait 1");
+
+		// (the run starts with the fulcrum made anew where it stands)
+		Launch(play, 0f, 1f);
+		GameObject tool = GameObject.Find("FulcrumTool");
+		OnCollision collision = GameObject.Find("DropBall").GetComponent<OnCollision>();
+		for (int i = 0; i < 40 && !collision.InCollision; i++)
+			play.Do("wait 0.05");
+		Assert.True(collision.InCollision);
+		Assert.Same(tool, collision.CollisionObj.gameObject);
+
+		play.Do("wait 0.3");
+		Assert.False(collision.InCollision);
+		Assert.Null(collision.CollisionObj);
+	}
+
+	// Job 72: the editor's polygon and tube pens, placed from the palette, build their meshes with colliders; the tube's
+	// open ends get colliders of their own (UpdateTubeEnds).
+	[Fact]
+	public void ThePolygonAndTubePensBuildTheirMeshesInTheEditor()
+	{
+		using Play play = new Play();
+		MenuManager.Instance.ActivateMenu("UserLevelObjectsMenu");
+		play.Do("wait 1", "click PolygonPen", "wait 1");
+		GameObject polygon = GameObject.Find("PolygonPen");
+		Assert.Equal("Obstacle", polygon.tag);
+		Assert.Equal(5, polygon.GetComponent<PolyMeshScript>().MeshData.LinePoints2D.Count);
+		Assert.True(polygon.GetComponent<PolyMeshScript>().MeshData.ClosedSet);
+		// the pentagon of radius 3, its line 0.5 thick outside it, one deep
+		Vector3 extents = polygon.GetComponent<MeshCollider>().bounds.extents;
+		Assert.Equal(3.17f, extents.x, 2);
+		Assert.Equal(3.33f, extents.y, 2);
+		Assert.Equal(0.5f, extents.z, 2);
+
+		play.Do("click TubePen", "wait 1");
+		GameObject tube = GameObject.Find("TubePen");
+		// the lower half circle of radius 5, its line 1 thick: a bowl 12 wide and 6 deep, open at the top
+		extents = tube.GetComponent<MeshCollider>().bounds.extents;
+		Assert.Equal(6f, extents.x, 2);
+		Assert.Equal(3f, extents.y, 2);
+		foreach (Transform end in new[] { tube.transform.FindChild("Bottom"), tube.transform.FindChild("Top") })
+		{
+			Assert.True(end.gameObject.active);
+			Assert.Equal(3f, end.localPosition.y, 1);
+			Assert.Equal(0.5f, ((SphereCollider)end.collider).radius);
+		}
+		Assert.Equal(-5.5f, tube.transform.FindChild("Bottom").localPosition.x, 2);
+		Assert.Equal(5.5f, tube.transform.FindChild("Top").localPosition.x, 2);
+	}
+
+	// Job 74: the small helpers in a played level of the player's own: the goal shows the character its location rescues
+	// (InitRescueCharacter), an enemy above the floor stands on a platform (RenderPlatform), the ball's crown spins (Rotation).
+	[Fact]
+	public void TheGoalShowsTheRescuedCharacterEnemiesStandOnPlatformsAndTheCrownSpins()
+	{
+		using Play play = new Play();
+		// as the saved levels' preview does
+		MenuManager.Instance.PackId = -1;
+		Open(play, Level("-40,20,0", "40,-20,0", obstacles:
+			"<obstacle type=\"StationaryJanitorTool\" pos=\"0,0,0\" rot=\"0,0,0,1\" scale=\"3,4,1\" />"
+			+ "<obstacle type=\"StationaryCoachTool\" pos=\"20,-20,0\" rot=\"0,0,0,1\" scale=\"3,4,1\" />"));
+		// the outdoor location rescues Martia
+		Transform goal = GameObject.Find("GoalPoint").transform;
+		Assert.EndsWith("capsule", goal.renderer.material.mainTexture.name);
+		Assert.EndsWith("martia_head9", goal.FindChild("Head").renderer.material.mainTexture.name);
+		Assert.EndsWith("martia_legs9", goal.FindChild("Feet").renderer.material.mainTexture.name);
+		Assert.True(goal.FindChild("Front Bubbles").renderer.enabled);
+
+		Assert.True(GameObject.Find("StationaryJanitorTool").transform.FindChild("Platform").renderer.enabled);
+		Assert.False(GameObject.Find("StationaryCoachTool").transform.FindChild("Platform").renderer.enabled);
+
+		Launch(play, 0f, 1f);
+		Transform crown = GameObject.Find("DropBall").transform.FindChild("SpinningCrownTrigger");
+		float angle = crown.eulerAngles.z;
+		play.Do("wait 0.1");
+		Assert.NotEqual(angle, crown.eulerAngles.z);
+	}
 }
