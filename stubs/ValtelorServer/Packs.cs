@@ -632,7 +632,7 @@ namespace ValtelorServer
 
 		// ----- scores -----
 
-		// A completed run of gameLevelId: points, timeTaken, ticketsEarned. The best points count for the account; tickets only the first time.
+		// A completed run of gameLevelId (played in missionId, gameId, packId): points, timeTaken, ticketsEarned. The best points count for the account; tickets only the first time.
 		// The first completion may complete the pack (its rescued character's item is given) and the missions the caller plays holding the level.
 		// Answers the profile and the messages 6001 (score), 6002 (level completed), 5002 (pack completed), 2005 (item given), 3002 (mission completed), 2007, 2008.
 		object ScoreUpdate(Call c)
@@ -651,7 +651,9 @@ namespace ValtelorServer
 			int points = (int)c.Long("points"), time = (int)c.Long("timeTaken"), tickets = (int)c.Long("ticketsEarned");
 			if (points < 0 || time < 0 || tickets < 0)
 				return Fail("A score can't be negative.");
-			string ids = "0,0," + (p != null ? p.Id : l.OwnerId == a.Id ? -1 : -2) + "," + l.Id;
+			// where it was played: a mission's pack, else the game's pack, my levels (-1) or the community's (-2)
+			long mission = c.Long("missionId");
+			string ids = mission + "," + c.Long("gameId") + "," + (mission != 0 ? c.Long("packId") : p != null ? p.Id : l.OwnerId == a.Id ? -1 : -2) + "," + l.Id;
 			List<object> messages = new List<object>();
 			Score s = Scores.Find(x => x.AccountId == a.Id && x.LevelId == l.Id);
 			if (s == null)

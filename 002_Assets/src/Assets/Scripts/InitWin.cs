@@ -60,23 +60,79 @@ public class InitWin : MonoBehaviour
         }
         won = true;
 
-        // the toolbar keeps a score for the active level (InitToolbar.restartLevel)
-        if (MenuManager.Instance.ActiveLevel != null)
+        // the toolbar keeps a score for the active level (InitToolbar.restartLevel); a member's score goes to the server
+        if (MenuManager.Instance.ActiveLevel != null && !instantReplay)
         {
-            float timeLeft = Mathf.Max(0f, timeLimit - (Time.time - startTime));
-            initToolbar.UpdatePoints(initToolbar.GetCurrentSolutionIndex(), Mathf.CeilToInt(timeLeft) * pointsPerSecond);
+            float timeTaken = Time.time - startTime;
+            int points = Mathf.CeilToInt(Mathf.Max(0f, timeLimit - timeTaken)) * pointsPerSecond;
+            initToolbar.UpdatePoints(initToolbar.GetCurrentSolutionIndex(), points);
+            if (!initToolbar.editable && MenuManager.Instance.LoginStatus)
+            {
+                SendScore(points, Mathf.RoundToInt(timeTaken));
+            }
         }
         // the player leaves the level (OnDeathScript.OnWinner) and the run stops
         player.SendMessage("OnWinner", SendMessageOptions.DontRequireReceiver);
         initToolbar.StopPlay(false);
 
+        // a replay ends here: its dialog's "stop" brings the winner dialog back
+        if (instantReplay)
+        {
+            return;
+        }
         if (initToolbar.editable)
         {
             DialogManager.Instance.ShowDialog<SolutionDialog>(-10);
         }
         else
         {
-            DialogManager.Instance.ShowWinnerDialog(false, null, initToolbar.restartLevel, null, null, null);
+            ShowWinnerDialog();
+        }
+    }
+
+    private void ShowWinnerDialog()
+    {
+        DialogManager.Instance.ShowWinnerDialog(true, null, initToolbar.restartLevel, null, null, InstantReplay);
+    }
+
+    // the winning launch again (InitLevel drops the ball as it was launched), under the instant replay dialog
+    private void InstantReplay()
+    {
+        instantReplay = true;
+        DialogManager.Instance.ShowInstantReplay(StopInstantReplay);
+        initToolbar.StartPlay();
+    }
+
+    private void StopInstantReplay()
+    {
+        instantReplay = false;
+        if (initToolbar.playMode)
+        {
+            initToolbar.StopPlay(true);
+        }
+        ShowWinnerDialog();
+    }
+
+    private void SendScore(int points, int timeTaken)
+    {
+        ScoreUpdateRequest request = new ScoreUpdateRequest();
+        request.MissionId = MenuManager.Instance.MissionId;
+        request.GameId = MenuManager.Instance.GameId;
+        request.PackId = MenuManager.Instance.PackId;
+        request.GameLevelId = MenuManager.Instance.ActiveLevel.GameLevelId;
+        request.Points = points;
+        request.TimeTaken = timeTaken;
+        request.OnRequestCompletion += ScoreUpdated;
+        ValtelorAPI.UpdateScore(request);
+    }
+
+    // the answer's messages complete the level, unlock the next, complete the pack or mission; the profile is saved
+    private void ScoreUpdated(APIRequest request)
+    {
+        AppResponse response = request.GetResponse<AppResponse>();
+        if (response != null && response.valid)
+        {
+            new AppDataHelper().ParseAppResponse(response);
         }
     }
 

@@ -30,6 +30,7 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
     public Vector2 fB_ButtonPos;
     public Vector2 favoriteButtonPos;
     public Vector2 rewardsButtonPos;
+    public Vector2 instantReplayButtonPos;
 
     public bool showButtonLabels;
     public Vector2 nextButtonLabelPos;
@@ -300,6 +301,7 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
         DisplayCommentRate();
         DisplayFavorite();
         DisplayRewards();
+        DisplayInstantReplay();
     }
 
     private void DisplayFBShare()
@@ -496,6 +498,27 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
                     GUI.Label(buttonLabelRect.GetRectAR(rewardsButtonLabelPos), "view rewards", textButtonLabelStyle);
                 }
             }
+        }
+    }
+
+    private void DisplayInstantReplay()
+    {
+        if (!ShowInstantReplay)
+        {
+            return;
+        }
+        if (GUI.Button(buttonRect.GetRectAR(instantReplayButtonPos), instantReplayButtonTexture, buttonRoundStyle))
+        {
+            if (onInstantReplayPressed != null)
+            {
+                onInstantReplayPressed();
+            }
+            onInstantReplayPressed = null;
+            setActive(false);
+        }
+        if (showButtonLabels)
+        {
+            GUI.Label(buttonLabelRect.GetRectAR(instantReplayButtonLabelPos), "instant replay", textButtonLabelStyle);
         }
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using Valtelor;
 
@@ -289,6 +290,20 @@ public class MenuManager : MonoBehaviour
 		if (!string.IsNullOrEmpty(menuName))
 		{
 			ActivateMenu(menuName, false);
+			if (menuName == SelectGameMenu && activeMenu != null)
+			{
+				StartCoroutine(SendUpdateRequest(activeMenu));
+			}
+		}
+	}
+
+	// the main menu refreshes the app data (packs, missions, profile) once it has started: its Start sets getAppData
+	private IEnumerator SendUpdateRequest(MonoBehaviour menu)
+	{
+		yield return null;
+		if (menu != null)
+		{
+			menu.SendMessage("SendUpdateRequest", SendMessageOptions.DontRequireReceiver);
 		}
 	}
 
