@@ -338,7 +338,7 @@ public class PackTests
 	}
 
 	// The number of the button a row draws before its label or texture (after it: the PC pack list, the shop).
-	static string RowButton(string screen, string label, bool after = false)
+	internal static string RowButton(string screen, string label, bool after = false)
 	{
 		string[] lines = screen.Split('\n');
 		int at = System.Array.FindIndex(lines, l => l.EndsWith("\"" + label + "\""));

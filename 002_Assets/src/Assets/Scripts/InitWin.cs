@@ -6,7 +6,8 @@ using Valtelor;
 /// <summary>
 /// The goal of a level (on "GoalPoint", tagged "Finish"). When the player reaches it during a run the level is won:
 /// the points are the seconds left of the time limit (the clock restarts with every run), the player leaves, the run stops
-/// and the winner dialog shows; while the player tests a level of their own the solution dialog shows instead.
+/// and the winner dialog shows (a member's score goes to the server; the dialog offers an instant replay of the run);
+/// while the player tests a level of their own the solution dialog shows instead.
 /// </summary>
 public class InitWin : MonoBehaviour
 {
