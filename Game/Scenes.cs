@@ -246,30 +246,8 @@ namespace Game
 			GameObject missionPreview = new GameObject("MissionPreviewMenu");
 			AddBanner(missionPreview, "mission");
 			AddOwnerPreview(missionPreview);
-			AddActionBar(missionPreview, "play", "Play");
+			AddActionBar(missionPreview, "play", "Play", "share", "Share");
 			AddPart<MissionPreviewExtension>(missionPreview);
-
-			GameObject rewards = new GameObject("RewardsMenu");
-			AddBanner(rewards, "rewards");
-			AddList(rewards);
-			RewardViewExtension rewardView = AddPart<RewardViewExtension>(rewards);
-			rewardView.rect_root = ListRoot();
-			rewardView.rect_ListView = ListView();
-			rewardView.rect_ListView_List = ListViewList();
-			rewardView.rect_Row = Row();
-			rewardView.rect_Row_Pic = RowPic();
-			rewardView.rect_Row_Name = RowName();
-			rewardView.rect_Row_Description = RowDescription();
-			rewardView.rect_Row_Expand = RowExpand();
-			rewardView.rect_Row_Quit = RowQuit();
-			rewardView.rect_Row_Status = RowStatus();
-			rewardView.rect_Row_Underline = RowUnderline();
-			rewardView.dividerTitleARRect = RowDividerTitle();
-			rewardView.quit = Texture("quit");
-			rewardView.activeMission = Texture("mission_active");
-			rewardView.underline = Texture("underline");
-			rewardView.arrowDownForDivider = Texture("arrow_down");
-			rewardView.arrowUpForDivider = Texture("arrow_up");
 
 			GameObject rewardDetail = new GameObject("RewardsDetailMenu");
 			AddBanner(rewardDetail, "reward");

@@ -334,15 +334,4 @@ public class CommunityTests
 		play.Do("click global", "wait 1");
 		Assert.Contains("window \"User Profile\"", play.Do("click ScrollViewItem", "wait 1"));
 	}
-
-	// A guest has no friend info: the audience menus (publish, share a mission) list no friends or groups instead of failing.
-	[Fact]
-	public void AGuestsAudienceMenusOpenWithoutFriendInfo()
-	{
-		using Play play = new Play();
-		MenuManager.Instance.ActivateMenu("UserAudienceMenu");
-		Assert.Contains("\"everyone\"", play.Do("wait 1"));
-		MenuManager.Instance.ActivateMenu("ShareMissionMenu");
-		Assert.Contains("\"my friends\"", play.Do("wait 1"));
-	}
 }

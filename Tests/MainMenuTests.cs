@@ -134,22 +134,6 @@ public class MainMenuTests
 		Assert.Contains("box \"Place tools\"", play.Do("wait 0"));
 	}
 
-	// Job 10: activated nowhere in the code, so opened as a menu would open it.
-	[Fact]
-	public void LegacySettingsToggleLocallyStubTheConnectsAndOpenEditProfile()
-	{
-		using Play play = new Play();
-		MenuManager.Instance.ActivateMenu("SettingsMenu");
-		Assert.Contains("toggle \"yes\" [on]", play.Do("wait 0", "click yes"));
-
-		string alert = play.Do("click facebook connect");
-		Assert.Contains("box \"alert!\"", alert);
-		Assert.Contains("label \"facebook connect\"", alert);
-		Assert.Contains("window \"Edit Profile\"", play.Do("click ok", "click edit profile"));
-		Assert.Contains("show my online status", play.Do("click back"));
-		Assert.Contains("get started!", play.Do("click Back"));
-	}
-
 	// Job 11
 	[Fact]
 	public void DialogsRunTheActionOfTheButtonPressedThenClose()

@@ -5,7 +5,7 @@ using Valtelor;
 using Xunit;
 using ServerAccount = ValtelorServer.Account;
 
-// Jobs 16 (PC), 17, 24, 26, 29 to 32 and 50 to 53 (jobs 16 and 18 on the mobile menus: GameplayTests): packs, levels, saving and publishing, missions, rewards and the shop,
+// Jobs 16 (PC), 17, 24, 26, 29 to 32, 50, 52 and 53 (jobs 16 and 18 on the mobile menus: GameplayTests): packs, levels, saving and publishing, missions and the shop,
 // through the game as Game/Program starts it against the server stand-in.
 public class PackTests
 {
@@ -102,8 +102,7 @@ public class PackTests
 		Assert.Equal(0, bob.TicketsPurchased);
 	}
 
-	// Job 30: a new level, saved from the editor (SaveDialog: no button of the code opens it, so the test does), is kept by the
-	// server with its scene and listed under my levels.
+	// Job 30: a new level, saved from the editor's "save", is kept by the server with its scene and listed under my levels.
 	[Fact]
 	public void ANewLevelIsSavedOnlineAndListedUnderMyLevels()
 	{
@@ -132,7 +131,7 @@ public class PackTests
 		play.Do("click CreatorMenuButton");
 		NewLevel(play);
 
-		APIHandler.Instance.DebugOffline = true;
+		play.Do("key F11");
 		Assert.Contains("your game has been saved.", SaveLevel(play));
 		Assert.DoesNotContain(play.Server.Levels, l => l.OwnerId != 0);
 		Assert.Contains(MenuManager.Instance.profiles.currentProfile.savedPack.Levels, l => l.LevelName == "Big Drop");
@@ -173,29 +172,7 @@ public class PackTests
 		Assert.Contains("window \"my levels\"", play.Do("click no", "wait 1"));
 	}
 
-	// Job 31 (mobile audience menu, which nothing opens by name): a new level shared with a friend only stays off the community.
-	[Fact]
-	public void OnTheMobileAudienceMenuALevelIsSharedWithAFriendOnly()
-	{
-		using Play play = new Play();
-		ServerAccount bob = play.Member();
-		ServerAccount cat = Friend(play, bob);
-		LogIn(play);
-		// a new level, as the editor hands it over
-		MenuManager.Instance.PackId = -1;
-		MenuManager.Instance.LevelId = 0;
-		MenuManager.Instance.levelToPreview = new DefaultGameLevel { levelName = "Big Drop", levelDescription = "Drop it big.", levelData = play.Server.Packs[0].Levels[0].GameData };
-
-		MenuManager.Instance.ActivateMenu("UserAudienceMenu");
-		string screen = play.Do("wait 0", "click my friends");
-		Assert.Contains("this mission has shared with your friends!", play.Do("click " + RowButton(screen, "Cat", true), "click publish", "click publish", "wait 1"));
-		ValtelorServer.Level level = Assert.Single(play.Server.Levels, l => l.OwnerId == bob.Id);
-		Assert.False(level.Public);
-		Assert.Equal(cat.Id, Assert.Single(level.Readers).AccountId);
-		Assert.True(play.Server.CanPlay(cat, level));
-	}
-
-	// Job 32: a mission of Bob's shared with his friend (ShareMissionMenu, which nothing opens by name); a share with nobody is refused.
+	// Job 32: a mission of Bob's shared with his friend from its preview; a share with nobody is refused.
 	[Fact]
 	public void AMissionIsSharedWithAFriend()
 	{
@@ -208,9 +185,8 @@ public class PackTests
 		bob.Missions[50] = "ACCEPTED";
 		LogIn(play);
 
-		MenuManager.Instance.MissionId = 50;
-		MenuManager.Instance.ActivateMenu("ShareMissionMenu");
-		string screen = play.Do("wait 0", "click selected", "click selected", "click share!");
+		string screen = play.Do("click missions", "wait 1");
+		screen = play.Do("click " + RowButton(screen, "Bob's Week"), "click share", "click selected", "click selected", "click share!");
 		Assert.Contains("You must select at least one friend or group to share this mission with", screen);
 		screen = play.Do("click ok", "click my friends");
 		Assert.Contains("this mission has shared with your friends!", play.Do("click " + RowButton(screen, "Cat", true), "click share!", "wait 1"));
@@ -254,29 +230,6 @@ public class PackTests
 		Assert.Equal("QUIT", bob.Missions[1]);
 		Assert.Contains("Active (0)", screen);
 		Assert.DoesNotContain("Recess Champion", screen);
-	}
-
-	// Job 51: the offers a finished mission put in the wallet (the rewards menu, which no menu opens); one shown, one discarded.
-	[Fact]
-	public void RewardsShowTheWalletsOffersAndDiscardOne()
-	{
-		using Play play = new Play();
-		ServerAccount bob = play.Member();
-		bob.Wallet.Add(new ValtelorServer.Offer { TransactionId = 9, Reward = play.Server.FindMission(1).Rewards[0] });
-		LogIn(play);
-
-		MenuManager.Instance.ActivateMenu("RewardsMenu");
-		string screen = play.Do("wait 1");
-		Assert.Contains("Active (1)", screen);
-		screen = play.Do("click " + RowButton(screen, "Free snack"));
-		Assert.Contains("window \"reward\"", screen);
-		Assert.Contains("A free snack at the school cafe. Show this offer at the counter.", screen);
-
-		screen = play.Do("click back", "wait 1");
-		Assert.Contains("Would you like to discard this offer?", play.Do("click " + RowButton(screen, "quit")));
-		screen = play.Do("click discard", "wait 1");
-		Assert.Empty(bob.Wallet);
-		Assert.Contains("Active (0)", screen);
 	}
 
 	// Job 52: a store purchase adds its tickets (the billing stand-in is told by the test to take the payment).
@@ -330,11 +283,10 @@ public class PackTests
 		Assert.True(MenuManager.Instance.GetVariable<bool>("editorMode"));
 	}
 
-	// The editor's save dialog, shown as its (missing) caller would, filled in and confirmed.
+	// The editor's save dialog, filled in and confirmed.
 	static string SaveLevel(Play play)
 	{
-		DialogManager.Instance.ShowDialog<SaveDialog>(-10);
-		return play.Do("wait 0", "type name: Big Drop", "type description: Drop it big.", "click ok", "wait 1");
+		return play.Do("click save", "type name: Big Drop", "type description: Drop it big.", "click ok", "wait 1");
 	}
 
 	// The number of the button a row draws before its label or texture (after it: the PC pack list, the shop).

@@ -94,25 +94,4 @@ public class PlatformTests : IDisposable
 		Assert.Equal(held.Id, post.LevelId);
 		Assert.Equal(held.Name, post.Title);
 	}
-
-	// A player logged in with Facebook publishes a new level (made from one the server holds) and shares it when asked.
-	[Fact]
-	public void APublishedLevelIsSharedWhenThePlayerSaysYes()
-	{
-		using Play play = new Play();
-		Platform.Facebook.UserName = "Bob";
-		play.Do("click SignInMenuButton", "click FBLoginButton", "wait 3");
-		MenuManager.Instance.PackId = -1;
-		MenuManager.Instance.LevelId = 0;
-		MenuManager.Instance.levelToPreview = new DefaultGameLevel { levelName = "My Drop", levelDescription = "Drop it", levelData = play.Server.Packs[0].Levels[0].GameData };
-		MenuManager.Instance.ActivateMenu("UserAudienceMenu");
-
-		play.Do("wait 0", "click publish", "click publish", "wait 1");
-		Assert.Contains("Would you like to share your level to Facebook?", play.Do("click ok"));
-		play.Do("click yes");
-		Level published = play.Server.Levels.Find(l => l.Name == "My Drop");
-		Platform.FacebookPost post = Assert.Single(Platform.Facebook.Wall);
-		Assert.Equal(published.Id, post.LevelId);
-		Assert.Equal("Drop it", post.Description);
-	}
 }

@@ -250,7 +250,8 @@ namespace ValtelorServer
 		// else one of the caller's. Its userPermissionsList says who may play it (publicPermissions.read: everyone; friendGroup: all friends;
 		// connection, connectionGroup: those). assignMission makes it a mission for the friends and groups it is shared with; in a mission
 		// other than the default one (missionId 0) it shares that mission with them instead. Answers the app data of responseGroups, and
-		// for a new level the messages 1004 (message: its id) and 6003 (ids "0,0,-1,id", updateValue: its id).
+		// for a new level the message 1004 (message: its id); published to someone, also 6003 (ids "0,0,-1,id", updateValue: its id), on which
+		// the client adds it to its saved pack itself: that answer leaves the saved levels out.
 		object AppPost(Call c)
 		{
 			Account a = Caller(c);
@@ -281,6 +282,8 @@ namespace ValtelorServer
 				if (refusal != null)
 					return Fail(refusal);
 			}
+			if (messages.Exists(m => ((Dictionary<string, object>)m)["code"].Equals(6003)))
+				c.Form["responseGroups"] = string.Join(",", c.List("responseGroups").Where(g => g != "MISSION_DEFAULT_LEVELS_SAVED"));
 			return AppReply(a, c, messages);
 		}
 
@@ -298,12 +301,12 @@ namespace ValtelorServer
 			int asset = Int(Prop(json, "image"), "assetId");
 			if (asset != 0 && !MediaFiles.Exists(m => m.Id == asset && m.OwnerId == a.Id))
 				return "There is no image " + asset + " of yours.";
-			if (l == null)
+			bool created = l == null;
+			if (created)
 			{
 				l = new Level { Id = nextLevelId++, OwnerId = a.Id, Created = Now };
 				Levels.Add(l);
 				messages.Add(Message(1004, "", "", l.Id.ToString()));
-				messages.Add(Message(6003, "0,0,-1," + l.Id, l.Id.ToString(), ""));
 			}
 			if (name != "")
 				l.Name = name;
@@ -321,6 +324,8 @@ namespace ValtelorServer
 			JsonElement permissions = Prop(json, "userPermissionsList");
 			if (permissions.ValueKind == JsonValueKind.Object)
 				ReadPermissions(permissions, out l.Public, out l.AllFriends, out l.Readers);
+			if (created && (l.Public || l.AllFriends || l.Readers.Count > 0))
+				messages.Add(Message(6003, "0,0,-1," + l.Id, l.Id.ToString(), ""));
 			if (Bool(json, "assignMission"))
 				AssignMission(a, l);
 			return null;

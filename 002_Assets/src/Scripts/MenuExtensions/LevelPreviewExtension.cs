@@ -27,6 +27,10 @@ public class LevelPreviewExtension : MonoBehaviour
     {
         DefaultGameLevel level = MenuManager.Instance.levelToPreview;
         MenuManager.Instance.LevelId = level.GameLevelId;
+        // a level saved only on this device has no id: LevelId 0 made it a new level, so it is handed over again
+        MenuManager.Instance.levelToPreview = level;
+        MenuManager.Instance["editorMode"] = false;
+        MenuManager.Instance["Editable"] = false;
         DialogManager.Instance.ShowLoadLevel(level.LevelName);
     }
 

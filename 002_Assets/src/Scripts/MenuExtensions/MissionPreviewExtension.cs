@@ -3,7 +3,7 @@ using Valtelor;
 
 /// <summary>
 /// The mission preview ("MissionPreviewMenu"): shows MenuManager.ActiveMission in the OwnerPreviewLayout beside it.
-/// The action bar's Play makes it the active mission, then shows the levels of its pack.
+/// The action bar's Play makes it the active mission, then shows the levels of its pack; Share opens ShareMissionMenu.
 /// </summary>
 [RequireComponent(typeof(OwnerPreviewLayout))]
 public class MissionPreviewExtension : MonoBehaviour
@@ -30,6 +30,12 @@ public class MissionPreviewExtension : MonoBehaviour
         request.OnRequestEnd += DialogManager.Instance.HideLoading;
         request.OnRequestCompletion += MissionActivated;
         APIHandler.Instance.MakeAPIRequest(request);
+    }
+
+    // shares the mission with friends or groups
+    private void Share()
+    {
+        MenuManager.Instance.ActivateMenu("ShareMissionMenu");
     }
 
     private void MissionActivated(APIRequest obj)

@@ -127,6 +127,8 @@ public class UserLevelViewExtension : MonoBehaviour
         MenuManager.Instance.PackId = -1;
         MenuManager.Instance.LevelId = 0;
         MenuManager.Instance.levelToPreview = new DefaultGameLevel();
+        // empty: PublishDialog uploads the screenshot into it
+        MenuManager.Instance.levelToPreview.image = new AssetData();
         MenuManager.Instance.ActivateMenu("UserLevelObjectsMenu", false);
     }
 }

@@ -2,13 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// The level editor's palette, shown in editor mode (InitToolbar activates its object): a button for each item
-/// (obstacles, enemies, backgrounds, the pen). InitToolbar asks GetPrefab which item the mouse went down on.
+/// (obstacles, enemies, backgrounds, the pen), and "save" (SaveDialog). InitToolbar asks GetPrefab which item the mouse went down on.
 /// </summary>
 public class EditorButtonsScript : MonoBehaviour
 {
     public ToolbarMenuItemScript[] items;
     public ARRect buttonRect;
     public Vector2[] buttonPositions;
+    public Vector2 saveButtonPosition = new Vector2(0.94f, 0.18f);
 
     void OnGUI()
     {
@@ -19,6 +20,11 @@ public class EditorButtonsScript : MonoBehaviour
             {
                 GUI.Button(buttonRect.GetRectAR(buttonPositions[i]), items[i].toolbarTexture);
             }
+        }
+
+        if (GUI.Button(buttonRect.GetRectAR(saveButtonPosition), "save"))
+        {
+            DialogManager.Instance.ShowDialog<SaveDialog>(-10);
         }
     }
 

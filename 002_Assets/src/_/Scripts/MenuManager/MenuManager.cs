@@ -117,7 +117,15 @@ public class MenuManager : MonoBehaviour
 	public int LevelId
 	{
 		get { return GetVariable<int>("LevelID"); }
-		set { this["LevelID"] = value; }
+		// 0 starts a new level (ActiveLevel)
+		set
+		{
+			this["LevelID"] = value;
+			if (value == 0)
+			{
+				levelToPreview = null;
+			}
+		}
 	}
 
 	public DefaultMission ActiveMission
@@ -163,6 +171,15 @@ public class MenuManager : MonoBehaviour
 	{
 		get
 		{
+			// LevelId 0 means a new level (AppDataHelper.SetLevel): the one handed over since, else an empty one
+			if (LevelId == 0)
+			{
+				if (levelToPreview == null)
+				{
+					levelToPreview = new DefaultGameLevel();
+				}
+				return levelToPreview;
+			}
 			DefaultGamePack pack = ActivePack;
 			if (pack != null)
 			{
@@ -171,10 +188,6 @@ public class MenuManager : MonoBehaviour
 				{
 					return level;
 				}
-			}
-			if (levelToPreview == null && LevelId == 0)
-			{
-				levelToPreview = new DefaultGameLevel();
 			}
 			return levelToPreview;
 		}

@@ -1,0 +1,74 @@
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+using ServerAccount = ValtelorServer.Account;
+
+// Jobs 18, 27, 31 and 40 around the level editor: its state left behind, a new level from the profile, and a new level published.
+public class LevelEditorTests
+{
+	static void LogIn(Play play)
+	{
+		play.Do("click SignInMenuButton", "type email bob@example.org", "type password secret1", "click sign in", "wait 3");
+	}
+
+	// Drags the start point's launch gizmo (the camera on the start: it is at the screen centre, 38.4 px a world unit).
+	static string Launch(Play play, float angle, float power)
+	{
+		Vector3 from = Camera.main.WorldToScreenPoint(GameObject.Find("StartPoint").transform.position);
+		double radians = angle * System.Math.PI / 180.0;
+		Vector3 to = from + new Vector3((float)System.Math.Cos(radians), (float)System.Math.Sin(radians), 0f) * power * 2f * 38.4f;
+		string move = string.Format(CultureInfo.InvariantCulture, "{0:0.#} {1:0.#}", to.x, to.y);
+		return play.Do(string.Format(CultureInfo.InvariantCulture, "mouse down {0:0.#} {1:0.#}", from.x, from.y), "mouse move " + move, "mouse up " + move, "wait 4");
+	}
+
+	// Job 18 after job 27: once the editor is left, a pack level opens without the palette and its win is the player's.
+	[Fact]
+	public void AfterTheEditorAPackLevelPlaysWithoutThePaletteAndItsWinShowsTheWinner()
+	{
+		using Play play = new Play();
+		play.Member();
+		LogIn(play);
+		Assert.Contains("\"StationaryJanitorTool\"", play.Do("click CreatorMenuButton", "click new level", "wait 1"));
+		play.Do("click pause", "click menu", "wait 1", "click back");
+
+		string screen = play.Do("click PlayMenuButton", "click LevelTitle", "pick 4 0", "click play", "wait 6");
+		Assert.Equal("First Drop", MenuManager.Instance.ActiveLevel.LevelName);
+		Assert.DoesNotContain("\"StationaryJanitorTool\"", screen);
+		screen = Launch(play, 0f, 4.67f);
+		Assert.Contains("Good job! Play the next level!", screen);
+		Assert.DoesNotContain("publish level?", screen);
+	}
+
+	// Job 40: "create some now!" on my profile opens an empty new level, not the level previewed last.
+	[Fact]
+	public void CreateSomeNowOpensAnEmptyNewLevel()
+	{
+		using Play play = new Play();
+		play.Member();
+		LogIn(play);
+		play.Do("click PlayMenuButton", "click LevelTitle", "pick 4 0", "click back", "click back", "click back");
+
+		string screen = play.Do("click my profile", "wait 1", "click You haven't created any levels yet! Click here to create some now!", "wait 1");
+		Assert.Contains("\"StationaryJanitorTool\"", screen);
+		Assert.Equal("new level", MenuManager.Instance.ActiveLevel.LevelName);
+		Assert.Null(GameObject.Find("FulcrumTool"));
+	}
+
+	// Job 31: a new level, tested and won in the editor, is published with its screenshot and listed once under my levels.
+	[Fact]
+	public void ANewLevelIsPublishedWithItsScreenshotAndListedOnce()
+	{
+		using Play play = new Play();
+		ServerAccount bob = play.Member();
+		LogIn(play);
+		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click view", "wait 1");
+		Assert.Contains("\"publish level?\"", Launch(play, -8f, 4f));
+
+		play.Do("click publish level?", "wait 1", "click publish", "type name Big Drop", "type description Drop it big.", "click publish", "wait 1");
+		ValtelorServer.Level level = Assert.Single(play.Server.Levels, l => l.OwnerId == bob.Id);
+		Assert.Equal(Assert.Single(play.Server.MediaFiles).Id, level.AssetId);
+		string screen = play.Do("click ok", "click no", "wait 1");
+		Assert.Contains("window \"my levels\"", screen);
+		Assert.Single(screen.Split('\n'), l => l.EndsWith("\"Big Drop\""));
+	}
+}
