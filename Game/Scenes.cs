@@ -138,10 +138,10 @@ namespace Game
 			AddMenu<LeaderboardMenu>(true);
 			ShopMenu shop = AddMenu<ShopMenu>(true);
 			shop.ticketsToggled = true;
-			// the items its scene lists (a RedeemableList): the characters, by their ids in the server's catalog
+			// the items its scene lists (a RedeemableList): the characters, by their ids and ticket prices in the server's catalog
 			string[] characters = { "Bundi", "Deevah", "Djane", "Martia", "Meana" };
 			for (int i = 0; i < characters.Length; i++)
-				shop.items.Add(new PurchaseItemData { Id = i + 1, Name = characters[i], PurchaseType = Valtelor.PurchaseType.VALTELOR, PurchaseLimit = 1 });
+				shop.items.Add(new PurchaseItemData { Id = i + 1, Name = characters[i], PurchaseType = Valtelor.PurchaseType.VALTELOR, PurchaseLimit = 1, Tickets = 50 });
 			shop.gameObject.AddComponent<MessageListener>();
 			shop.gameObject.AddComponent<TicketExtension>();
 			AddMenu<CommentsMenu>();

@@ -20,7 +20,7 @@ public class PackTests
 	}
 
 	// Logs Bob in from the main menu of either set.
-	static string LogIn(Play play, bool pc = false)
+	internal static string LogIn(Play play, bool pc = false)
 	{
 		if (pc)
 			PlayerPrefs.SetString("OriginalCharacter0", "Meana");
@@ -69,8 +69,6 @@ public class PackTests
 	public void OnThePcAPackAfterTheSixthIsBoughtWithTicketsAndAnUnlockedOneOpensItsLevels()
 	{
 		using Play play = new Play(true);
-		for (int id = 3; id <= 7; id++)
-			play.Server.Packs.Add(new ValtelorServer.Pack { Id = id, Name = "Pack " + id, Type = "BUILTIN", Cost = id == 7 ? 4 : 0 });
 		ServerAccount bob = play.Member(5);
 		LogIn(play, true);
 
@@ -307,14 +305,14 @@ public class PackTests
 	public void RedeemingAShopItemGivesItOnce()
 	{
 		using Play play = new Play();
-		ServerAccount bob = play.Member();
+		ServerAccount bob = play.Member(50);
 		LogIn(play);
 
 		string screen = play.Do("click shop", "wait 4", "click Items");
-		Assert.Contains("Do you want to buy Meana for 0 Tickets?", play.Do("click " + RowButton(screen, "Meana", true)));
+		Assert.Contains("Do you want to buy Meana for 50 Tickets?", play.Do("click " + RowButton(screen, "Meana", true)));
 		play.Do("click ok", "wait 1");
 		long meana = play.Server.PurchaseItems.Find(i => i.Name == "Meana").Id;
-		Assert.Equal(1, bob.Items[meana]);
+		Assert.Equal((1, 0), (bob.Items[meana], bob.TicketsAvailable));
 		Assert.Equal(1, MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems.Find(i => i.Name == "Meana").Quantity);
 
 		play.Do("click " + RowButton(screen, "Meana", true), "click ok");
@@ -338,7 +336,7 @@ public class PackTests
 	}
 
 	// The number of the button a row draws before its label or texture (after it: the PC pack list, the shop).
-	static string RowButton(string screen, string label, bool after = false)
+	internal static string RowButton(string screen, string label, bool after = false)
 	{
 		string[] lines = screen.Split('\n');
 		int at = System.Array.FindIndex(lines, l => l.EndsWith("\"" + label + "\""));

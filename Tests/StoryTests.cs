@@ -52,12 +52,6 @@ public class StoryTests
 	public void FinishingAPackPlaysItsRescueStoryThenTheNextPacksFirstLevel()
 	{
 		using Play play = new Play(true);
-		ValtelorServer.Level lunchLine = new ValtelorServer.Level { Id = 301, Name = "Lunch Line", GameData = play.Server.FindLevel(201).GameData, Public = true };
-		ValtelorServer.Pack cafeteria = new ValtelorServer.Pack { Id = 3, Name = "Cafeteria" };
-		cafeteria.Levels.Add(lunchLine);
-		cafeteria.Rewards.Add(play.Server.PurchaseItems.Find(i => i.Name == "Djane").Id);
-		play.Server.Levels.Add(lunchLine);
-		play.Server.Packs.Add(cafeteria);
 		SignUpAndSkipTheFirstRun(play);
 
 		// the last level of the second pack (Hallway, which rescues Bundi) is won, as InitWin shows it
@@ -88,5 +82,33 @@ public class StoryTests
 	static string CharacterButton(string screen, int k)
 	{
 		return Regex.Matches(screen, "^#(\\d+) button \"\"$", RegexOptions.Multiline)[k].Groups[1].Value;
+	}
+
+	// Job 56: the fifth pack won plays the final-pack story, which loads the sixth pack's level; that one won plays the completed-game story.
+	[Fact]
+	public void WinningTheFifthAndSixthPacksPlaysTheFinalPackAndCompletedGameStories()
+	{
+		using Play play = new Play(true);
+		ValtelorServer.Account bob = play.Member();
+		// the levels of packs 1 to 4 finished: the fifth opens on the PC list
+		foreach (int level in new[] { 101, 102, 103, 201, 301, 401 })
+			play.Server.Scores.Add(new ValtelorServer.Score { AccountId = bob.Id, LevelId = level });
+		PackTests.LogIn(play, true);
+		string screen = play.Do("click Play");
+		play.Do("click " + PackTests.RowButton(screen, "Lair", true), "pick 4 0", "click play", "wait 6");
+
+		Assert.Contains("You've completed the pack!", Win(play));
+		Assert.Contains("ZalvaZo unite!", play.Do("click next", "wait 10"));
+		play.Do("wait 24");
+		Assert.Equal((Scenes.GameScene, 601), (Application.loadedLevelName, MenuManager.Instance.LevelId));
+
+		Assert.Contains("You've completed the pack!", Win(play));
+		Assert.Contains("Evil Scientist: \"Never. I am the evilest of evil!\"", play.Do("click next", "wait 8"));
+	}
+
+	// A straight launch from the start point (the screen's centre) that reaches the goal of the content's later levels.
+	static string Win(Play play)
+	{
+		return play.Do("mouse down 512 384", "mouse move 870.7 384", "mouse up 870.7 384", "wait 4");
 	}
 }

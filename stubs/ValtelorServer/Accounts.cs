@@ -48,7 +48,7 @@ namespace ValtelorServer
 		void MapAccounts()
 		{
 			foreach (string name in new[] { "Bundi", "Deevah", "Djane", "Martia", "Meana" })
-				PurchaseItems.Add(new PurchaseItem { Id = PurchaseItems.Count + 1, Name = name, Description = "Play as " + name + ".", PurchaseType = "VALTELOR", ServiceAction = "ADD_GIFT", PurchaseLimit = 1 });
+				PurchaseItems.Add(new PurchaseItem { Id = PurchaseItems.Count + 1, Name = name, Description = "Play as " + name + ".", PurchaseType = "VALTELOR", ServiceAction = "ADD_GIFT", PurchaseLimit = 1, Tickets = 50 });
 			foreach (string store in new[] { "GOOGLE", "AMAZON", "IOS" })
 				foreach (long tickets in new long[] { 100, 500 })
 					PurchaseItems.Add(new PurchaseItem { Id = PurchaseItems.Count + 1, Name = tickets + " Tickets", Description = tickets + " tickets to spend in the game.", PurchaseType = store, PurchaseCode = "tickets_" + tickets, ServiceAction = "ADD_TICKET", Tickets = tickets, Price = tickets == 100 ? 0.99 : 3.99 });
@@ -134,7 +134,7 @@ namespace ValtelorServer
 
 		object PurchaseList(Call c)
 		{
-			return List(PurchaseItemsJson(Caller(c), c));
+			return List(PurchaseItemsJson(Caller(c), c, true));
 		}
 
 		object ProfileGet(Call c)
@@ -208,10 +208,10 @@ namespace ValtelorServer
 			return Ok(new object[] { "profileInfo", ProfileInfoJson(a), "appInfo", appInfo, "friendInfo", FriendInfoJson(a, asker == a) }.Concat(SeenFrom(asker, a)).ToArray());
 		}
 
-		// PurchaseItemResponse items of the purchase types the call names (all when it names none), with the quantity the account holds.
-		IEnumerable<object> PurchaseItemsJson(Account a, Call c)
+		// PurchaseItemResponse items (byType: of the purchase types the call names, all when it names none), with the quantity the account holds.
+		IEnumerable<object> PurchaseItemsJson(Account a, Call c, bool byType = false)
 		{
-			List<string> types = c.List("purchaseType");
+			List<string> types = byType ? c.List("purchaseType") : new List<string>();
 			return PurchaseItems.Where(i => types.Count == 0 || types.Contains(i.PurchaseType)).Select(i => (object)Ok(
 				"id", i.Id, "gameType", c["gameType"], "name", i.Name, "description", i.Description, "tickets", i.Tickets, "price", i.Price,
 				"purchaseType", i.PurchaseType, "purchaseCode", i.PurchaseCode, "purchaseLimit", i.PurchaseLimit,

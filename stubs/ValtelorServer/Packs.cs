@@ -458,7 +458,7 @@ namespace ValtelorServer
 		// ----- tickets -----
 
 		// REDEEMED PACK: the pack for its cost in tickets. REDEEMED TICKETS or APPLICATION, PURCHASED APPLICATION: a purchase item, for its tickets
-		// when it is a VALTELOR item, else bought in its store. PURCHASED TICKETS: a store's ticket item adds its tickets. Refused when the account
+		// when a VALTELOR item is redeemed (PURCHASED: the free original character), else bought in its store. PURCHASED TICKETS: a store's ticket item adds its tickets. Refused when the account
 		// has too few tickets, already has the pack or the item's limit. Answers the profile (returnProfileResponse, the default) or the app data.
 		object TicketUpdate(Call c)
 		{
@@ -514,7 +514,7 @@ namespace ValtelorServer
 			long held = a.Items.GetValueOrDefault(i.Id);
 			if (i.PurchaseLimit != 0 && held >= i.PurchaseLimit)
 				return "You already have " + i.Name + ".";
-			long cost = i.PurchaseType == "VALTELOR" ? i.Tickets : 0;
+			long cost = i.PurchaseType == "VALTELOR" && action == "REDEEMED" ? i.Tickets : 0;
 			if (a.TicketsAvailable < cost)
 				return string.Format("{0} costs {1} tickets; you have {2}.", i.Name, cost, a.TicketsAvailable);
 			a.TicketsUsed += cost;
