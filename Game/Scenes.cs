@@ -63,6 +63,7 @@ namespace Game
 			MenuManager menuManager = new GameObject("MenuManager").AddComponent<MenuManager>();
 			menuManager.menuSkin = SkinFiles.Load("MenuSkin");
 			menuManager.AppSettings = settings;
+			menuManager.tutorials = TutorialFile.Load();
 			string[] names = options.PcMenus ? PcMenuNames : MobileMenuNames;
 			menuManager.SelectGameMenu = names[0];
 			menuManager.SelectPackMenu = names[1];
@@ -106,6 +107,7 @@ namespace Game
 			PCSelectGameMenu pcSelectGame = AddMenu<PCSelectGameMenu>();
 			pcSelectGame.NeedToLoginText = guestText;
 			pcSelectGame.OtherNeedToLoginText = guestText;
+			pcSelectGame.tosURL = options.Host + "/terms";
 			pcSelectGame.shopTexture = Resources.Load("Textures/GUI/menus/shop") as Texture2D;
 			pcSelectGame.gameObject.AddComponent<UnlockCharacter>();
 			AddSlideButtons(pcSelectGame.gameObject.AddComponent<SlideoutButtonManager>(), pcSelectGame.gameObject);
@@ -146,9 +148,11 @@ namespace Game
 			shop.gameObject.AddComponent<TicketExtension>();
 			AddMenu<CommentsMenu>();
 
-			AddMenu<AppSettingsMenu>().isTutorialButtonVisible = true;
+			AppSettingsMenu appSettings = AddMenu<AppSettingsMenu>();
+			appSettings.isTutorialButtonVisible = true;
+			appSettings.contactEmail = "support@example.org";
 			AddMenu<SettingsMenu>().skin = SkinFiles.Load("SettingsSkin");
-			AddMenu<PCAboutMenu>();
+			AddMenu<PCAboutMenu>().aboutText = "ZalvaZo: drop the ball past the school's villains to the goal, then build levels of your own and share them with your friends.";
 
 			UserAudienceMenu audience = AddMenu<UserAudienceMenu>();
 			audience.selectedTexture = Texture("selected");

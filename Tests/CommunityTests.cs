@@ -203,8 +203,9 @@ public class CommunityTests
 	public void MyProfileTakesANewNameAndPictureThroughTheImageCache()
 	{
 		using Play play = TwoAccounts();
-		string photo = Path.Combine(play.DataPath, "face.png");
-		File.WriteAllBytes(photo, new Texture2D(32, 24, TextureFormat.ARGB32, false).EncodeToPNG());
+		// a JPEG's frame header: 32 x 24
+		string photo = Path.Combine(play.DataPath, "face.jpg");
+		File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xC0, 0, 17, 8, 0, 24, 0, 32, 3, 1, 0x22, 0, 2, 0x11, 1, 3, 0x11, 1, 0xFF, 0xD9 });
 		Platform.Photos.File = photo;
 		try
 		{
@@ -221,7 +222,7 @@ public class CommunityTests
 		}
 		ValtelorServer.Account ann = Ann(play);
 		Assert.Equal("Annie", ann.Display);
-		Assert.Single(play.Server.MediaFiles);
+		Assert.Equal(File.ReadAllBytes(photo), Assert.Single(play.Server.MediaFiles).Data);
 		Assert.Equal(play.Server.MediaUrl(play.Server.MediaFiles[0].Id), ann.ProfileImage);
 
 		Assert.Contains("\"Annie\"", play.Do("click ok", "click back", "wait 1"));
@@ -344,5 +345,36 @@ public class CommunityTests
 		Assert.Contains("\"everyone\"", play.Do("wait 1"));
 		MenuManager.Instance.ActivateMenu("ShareMissionMenu");
 		Assert.Contains("\"my friends\"", play.Do("wait 1"));
+	}
+
+	// Job 42: a search in another account's levels list narrows the list to what it finds.
+	[Fact]
+	public void ASearchInAnotherUsersLevelsNarrowsTheList()
+	{
+		using Play play = TwoAccounts();
+		Publish(play, Bob(play), "Tricky Drop");
+		Publish(play, Bob(play), "Easy One");
+
+		OpenBob(play);
+		Assert.Contains("\"Easy One\"", play.Do("click 13", "wait 1"));
+		string found = play.Do("type searchBar tricky", "click NavButton", "wait 1");
+		Assert.Contains("\"Tricky Drop\"", found);
+		Assert.DoesNotContain("Easy One", found);
+		// LevelsListMenu keeps the search in a static, which outlives this run
+		play.Do("type searchBar");
+	}
+
+	// Job 46: a group saved with nobody chosen in the friend picker gets the alert, and the requests after it still go.
+	[Fact]
+	public void AGroupSavedWithNobodyChosenAsksForAMember()
+	{
+		using Play play = TwoAccounts();
+		MakeFriends(play);
+		play.Do("click my profile", "wait 1", "click 11", "wait 1", "click +", "wait 1", "type \"(type group name here)\" Pals");
+
+		Assert.Contains("select at least one member for your new group", play.Do("click Image", "wait 1", "click select", "wait 1", "click save", "wait 1"));
+		Assert.Empty(play.Server.Groups);
+		string board = play.Do("click ok", "click cancel", "wait 1", "click back", "wait 1", "click back", "wait 1", "click leaderboards", "wait 1");
+		Assert.True(board.Contains("\"points earned: 0\""), board);
 	}
 }

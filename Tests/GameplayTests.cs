@@ -333,7 +333,7 @@ public class GameplayTests
 		// Martia's own tool (the first slot), put on the path
 		Vector3 button = ToolSlot(0);
 		Vector3 place = Camera.main.WorldToScreenPoint(new Vector3(-30f, 10f, 0f));
-		play.Do(Mouse("down", button), Mouse("move", place), Mouse("up", place), "wait 1");
+		play.Do(Mouse("down", button), Mouse("move", place), Mouse("up", place), "wait 1", "click close");
 		Assert.InRange(GameObject.Find("PowerfulPrincipal").transform.position.x, -31f, -29f);
 
 		Launch(play, 0f, 4f);
@@ -352,18 +352,18 @@ public class GameplayTests
 	{
 		using Play play = new Play();
 		MenuManager.Instance.ActivateMenu("UserLevelObjectsMenu");
-		string screen = play.Do("wait 1");
+		string screen = play.Do("wait 1", "click close");
 		Assert.Contains("\"StationaryJanitorTool\"", screen);
 		Assert.Contains("\"view\"", screen);
 
-		play.Do("click StationaryJanitorTool", "click FreehandPen");
+		play.Do("click StationaryJanitorTool", "click close", "click FreehandPen");
 		Vector3 janitor = GameObject.FindGameObjectWithTag("Enemy").transform.position;
 		play.Do("mouse down 300 600", "mouse move 350 620", "mouse move 400 650", "mouse up 400 650", "wait 1");
 		int points = GameObject.Find("FreehandPen").GetComponent<PolyMeshScript>().MeshData.LinePoints2D.Count;
 		Assert.True(points >= 3);
 
 		// test it: the level's maker wins it, then publishes it
-		play.Do("click view", "wait 1");
+		play.Do("click view", "wait 1", "click close");
 		Launch(play, -8f, 4f);
 		Assert.Contains("\"publish level?\"", play.Do("wait 3"));
 		play.Do("click publish level?");
@@ -439,7 +439,7 @@ public class GameplayTests
 	{
 		using Play play = new Play();
 		MenuManager.Instance.ActivateMenu("UserLevelObjectsMenu");
-		play.Do("wait 1", "click PolygonPen", "wait 1");
+		play.Do("wait 1", "click close", "click PolygonPen", "wait 1");
 		GameObject polygon = GameObject.Find("PolygonPen");
 		Assert.Equal("Obstacle", polygon.tag);
 		Assert.Equal(5, polygon.GetComponent<PolyMeshScript>().MeshData.LinePoints2D.Count);

@@ -19,7 +19,7 @@ public class MainMenuTests
 		return play.Do("click " + logInButton, "type email bob@example.org", "type password secret1", "click sign in", "wait 1");
 	}
 
-	// Tutorials are scene data on MenuManager (the scenes built in Game/ set none).
+	// A tutorial of two pages (those the start ships, Game/Tutorials.txt, have one).
 	static Tutorial TwoPageTutorial()
 	{
 		Tutorial tutorial = new Tutorial { tutorialId = 3, name = "Welcome" };
@@ -58,12 +58,15 @@ public class MainMenuTests
 		play.Server.HighestAppVersion = "1.1";
 		play.Server.Missions.Add(new ServerMission { Id = 7, Title = "Treasure Hunt" });
 		play.Member().Missions[7] = "ACTIVE";
+		// the guest's pick of the intro story, which the account takes (else the main menu sends it to the story)
+		PlayerPrefs.SetString("OriginalCharacter0", "Meana");
 
 		string screen = LogIn(play, "Sign In");
 		Assert.Contains("There is an update for this app. Get it to get new features and levels!", screen);
 		Assert.DoesNotContain("Active Mission", screen);
 		Assert.Contains("Log in Successful.", play.Do("wait 2"));
 		Assert.True(MenuManager.Instance.LoginStatus);
+		Assert.Contains("button \"Create\"", play.Do("wait 2"));
 	}
 
 	// Job 7, mobile set
@@ -116,22 +119,34 @@ public class MainMenuTests
 		Assert.Contains("window \"choose a pack\"", play.Do("click Play"));
 	}
 
-	// Job 9
+	// Job 9: the sound slider, the contact address, and the tutorials seen (the editor's first) shown again.
 	[Fact]
-	public void SettingsReEnableTheTutorialsAlreadySeen()
+	public void SettingsSetTheSoundAndReEnableTheTutorialsAlreadySeen()
 	{
 		using Play play = new Play();
 		play.SignUp("Ann", "ann@example.org", "secret1");
-		MenuManager.Instance.tutorials.tutorials.Add(TwoPageTutorial());
-		DialogManager.Instance.ShowTutorial("Welcome", null);
-		play.Do("wait 0", "click close");
+		Assert.Contains("box \"Creating your level\"", play.Do("click CreatorMenuButton", "click new level", "wait 1"));
+		play.Do("click close", "click pause", "click menu", "wait 1", "click back");
 
-		string settings = play.Do("click settings", "click Re-enable Tutorials");
-		Assert.Contains("box \"Reset Tutorials?\"", settings);
+		string settings = play.Do("click settings", "type \"enable sound fx\" 0.3");
+		Assert.Equal(0.3f, MenuManager.Instance.AppSettings.VolumeSFX);
+		Assert.Contains("please contact us at support@example.org", settings);
+		Assert.Contains("box \"Reset Tutorials?\"", play.Do("click Re-enable Tutorials"));
 		Assert.Contains("All of the tutorials have been reset for you!", play.Do("click ok"));
-		play.Do("click ok");
-		DialogManager.Instance.ShowTutorial("Welcome", null);
-		Assert.Contains("box \"Place tools\"", play.Do("wait 0"));
+		play.Do("click ok", "click back");
+		Assert.Contains("box \"Creating your level\"", play.Do("click CreatorMenuButton", "click new level", "wait 1"));
+	}
+
+	// Job 7: offline (F11, APIHandler's switch), the main menu's buttons say so instead of going on.
+	[Fact]
+	public void OfflineTheMainMenuAsksForAnInternetConnection()
+	{
+		using Play play = new Play();
+		play.Member();
+		LogIn(play, "SignInMenuButton");
+		string screen = play.Do("wait 3", "key F11", "click CommunityMenuButton");
+		Assert.Contains("box \"Sorry!\"", screen);
+		Assert.Contains("please find an active Internet connection", screen);
 	}
 
 	// Job 10: activated nowhere in the code, so opened as a menu would open it.

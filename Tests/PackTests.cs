@@ -325,7 +325,7 @@ public class PackTests
 	// From my levels, a new level in the editor.
 	static void NewLevel(Play play)
 	{
-		play.Do("click new level", "wait 1");
+		play.Do("click new level", "wait 1", "click close");
 		Assert.Equal(Scenes.GameScene, Application.loadedLevelName);
 		Assert.True(MenuManager.Instance.GetVariable<bool>("editorMode"));
 	}

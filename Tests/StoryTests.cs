@@ -38,6 +38,7 @@ public class StoryTests
 		string about = play.Do("click menu", "click about");
 		Assert.Contains("window \"About\"", about);
 		Assert.Contains("Version: 1.0.0", about);
+		Assert.Contains("label \"ZalvaZo: drop the ball", about);
 		Assert.Contains("The legendary Book of Dreams.", play.Do("click intro"));
 		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
 		Assert.DoesNotContain("Choose Character", play.Do("wait 40"));

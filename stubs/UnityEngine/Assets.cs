@@ -147,20 +147,33 @@ namespace UnityEngine
 			format = TextureFormat.ARGB32;
 		}
 
+		// The image file it was loaded from (WWW), until something draws on it.
+		byte[] loadedImage;
+
 		internal void SetSize(int w, int h)
 		{
 			width = w;
 			height = h;
 		}
 
-		// Nothing is rendered, so the pixels stay blank.
-		public void ReadPixels(Rect source, int destX, int destY)
+		internal void Load(int w, int h, byte[] image)
 		{
+			SetSize(w, h);
+			loadedImage = image;
 		}
 
-		// A real PNG of the texture's size, every pixel transparent.
+		// Nothing is rendered, so the pixels stay blank (and the image loaded is drawn over).
+		public void ReadPixels(Rect source, int destX, int destY)
+		{
+			loadedImage = null;
+		}
+
+		// The image it was loaded from, as it came (nothing here decodes, so a JPEG stays a JPEG);
+		// else a real PNG of the texture's size, every pixel transparent.
 		public byte[] EncodeToPNG()
 		{
+			if (loadedImage != null)
+				return loadedImage;
 			int w = Math.Max(1, width), h = Math.Max(1, height);
 			byte[] raw = new byte[h * (1 + w * 4)];
 			MemoryStream packed = new MemoryStream();

@@ -160,10 +160,10 @@ namespace UnityEngine
 			return GuiScreen.Grid(position, selected, contents, xCount);
 		}
 
-		// Not listed and not driven by typed commands: the value stays.
+		// Listed as a scrollbar; `type N VALUE` sets it.
 		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue)
 		{
-			return value;
+			return GuiScreen.Scrollbar(position, value, size, leftValue, rightValue, null);
 		}
 
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text, GUIStyle style)

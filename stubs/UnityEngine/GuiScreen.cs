@@ -1,6 +1,7 @@
 // Stand-in of the Unity engine: the text screen behind IMGUI (the list of one GUI pass, the typed actions waiting for the next). Not Unity's code.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace UnityEngine
@@ -131,10 +132,10 @@ namespace UnityEngine
 			return true;
 		}
 
-		// type N|LABEL TEXT: a text or password field, by number or by the label drawn just before it.
+		// type N|LABEL TEXT: a text or password field or a scrollbar, by number or by the label drawn just before it.
 		internal static bool Type(string target, string text)
 		{
-			Line line = Find(target, new[] { "text", "password" });
+			Line line = Find(target, new[] { "text", "password", "scrollbar" });
 			if (line == null)
 				return false;
 			Queue(line, 0, text ?? "");
@@ -340,13 +341,7 @@ namespace UnityEngine
 		internal static string TextField(Rect rect, string value, int maxLength, char mask, GUIStyle style)
 		{
 			string kind = mask == '\0' ? "text" : "password";
-			string name = null;
-			if (lines.Count > 0 && lines[lines.Count - 1].kind == "label")
-				name = lines[lines.Count - 1].text;
-			if (string.IsNullOrEmpty(name))
-				name = nextControlName;
-			if (string.IsNullOrEmpty(name) && style != null)
-				name = style.name;
+			string name = FieldName(style);
 			Pending p = Take(kind, name ?? "");
 			if (p != null)
 			{
@@ -358,6 +353,30 @@ namespace UnityEngine
 			if (mask != '\0')
 				shownValue = new string(mask, shownValue.Length);
 			Add(kind, name, shownValue, ToScreen(rect), null);
+			return value;
+		}
+
+		static string FieldName(GUIStyle style)
+		{
+			string name = null;
+			if (lines.Count > 0 && lines[lines.Count - 1].kind == "label")
+				name = lines[lines.Count - 1].text;
+			if (string.IsNullOrEmpty(name))
+				name = nextControlName;
+			if (string.IsNullOrEmpty(name) && style != null)
+				name = style.name;
+			return name;
+		}
+
+		// Named as a text field is; a typed number sets its value (kept between left and right less size, as Unity does).
+		internal static float Scrollbar(Rect rect, float value, float size, float leftValue, float rightValue, GUIStyle style)
+		{
+			string name = FieldName(style);
+			Pending p = Take("scrollbar", name ?? "");
+			float typed;
+			if (p != null && float.TryParse(p.typed, NumberStyles.Float, CultureInfo.InvariantCulture, out typed))
+				value = Mathf.Clamp(typed, Math.Min(leftValue, rightValue), Math.Max(leftValue, rightValue) - size);
+			Add("scrollbar", name, value.ToString(CultureInfo.InvariantCulture), ToScreen(rect), null);
 			return value;
 		}
 

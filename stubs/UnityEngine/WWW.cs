@@ -63,24 +63,27 @@ namespace UnityEngine
 			}
 		}
 
-		// A texture of the PNG's size when the body is a PNG, else null.
+		// A texture loaded from the body when it is a PNG or a JPEG (its size, and the image for EncodeToPNG), else null.
 		public Texture2D texture
 		{
 			get
 			{
 				int w, h;
-				if (bodyTexture == null && done && PngSize(body, out w, out h))
+				if (bodyTexture == null && done && ImageSize(body, out w, out h))
+				{
 					bodyTexture = new Texture2D(w, h, TextureFormat.ARGB32, false);
+					bodyTexture.Load(w, h, body);
+				}
 				return bodyTexture;
 			}
 		}
 
-		// Gives tex the size of the downloaded PNG; leaves it as it is when the body is no PNG.
+		// Loads the downloaded PNG or JPEG into tex; leaves it as it is when the body is neither.
 		public void LoadImageIntoTexture(Texture2D tex)
 		{
 			int w, h;
-			if (tex != null && done && PngSize(body, out w, out h))
-				tex.SetSize(w, h);
+			if (tex != null && done && ImageSize(body, out w, out h))
+				tex.Load(w, h, body);
 		}
 
 		public static string EscapeURL(string s)
@@ -163,6 +166,47 @@ namespace UnityEngine
 				result.Error = ex.Message;
 			}
 			return result;
+		}
+
+		static bool ImageSize(byte[] data, out int width, out int height)
+		{
+			return PngSize(data, out width, out height) || JpegSize(data, out width, out height);
+		}
+
+		// Height and width from the first start-of-frame segment (SOF0-SOF15 but DHT C4, JPG C8, DAC CC) after the SOI marker.
+		static bool JpegSize(byte[] data, out int width, out int height)
+		{
+			width = height = 0;
+			if (data == null || data.Length < 4 || data[0] != 0xFF || data[1] != 0xD8)
+				return false;
+			int i = 2;
+			while (i + 3 < data.Length)
+			{
+				if (data[i] != 0xFF)
+					return false;
+				byte marker = data[i + 1];
+				if (marker == 0xFF)
+				{
+					i++;
+					continue;
+				}
+				if (marker == 0x01 || (marker >= 0xD0 && marker <= 0xD9))
+				{
+					i += 2;
+					continue;
+				}
+				int length = (data[i + 2] << 8) | data[i + 3];
+				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+				{
+					if (i + 8 >= data.Length)
+						return false;
+					height = (data[i + 5] << 8) | data[i + 6];
+					width = (data[i + 7] << 8) | data[i + 8];
+					return width > 0 && height > 0;
+				}
+				i += 2 + length;
+			}
+			return false;
 		}
 
 		// Width and height from the IHDR chunk, which follows the 8-byte PNG signature.

@@ -192,12 +192,13 @@ public class TimedDialog : MonoBehaviour, IDialogRenderer {
 
 		setActive(false);
 
-		if(OnTimeExpire != null)
-		{
-			OnTimeExpire();
-		}
-
+		System.Action onTimeExpire = OnTimeExpire;
 		OnTimeExpire = null;
+
+		if(onTimeExpire != null)
+		{
+			onTimeExpire();
+		}
 	}
 
 	public void showDialog(Dictionary<string, object> data)

@@ -143,7 +143,7 @@ public class CreateGroupMenu : MonoBehaviour {
                 DialogManager.Instance.ShowAlert("Error", "enter a name for your new group");
                 return;
             }
-            else if (FriendSelectorMenu.selectedFriends == null || FriendSelectorMenu.selectedFriends.connections == null)
+            else if (FriendSelectorMenu.selectedFriends == null || FriendSelectorMenu.selectedFriends.connections == null || FriendSelectorMenu.selectedFriends.getConnectionsCount() == 0)
             {
                 DialogManager.Instance.ShowAlert("Error", "select at least one member for your new group");
                 return;

@@ -84,7 +84,7 @@ public class MenuManager : MonoBehaviour
 
 	public bool Online
 	{
-		get { return Application.internetReachability != NetworkReachability.NotReachable; }
+		get { return APIHandler.Instance.HasInternetConnection; }
 	}
 
 	// made once on this device, then kept

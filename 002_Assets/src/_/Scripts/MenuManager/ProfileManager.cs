@@ -52,13 +52,14 @@ public class ProfileManager
 	}
 
 	/// <summary>
-	/// Keeps the profile. If one is kept for its account already, that one stays (menus hold it, and it holds
-	/// the packs and missions played) and takes the account's info sent from the server.
+	/// Keeps the profile. If the current profile is kept for its account, that one stays (menus hold it, and it holds
+	/// the packs and missions played) and takes the account's info sent from the server. Another account's profile
+	/// is taken fresh (its callers get it again).
 	/// </summary>
 	public void UpdateProfile(UserProfile profile, bool save = false)
 	{
 		UserProfile kept;
-		if (profileTable.TryGetValue(profile.accountId, out kept) && kept != profile)
+		if (profileTable.TryGetValue(profile.accountId, out kept) && kept != profile && current != null && kept.accountId == current.accountId)
 		{
 			if (profile.profileInfo != null)
 			{
