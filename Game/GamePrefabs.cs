@@ -34,6 +34,9 @@ namespace Game
 			ScaleGizmo = Gizmo<RotateAndScaleGizmo>("ScaleGizmo");
 			InitialGizmo = Gizmo<InitialRotateScaleGizmo>("InitialGizmo");
 			HorizontalGizmo = Gizmo<HorizontalDragGizmo>("HorizontalGizmo");
+			// nearer the camera than the drag gizmo (its Start puts it at z -0.5), so that a grab of the object being edited picks them
+			InitialGizmo.GetComponent<IGizmo>().initialDistance = -1f;
+			HorizontalGizmo.GetComponent<IGizmo>().initialDistance = -1f;
 
 			DeathEffect = Effect("DeathEffect");
 			Dust = Effect("Dust");
@@ -42,14 +45,15 @@ namespace Game
 			Platform = Prefab(Make("Platform", "Untagged", new Vector3(3f, 0.5f, 1f)));
 			DropBall = MakeDropBall();
 
+			GameObject principal = PowerfulPrincipal();
 			Tools = new GameObject[]
 			{
 				Tool("FulcrumTool", new Vector3(8f, 1f, 1f)),
 				Tool("RampTool", new Vector3(12f, 1f, 1f)),
-				PortalTool(),
-				CrushAlly(),
-				NurseAlly(),
-				PowerfulPrincipal(),
+				Tool("BunnySpring", new Vector3(2f, 2f, 1f)),
+				StarAccelerator(),
+				principal,
+				principal,
 				EvilScienceTeacher(),
 			};
 			Obstacles = new GameObject[]
@@ -64,7 +68,7 @@ namespace Game
 				FlyingEnemy("FlyingScienceTeacher", AnimateEnemy.EnemyName.SCIENTIST),
 				BreakBlock(),
 			};
-			Allies = new GameObject[] { PortalPair() };
+			Allies = new GameObject[] { PortalPair(), CrushAlly(), NurseAlly() };
 			Pens = new GameObject[] { FreehandPen(), PolygonPen(), TubePen() };
 			Locations = new GameObject[] { Location("outdoor", "small", 1), Location("hallway", "medium", 2), Location("lair", "large", 3) };
 		}
@@ -196,23 +200,10 @@ namespace Game
 			return Prefab(ToolBase(name, scale));
 		}
 
-		// Bundi's tool: a pair of portal ends the ball jumps between (Portals).
-		GameObject PortalTool()
+		// Deevah's tool ("a star accelerator"): a booster that throws the ball on along its up direction (a pair of AcceleratorEndScript).
+		GameObject StarAccelerator()
 		{
-			GameObject tool = ToolBase("PortalTool", new Vector3(2f, 2f, 2f));
-			Rigidbody body = tool.AddComponent<Rigidbody>();
-			body.useGravity = false;
-			Portals portals = tool.AddComponent<Portals>();
-			portals.go = PortalEnd("PortalToolEnd");
-			portals.line = PathLine("PortalToolLine");
-			tool.AddComponent<SoundFX>().soundFX = Sound("Sounds/portal");
-			return Prefab(tool);
-		}
-
-		// Deevah's tool: a booster that throws the ball on along its up direction (a pair of AcceleratorEndScript).
-		GameObject CrushAlly()
-		{
-			GameObject tool = ToolBase("CrushAlly", new Vector3(2f, 2f, 1f));
+			GameObject tool = ToolBase("StarAccelerator", new Vector3(2f, 2f, 1f));
 			tool.GetComponent<Collider>().isTrigger = true;
 			GameObject enter = Child(tool, "Enter", new Vector3(-1f, 0f, 0f), Vector3.one);
 			GameObject exit = Child(tool, "Exit", new Vector3(1f, 0f, 0f), Vector3.one);
@@ -226,24 +217,8 @@ namespace Game
 			return Prefab(tool);
 		}
 
-		// Djane's tool: the school nurse's two-way portal, its ends editable in editor mode (NursePortals).
-		GameObject NurseAlly()
-		{
-			GameObject tool = ToolBase("NurseAlly", new Vector3(2f, 2f, 2f));
-			Rigidbody body = tool.AddComponent<Rigidbody>();
-			body.useGravity = false;
-			NursePortals portals = tool.AddComponent<NursePortals>();
-			portals.go1Prefab = PortalEnd("NurseEnd1");
-			portals.go2Prefab = PortalEnd("NurseEnd2");
-			portals.line = PathLine("NurseLine");
-			portals.PlayerName = "DropBall";
-			portals.twoWayPortal = true;
-			portals.radiusOfEffect = 2;
-			tool.AddComponent<SoundFX>().soundFX = Sound("Sounds/portal");
-			return Prefab(tool);
-		}
-
-		// Martia's tool: stuns the enemies around it while the level runs (Stun, an AbilityTool; InitLevel enables it).
+		// Djane's tool ("a giant record ... rendering all enemies in plain sight useless"), and Martia's: stuns the enemies
+		// around it while the level runs (Stun, an AbilityTool; InitLevel enables it).
 		GameObject PowerfulPrincipal()
 		{
 			GameObject tool = ToolBase("PowerfulPrincipal", new Vector3(2f, 3f, 1f));
@@ -381,6 +356,43 @@ namespace Game
 			endA.OtherEnd = endB;
 			endB.OtherEnd = endA;
 			Gizmos(go, new GameObject[0], new[] { RotateGizmo, DragGizmo });
+			return Prefab(go);
+		}
+
+		// An ally whose portal ends are made in Start and follow it while it is edited (Portals, NursePortals).
+		GameObject AllyBase(string name)
+		{
+			GameObject go = Make(name, "Obstacle", new Vector3(2f, 2f, 1f));
+			go.AddComponent<BoxCollider>().isTrigger = true;
+			go.AddComponent<Rigidbody>().useGravity = false;
+			go.AddComponent<AllyComponent>();
+			go.AddComponent<OnDeathScript>();
+			go.AddComponent<SoundFX>().soundFX = Sound("Sounds/portal");
+			Gizmos(go, new GameObject[0], new[] { RotateGizmo, DragGizmo });
+			return go;
+		}
+
+		// The cute crush: a pair of portal ends the ball jumps between (Portals).
+		GameObject CrushAlly()
+		{
+			GameObject go = AllyBase("CrushAlly");
+			Portals portals = go.AddComponent<Portals>();
+			portals.go = PortalEnd("CrushEnd");
+			portals.line = PathLine("CrushLine");
+			return Prefab(go);
+		}
+
+		// The school nurse's two-way portal (NursePortals).
+		GameObject NurseAlly()
+		{
+			GameObject go = AllyBase("NurseAlly");
+			NursePortals portals = go.AddComponent<NursePortals>();
+			portals.go1Prefab = PortalEnd("NurseEnd1");
+			portals.go2Prefab = PortalEnd("NurseEnd2");
+			portals.line = PathLine("NurseLine");
+			portals.PlayerName = "DropBall";
+			portals.twoWayPortal = true;
+			portals.radiusOfEffect = 2;
 			return Prefab(go);
 		}
 

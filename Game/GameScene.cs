@@ -48,7 +48,7 @@ namespace Game
 			polygon.texture = GamePrefabs.Art("Textures/Pens/polygon");
 		}
 
-		// The main camera: follows the ball and pans to the start (ScrollingBoundsFollow), is dragged with its gizmo
+		// The main camera: follows the ball and pans to the start (ScrollingBoundsFollow), zooms (CameraZoom), is dragged with its gizmo
 		// when the background is clicked, takes the level's screenshot and plays the sounds.
 		static void AddGameCamera(GamePrefabs prefabs)
 		{
@@ -56,6 +56,7 @@ namespace Game
 			go.tag = "MainCamera";
 			go.transform.position = new Vector3(0f, 0f, -10f);
 			go.AddComponent<Camera>();
+			go.AddComponent<CameraZoom>();
 			go.AddComponent<AudioSource>();
 			go.AddComponent<SmoothFollow>();
 			go.AddComponent<ScrollingBoundsFollow>().useScrollingBoundsFollow = true;
@@ -180,7 +181,7 @@ namespace Game
 				SelectLevelScene location = prefab.GetComponent<SelectLevelScene>();
 				item.toolbarTexture = GamePrefabs.Art(location != null ? "Textures/Backgrounds/" + location.levelName : "Textures/Editor/" + prefab.name);
 				buttons.items[i] = item;
-				buttons.buttonPositions[i] = new Vector2(0.04f + 0.06f * i, 0.08f);
+				buttons.buttonPositions[i] = new Vector2(0.04f + 0.05f * i, 0.08f);
 			}
 			buttons.buttonRect = GameRect(44, 44, 0.5f, 0.5f);
 			return go;

@@ -8,6 +8,8 @@ namespace UnityEngine
 
 		public RenderTexture targetTexture { get; set; }
 
+		public float orthographicSize { get; set; } = HalfHeight;
+
 		public float nearClipPlane
 		{
 			get { return 0.3f; }
@@ -35,9 +37,9 @@ namespace UnityEngine
 			}
 		}
 
-		static float UnitsPerPixel
+		float UnitsPerPixel
 		{
-			get { return HalfHeight / (Screen.height / 2f); }
+			get { return orthographicSize / (Screen.height / 2f); }
 		}
 
 		// Screen x, y in pixels (origin bottom left); z is the distance in front of the camera.
@@ -69,6 +71,7 @@ namespace UnityEngine
 		{
 			base.CopyFrom(source);
 			targetTexture = ((Camera)source).targetTexture;
+			orthographicSize = ((Camera)source).orthographicSize;
 		}
 	}
 }

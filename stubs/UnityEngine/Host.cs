@@ -215,6 +215,17 @@ namespace UnityEngine
 					}
 					break;
 				}
+				case "wheel":
+				{
+					float amount;
+					if (!float.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out amount))
+					{
+						Output.WriteLine("usage: wheel AMOUNT");
+						return true;
+					}
+					Input.TurnWheel(amount);
+					break;
+				}
 				case "wait":
 				{
 					float seconds;

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: Input (mouse, one touch, keys, set by typed commands), Event, Screen, GUIUtility, GUILayoutUtility. Not Unity's code.
+// Stand-in of the Unity engine: Input (mouse, one touch, keys, the wheel, set by typed commands), Event, Screen, GUIUtility, GUILayoutUtility. Not Unity's code.
 using System;
 using System.Collections.Generic;
 
@@ -19,6 +19,7 @@ namespace UnityEngine
 		static bool releaseAfterFrame;
 		static bool restoreAfterFrame;
 		static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
+		static float wheel;
 		internal static KeyCode eventKey;
 
 		public static Vector3 mousePosition
@@ -83,10 +84,15 @@ namespace UnityEngine
 			return keysDown.Contains(key);
 		}
 
-		// No axes are typed: the wheel and sticks stay at rest.
+		// Only the wheel is typed ("Mouse ScrollWheel", for one frame); the sticks stay at rest.
 		public static float GetAxis(string axisName)
 		{
-			return 0f;
+			return axisName == "Mouse ScrollWheel" ? wheel : 0f;
+		}
+
+		internal static void TurnWheel(float amount)
+		{
+			wheel = amount;
 		}
 
 		// mouse down|move|up X Y, in screen pixels from the bottom left (as mousePosition).
@@ -156,6 +162,7 @@ namespace UnityEngine
 			upNow = false;
 			keysDown.Clear();
 			eventKey = (KeyCode)0;
+			wheel = 0f;
 			touchDelta = Vector2.zero;
 			if (restoreAfterFrame)
 			{
@@ -185,6 +192,7 @@ namespace UnityEngine
 			touchDelta = Vector2.zero;
 			keysDown.Clear();
 			eventKey = (KeyCode)0;
+			wheel = 0f;
 		}
 	}
 

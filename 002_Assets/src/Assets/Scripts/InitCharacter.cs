@@ -52,7 +52,7 @@ public class InitCharacter : MonoBehaviour
     {
         int bodyValue = 0;
         ZalvaZo.Character converter = ZalvaZo.Character.Bundi;
-        string nameValue = PlayerPrefs.GetString(name + accountId, ZalvaZo.Character.Bundi.ToString());
+        string nameValue = PlayerPrefs.GetString(name + accountId, ZalvaZo.Character.Martia.ToString());
 
         try
         {
@@ -88,7 +88,7 @@ public class InitCharacter : MonoBehaviour
     private bool CheckPart(string name)
     {
         bool isPartBad = false;
-        string part = PlayerPrefs.GetString(name + accountId, ZalvaZo.Character.Bundi.ToString());
+        string part = PlayerPrefs.GetString(name + accountId, ZalvaZo.Character.Martia.ToString());
         if (!UnlockCharacter.IsCharacterUnlocked(part))
         {
             isPartBad = true;

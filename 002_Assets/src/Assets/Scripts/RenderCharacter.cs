@@ -399,7 +399,7 @@ public class RenderCharacter : MonoBehaviour {
 		int index = 0;
 		ZalvaZo.Character part = ZalvaZo.Character.Bundi;
 
-		string temp = PlayerPrefs.GetString (name + accountId, ZalvaZo.Character.Bundi.ToString());
+		string temp = PlayerPrefs.GetString (name + accountId, ZalvaZo.Character.Martia.ToString());
 		try{ 
 			part = (ZalvaZo.Character)System.Enum.Parse (typeof( ZalvaZo.Character ), temp ); 
 		}catch( System.ArgumentException ) {

@@ -6,7 +6,7 @@ public class AcceleratorEndScript : MonoBehaviour {
 	public bool teleported = false;
 	public bool IsEnterSide = false;
 	
-	public float Speed{get;set;}
+	public float Speed{get;set;}=2;
 	// Use this for initialization
 	void Start () {
 	}
