@@ -181,7 +181,7 @@ namespace Game
 				SelectLevelScene location = prefab.GetComponent<SelectLevelScene>();
 				item.toolbarTexture = GamePrefabs.Art(location != null ? "Textures/Backgrounds/" + location.levelName : "Textures/Editor/" + prefab.name);
 				buttons.items[i] = item;
-				buttons.buttonPositions[i] = new Vector2(0.04f + 0.05f * i, 0.08f);
+				buttons.buttonPositions[i] = new Vector2(0.03f + 0.055f * i, 0.08f);
 			}
 			buttons.buttonRect = GameRect(44, 44, 0.5f, 0.5f);
 			return go;
