@@ -167,6 +167,19 @@ namespace Game
 			ball.AddComponent<GroundSlam>().slamPrefab = Slam;
 			ball.AddComponent<AccelerateParticles>().sparklesPrefab = Effect("Sparkles");
 			ball.AddComponent<FireProjectileScript>();
+			ball.AddComponent<ObstacleSlam>().slamPrefab = Slam;
+			ball.AddComponent<RenderInvisibility>();
+			// the characters' heads (AbilityActive) and feet (AbilityPassive); InitLevel activates the chosen ones
+			ball.AddComponent<BundiActive>().projectilePrefab = Projectile();
+			ball.AddComponent<DeevahActive>();
+			ball.AddComponent<DjaneActive>();
+			ball.AddComponent<MartiaActive>();
+			ball.AddComponent<MeanaActive>();
+			ball.AddComponent<BundiPassive>();
+			ball.AddComponent<DeevahPassive>();
+			ball.AddComponent<DjanePassive>();
+			ball.AddComponent<MartiaPassive>();
+			ball.AddComponent<MeanaPassive>();
 			Child(ball, "Head", new Vector3(0f, 0.3f, -0.1f), new Vector3(0.6f, 0.4f, 1f));
 			Child(ball, "Body", new Vector3(0f, 0f, -0.1f), new Vector3(0.6f, 0.4f, 1f));
 			Child(ball, "Feet", new Vector3(0f, -0.3f, -0.1f), new Vector3(0.6f, 0.3f, 1f));
@@ -174,6 +187,16 @@ namespace Game
 			crown.AddComponent<SphereCollider>().isTrigger = true;
 			crown.AddComponent<Rotation>().speed = 5f;
 			return Prefab(ball);
+		}
+
+		// What Bundi's head throws (FireProjectileScript); stopGame removes the projectiles (layer 15).
+		static GameObject Projectile()
+		{
+			GameObject go = Make("Projectile", "Projectile", new Vector3(0.5f, 0.5f, 0.5f));
+			go.layer = 15;
+			go.AddComponent<SphereCollider>();
+			go.AddComponent<Rigidbody>().useGravity = false;
+			return Prefab(go);
 		}
 
 		// ---- tools (toolbar; tag "Tool") ----

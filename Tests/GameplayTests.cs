@@ -7,7 +7,7 @@ using Xunit;
 public class GameplayTests
 {
 	// A level as SaveFunctions.writeScene writes it.
-	static string Level(string start, string goal, string toolbox = "", string solution = "", string allies = "", string obstacles = "")
+	internal static string Level(string start, string goal, string toolbox = "", string solution = "", string allies = "", string obstacles = "")
 	{
 		return "<scene name=\"Test Level\" description=\"a test\" version=\"1.0\" author=\"Ann\" deviceId=\"\">"
 			+ "<location name=\"outdoor\" size=\"small\" layers=\"1\" />"
@@ -18,7 +18,7 @@ public class GameplayTests
 	}
 
 	// What the level menus do: the level becomes the active one and the game scene loads behind the loading dialog.
-	static void Open(Play play, string levelData)
+	internal static void Open(Play play, string levelData)
 	{
 		DefaultGameLevel level = new DefaultGameLevel();
 		level.LevelName = "Test Level";
@@ -28,12 +28,12 @@ public class GameplayTests
 		play.Do("wait 6");
 	}
 
-	static Vector3 OnScreen(GameObject go)
+	internal static Vector3 OnScreen(GameObject go)
 	{
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
 
-	static string Mouse(string action, Vector3 at)
+	internal static string Mouse(string action, Vector3 at)
 	{
 		return string.Format(CultureInfo.InvariantCulture, "mouse {0} {1:0.#} {2:0.#}", action, at.x, at.y);
 	}
@@ -50,20 +50,20 @@ public class GameplayTests
 	}
 
 	// The start point's launch gizmo: the drag's angle and length (twice the power) set the throw, the release drops the ball.
-	static void Launch(Play play, float angle, float power)
+	internal static void Launch(Play play, float angle, float power)
 	{
 		Drag(play, GameObject.Find("StartPoint"), angle, power * 2f);
 	}
 
 	// The middle of a toolbar slot, as the mouse has it.
-	static Vector3 ToolSlot(int slot)
+	internal static Vector3 ToolSlot(int slot)
 	{
 		InitToolbar toolbar = Toolbar;
 		Rect r = toolbar.toolButtonRect.GetRectAR(toolbar.toolButtonPos[slot]);
 		return new Vector3(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f), 0f);
 	}
 
-	static InitToolbar Toolbar
+	internal static InitToolbar Toolbar
 	{
 		get { return GameObject.Find("GameScene").GetComponent<InitToolbar>(); }
 	}

@@ -75,6 +75,8 @@ namespace UnityEngine
 				WWW.WaitAll();
 				Time.Advance();
 				RunStarts();
+				foreach (MonoBehaviour b in Scene.behaviours.ToArray())
+					Send(b, "FixedUpdate");
 				Physics.Step(Time.deltaTime);
 				foreach (MonoBehaviour b in Scene.behaviours.ToArray())
 					Send(b, "Update");

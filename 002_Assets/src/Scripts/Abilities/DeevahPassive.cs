@@ -1,0 +1,21 @@
+using UnityEngine;
+using ZalvaZo;
+
+/// <summary>
+/// Deevah's feet: her mermaid tail makes her faster than any other (InitLevel gives her feet the speed bonus);
+/// the sparkles under her show it (AccelerateParticles).
+/// </summary>
+public class DeevahPassive : AbilityPassive
+{
+	private bool Active;
+	
+	public override Character GetAbilityType() { return Character.Deevah; }
+	
+	public override bool IsActive() { return Active; }
+	
+	public override void SetActive(bool active)
+	{
+		Active = active;
+		GetComponent<AccelerateParticles>().SetActive(active);
+	}
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+using ZalvaZo;
+
+/// <summary>
+/// Meana's feet: when her boots hit the ground (an object or obstacle under her) she gets launched into the air (GroundSlam).
+/// </summary>
+public class MeanaPassive : AbilityPassive
+{
+	public float launchSpeed = 15.0f;
+	private bool Active;
+	
+	void OnCollisionEnter(Collision collision)
+	{
+		if(!Active || rigidbody.velocity.y >= 0 || collision.gameObject.transform.position.y >= transform.position.y) return;
+		if(collision.gameObject.tag != "Tool" && collision.gameObject.tag != "Obstacle") return;
+		
+		rigidbody.velocity = new Vector3(rigidbody.velocity.x, launchSpeed, 0);
+		GetComponent<GroundSlam>().showGroundHitEffect();
+	}
+	
+	public override Character GetAbilityType() { return Character.Meana; }
+	
+	public override bool IsActive() { return Active; }
+	
+	public override void SetActive(bool active) { Active = active; }
+}
