@@ -28,7 +28,7 @@ public class GameplayTests
 		play.Do("wait 6");
 	}
 
-	internal static Vector3 OnScreen(GameObject go)
+	static Vector3 OnScreen(GameObject go)
 	{
 		return Camera.main.WorldToScreenPoint(go.transform.position);
 	}
@@ -63,7 +63,7 @@ public class GameplayTests
 		return new Vector3(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f), 0f);
 	}
 
-	internal static InitToolbar Toolbar
+	static InitToolbar Toolbar
 	{
 		get { return GameObject.Find("GameScene").GetComponent<InitToolbar>(); }
 	}

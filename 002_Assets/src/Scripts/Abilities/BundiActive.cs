@@ -50,6 +50,7 @@ public class BundiActive : AbilityActive, IAbilityLimitedCount
 		direction.z = 0;
 		direction = direction.normalized;
 		GetComponent<FireProjectileScript>().Fire(new ProjectileData(projectilePrefab, transform.position + direction * transform.lossyScale.x, transform.rotation, direction * throwSpeed));
+		Debug.Log("Bundi throws at " + target.name);
 		decrementCurrentCount();
 		
 		endTime = Time.time + abilityTime;

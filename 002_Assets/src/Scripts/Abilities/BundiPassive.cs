@@ -23,6 +23,7 @@ public class BundiPassive : AbilityPassive
 		{
 			velocity.y = Mathf.Abs(velocity.y) * Mathf.Sign(away.y);
 		}
+		Debug.Log("Bundi bounces off " + collision.gameObject.name);
 		rigidbody.velocity = velocity;
 	}
 	

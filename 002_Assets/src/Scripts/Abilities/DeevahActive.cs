@@ -42,6 +42,7 @@ public class DeevahActive : AbilityActive
 	{
 		if(!Active || endTime >= 0) return;
 		
+		Debug.Log("Deevah drills");
 		endTime = Time.time + abilityTime;
 		SendMessage("OnAnimationEntered", SendMessageOptions.DontRequireReceiver);
 	}

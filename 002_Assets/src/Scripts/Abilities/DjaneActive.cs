@@ -28,6 +28,7 @@ public class DjaneActive : AbilityActive
 	{
 		if(!Active || endTime >= 0) return;
 		
+		Debug.Log("Djane hovers");
 		endTime = Time.time + abilityTime;
 		rigidbody.useGravity = false;
 		rigidbody.velocity = new Vector3(rigidbody.velocity.x, 0, 0);

@@ -15,6 +15,7 @@ public class DjanePassive : AbilityPassive
 		Destructable destructable = collision.gameObject.GetComponent<Destructable>();
 		if(destructable != null)
 		{
+			Debug.Log("Djane slices " + collision.gameObject.name);
 			destructable.Destruct();
 		}
 	}

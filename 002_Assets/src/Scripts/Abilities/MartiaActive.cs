@@ -29,6 +29,7 @@ public class MartiaActive : AbilityActive
 	{
 		if(!Active || endTime >= 0) return;
 		
+		Debug.Log("Martia flies");
 		endTime = Time.time + abilityTime;
 		rigidbody.useGravity = false;
 		rigidbody.velocity = new Vector3(rigidbody.velocity.x, flySpeed, 0);

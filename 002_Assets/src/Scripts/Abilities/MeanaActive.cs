@@ -28,6 +28,7 @@ public class MeanaActive : AbilityActive
 	{
 		if(!Active || endTime >= 0) return;
 		
+		Debug.Log("Meana goes invisible");
 		endTime = Time.time + abilityTime;
 		SendMessage("GoInvisible", SendMessageOptions.RequireReceiver);
 		SendMessage("OnAnimationEntered", SendMessageOptions.DontRequireReceiver);

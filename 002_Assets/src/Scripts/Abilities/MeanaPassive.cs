@@ -14,6 +14,7 @@ public class MeanaPassive : AbilityPassive
 		if(!Active || rigidbody.velocity.y >= 0 || collision.gameObject.transform.position.y >= transform.position.y) return;
 		if(collision.gameObject.tag != "Tool" && collision.gameObject.tag != "Obstacle") return;
 		
+		Debug.Log("Meana's boots launch her off " + collision.gameObject.name);
 		rigidbody.velocity = new Vector3(rigidbody.velocity.x, launchSpeed, 0);
 		GetComponent<GroundSlam>().showGroundHitEffect();
 	}
