@@ -24,7 +24,7 @@ public class AbilityTests
 			play.Do("click 8");
 		for (int i = 0; i < (int)feet; i++)
 			play.Do("click 12");
-		play.Do("click ok", "wait 0.5");
+		play.Do("click ok", "click close", "click close", "click close", "wait 0.5");
 	}
 
 	// A click on the level during the run (OnClickScript sends OnAbilityEnter to the player).
@@ -128,7 +128,7 @@ public class AbilityTests
 			ZalvaZo.Character.Martia, ZalvaZo.Character.Meana, ZalvaZo.Character.Martia);
 		// Meana's body brings the science teacher, whose magnet pulls the ball
 		Vector3 place = Camera.main.WorldToScreenPoint(new Vector3(8f, -3f, 0f));
-		play.Do(GameplayTests.Mouse("down", GameplayTests.ToolSlot(0)), GameplayTests.Mouse("move", place), GameplayTests.Mouse("up", place), "wait 1");
+		play.Do(GameplayTests.Mouse("down", GameplayTests.ToolSlot(0)), GameplayTests.Mouse("move", place), GameplayTests.Mouse("up", place), "wait 1", "click close");
 		Magnet magnet = GameObject.Find("EvilScienceTeacher").GetComponent<Magnet>();
 
 		GameplayTests.Launch(play, 0f, 1f);

@@ -29,7 +29,7 @@ public class LevelEditorTests
 		play.Member();
 		LogIn(play);
 		Assert.Contains("\"StationaryJanitorTool\"", play.Do("click CreatorMenuButton", "click new level", "wait 1"));
-		play.Do("click pause", "click menu", "wait 1", "click back");
+		play.Do("click close", "click pause", "click menu", "wait 1", "click back");
 
 		string screen = play.Do("click PlayMenuButton", "click LevelTitle", "pick 4 0", "click play", "wait 6");
 		Assert.Equal("First Drop", MenuManager.Instance.ActiveLevel.LevelName);
@@ -61,7 +61,7 @@ public class LevelEditorTests
 		using Play play = new Play();
 		ServerAccount bob = play.Member();
 		LogIn(play);
-		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click view", "wait 1");
+		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close", "click view", "wait 1", "click close");
 		Assert.Contains("\"publish level?\"", Launch(play, -8f, 4f));
 
 		play.Do("click publish level?", "wait 1", "click publish", "type name Big Drop", "type description Drop it big.", "click publish", "wait 1");

@@ -49,7 +49,7 @@ public class LevelObjectsTests
 	{
 		using Play play = new Play();
 		MenuManager.Instance.ActivateMenu("UserLevelObjectsMenu");
-		play.Do("wait 1");
+		play.Do("wait 1", "click close");
 		Place(play, "FlyingScienceTeacher", new Vector3(200f, 250f, 0f));
 		GameObject teacher = GameObject.Find("FlyingScienceTeacher");
 		Drag(play, teacher, 90f, 12f);
@@ -61,7 +61,7 @@ public class LevelObjectsTests
 		Assert.Equal(before.x + 4.24f, block.transform.position.x, 1);
 
 		Vector3 placed = teacher.transform.position;
-		play.Do("click view", "wait 1");
+		play.Do("click view", "wait 1", "click close");
 		Launch(play, -8f, 4f);
 		play.Do("wait 1");
 		Assert.True(teacher.transform.position.y > placed.y + 5f);
@@ -82,12 +82,12 @@ public class LevelObjectsTests
 	{
 		using Play play = new Play();
 		MenuManager.Instance.ActivateMenu("UserLevelObjectsMenu");
-		play.Do("wait 1");
+		play.Do("wait 1", "click close");
 		Vector3 start = GameObject.Find("StartPoint").transform.position;
 		Place(play, "CrushAlly", FromCentre(start.x - 7f - Camera.main.transform.position.x, start.y - 8f - Camera.main.transform.position.y));
 		Assert.Equal(start.x - 7f, GameObject.Find("CrushAlly").transform.position.x, 1);
 
-		play.Do("click view", "wait 1");
+		play.Do("click close", "click view", "wait 1", "click close");
 		Launch(play, -90f, 4f);
 		play.Do("wait 1");
 		Assert.Equal(start.x - 14f, GameObject.Find("DropBall").transform.position.x, 1);
