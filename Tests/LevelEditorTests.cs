@@ -12,7 +12,7 @@ public class LevelEditorTests
 	}
 
 	// Drags the start point's launch gizmo (the camera on the start: it is at the screen centre, 38.4 px a world unit).
-	static string Launch(Play play, float angle, float power)
+	internal static string Launch(Play play, float angle, float power)
 	{
 		Vector3 from = Camera.main.WorldToScreenPoint(GameObject.Find("StartPoint").transform.position);
 		double radians = angle * System.Math.PI / 180.0;

@@ -94,4 +94,23 @@ public class PlatformTests : IDisposable
 		Assert.Equal(held.Id, post.LevelId);
 		Assert.Equal(held.Name, post.Title);
 	}
+
+	// A player logged in with Facebook publishes a new level from the editor and shares it when asked.
+	[Fact]
+	public void APublishedLevelIsSharedWhenThePlayerSaysYes()
+	{
+		using Play play = new Play();
+		Platform.Facebook.UserName = "Bob";
+		play.Do("click SignInMenuButton", "click FBLoginButton", "wait 3");
+		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close", "click view", "wait 1", "click close");
+		LevelEditorTests.Launch(play, -8f, 4f);
+
+		play.Do("click publish level?", "wait 1", "click publish", "type name My Drop", "type description Drop it", "click publish", "wait 1");
+		Assert.Contains("Would you like to share your level to Facebook?", play.Do("click ok"));
+		play.Do("click yes");
+		Level published = play.Server.Levels.Find(l => l.Name == "My Drop");
+		Platform.FacebookPost post = Assert.Single(Platform.Facebook.Wall);
+		Assert.Equal(published.Id, post.LevelId);
+		Assert.Equal("Drop it", post.Description);
+	}
 }

@@ -99,6 +99,8 @@ public class StoryTests
 		play.Do("click " + PackTests.RowButton(screen, "Lair", true), "pick 4 0", "click play", "wait 6");
 
 		Assert.Contains("You've completed the pack!", Win(play));
+		// the pack opened by the levels finished: its win reaches the server
+		Assert.Contains(play.Server.Scores, s => s.AccountId == bob.Id && s.LevelId == 501);
 		Assert.Contains("ZalvaZo unite!", play.Do("click next", "wait 10"));
 		play.Do("wait 24");
 		Assert.Equal((Scenes.GameScene, 601), (Application.loadedLevelName, MenuManager.Instance.LevelId));

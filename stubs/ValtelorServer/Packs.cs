@@ -197,6 +197,13 @@ namespace ValtelorServer
 			return p.Cost == 0 && (p.Type == "BUILTIN" || p.Type == "TUTORIAL") || a != null && a.PacksRedeemed.Contains(p.Id);
 		}
 
+		// On the PC list the 2nd to 6th packs open once the account has completed as many levels as they cost (PCSelectPackMenu).
+		bool Opened(Account a, Pack p)
+		{
+			int i = Packs.IndexOf(p);
+			return i >= 1 && i <= 5 && Packs.Sum(x => x.Levels.Count(l => Completed(a, l))) >= p.Cost;
+		}
+
 		// The account's status in a mission (null: not in it). The game's missions are offered to everyone.
 		string MissionStatusOf(Account a, Mission m)
 		{
@@ -250,8 +257,9 @@ namespace ValtelorServer
 		// else one of the caller's. Its userPermissionsList says who may play it (publicPermissions.read: everyone; friendGroup: all friends;
 		// connection, connectionGroup: those). assignMission makes it a mission for the friends and groups it is shared with; in a mission
 		// other than the default one (missionId 0) it shares that mission with them instead. Answers the app data of responseGroups, and
-		// for a new level the message 1004 (message: its id); published to someone, also 6003 (ids "0,0,-1,id", updateValue: its id), on which
-		// the client adds it to its saved pack itself: that answer leaves the saved levels out.
+		// for a new level the messages 1004 (message: its id) and 6003 (ids "0,0,-1,id", updateValue: its id). SaveDialog, which asks for its
+		// saved levels newest first (_descending), learns the id from 1004 and gets no 6003; PublishDialog learns it from 6003 and adds the
+		// level to its saved pack itself, so that answer leaves the saved levels out.
 		object AppPost(Call c)
 		{
 			Account a = Caller(c);
@@ -282,7 +290,9 @@ namespace ValtelorServer
 				if (refusal != null)
 					return Fail(refusal);
 			}
-			if (messages.Exists(m => ((Dictionary<string, object>)m)["code"].Equals(6003)))
+			if (c.Bool("_descending"))
+				messages.RemoveAll(m => ((Dictionary<string, object>)m)["code"].Equals(6003));
+			else if (messages.Exists(m => ((Dictionary<string, object>)m)["code"].Equals(6003)))
 				c.Form["responseGroups"] = string.Join(",", c.List("responseGroups").Where(g => g != "MISSION_DEFAULT_LEVELS_SAVED"));
 			return AppReply(a, c, messages);
 		}
@@ -301,12 +311,12 @@ namespace ValtelorServer
 			int asset = Int(Prop(json, "image"), "assetId");
 			if (asset != 0 && !MediaFiles.Exists(m => m.Id == asset && m.OwnerId == a.Id))
 				return "There is no image " + asset + " of yours.";
-			bool created = l == null;
-			if (created)
+			if (l == null)
 			{
 				l = new Level { Id = nextLevelId++, OwnerId = a.Id, Created = Now };
 				Levels.Add(l);
 				messages.Add(Message(1004, "", "", l.Id.ToString()));
+				messages.Add(Message(6003, "0,0,-1," + l.Id, l.Id.ToString(), ""));
 			}
 			if (name != "")
 				l.Name = name;
@@ -324,8 +334,6 @@ namespace ValtelorServer
 			JsonElement permissions = Prop(json, "userPermissionsList");
 			if (permissions.ValueKind == JsonValueKind.Object)
 				ReadPermissions(permissions, out l.Public, out l.AllFriends, out l.Readers);
-			if (created && (l.Public || l.AllFriends || l.Readers.Count > 0))
-				messages.Add(Message(6003, "0,0,-1," + l.Id, l.Id.ToString(), ""));
 			if (Bool(json, "assignMission"))
 				AssignMission(a, l);
 			return null;
@@ -649,7 +657,7 @@ namespace ValtelorServer
 			if (l == null || !CanPlay(a, l))
 				return Fail("There is no level " + c["gameLevelId"] + ".");
 			Pack p = PackOf(l);
-			if (p != null && !Downloaded(a, p))
+			if (p != null && !Downloaded(a, p) && !Opened(a, p))
 				return Fail("You don't have the pack of this level.");
 			if (Locked(a, l))
 				return Fail("This level is still locked.");
