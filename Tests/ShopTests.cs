@@ -14,8 +14,9 @@ public class ShopTests
 
 		string screen = play.Do("click shop", "wait 4", "click Items");
 		Assert.Contains("Do you want to buy Bundi for 50 Tickets?", play.Do("click " + PackTests.RowButton(screen, "Bundi", true)));
-		Assert.Contains("Bundi costs 50 tickets; you have 10.", play.Do("click ok", "wait 1"));
+		Assert.Contains("Not Enough Tickets! Bundi costs 50 tickets; you have 10.", play.Do("click ok", "wait 1"));
 		Assert.Equal((0L, 10.0), (bob.Items.GetValueOrDefault(play.Server.PurchaseItems.Find(i => i.Name == "Bundi").Id), bob.TicketsAvailable));
+		Assert.Contains("\"$0.99\"", play.Do("click ok", "click Tickets", "wait 4"));
 	}
 
 	// The ticket update answers the profile with every purchase item: the store's ticket products stay.

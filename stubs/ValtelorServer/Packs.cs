@@ -529,7 +529,7 @@ namespace ValtelorServer
 				return "You already have " + i.Name + ".";
 			long cost = i.PurchaseType == "VALTELOR" && action == "REDEEMED" ? i.Tickets : 0;
 			if (a.TicketsAvailable < cost)
-				return string.Format("{0} costs {1} tickets; you have {2}.", i.Name, cost, a.TicketsAvailable);
+				return string.Format("Not Enough Tickets! {0} costs {1} tickets; you have {2}.", i.Name, cost, a.TicketsAvailable);
 			a.TicketsUsed += cost;
 			a.Items[i.Id] = held + 1;
 			messages.Add(Message(2003, i.Id.ToString(), (-cost).ToString(), ""));
