@@ -7,7 +7,7 @@ using Xunit;
 using ServerAccount = ValtelorServer.Account;
 using ServerMission = ValtelorServer.Mission;
 
-// Jobs 4, 7 and 9 to 15 (job 8: StoryTests): the main menus of both sets, the settings menus, dialogs, tutorials, scene loads,
+// Jobs 4, 7, 9 and 11 to 15 (job 8: StoryTests; job 10, the legacy SettingsMenu, is opened by nothing): the main menus of both sets, the settings menus, dialogs, tutorials, scene loads,
 // volume and textures, and analytics, through the game as Game/Program starts it against the server stand-in.
 public class MainMenuTests
 {
