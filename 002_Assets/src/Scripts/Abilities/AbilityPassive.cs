@@ -6,7 +6,11 @@ using ZalvaZo;
 /// </summary>
 public abstract class AbilityPassive : MonoBehaviour, IAbilityPassive
 {
+	protected bool Active;
+	
 	public abstract Character GetAbilityType();
-	public abstract bool IsActive();
-	public abstract void SetActive(bool active);
+	
+	public bool IsActive() { return Active; }
+	
+	public virtual void SetActive(bool active) { Active = active; }
 }

@@ -8,23 +8,10 @@ public class BundiActive : AbilityActive, IAbilityLimitedCount
 {
 	public GameObject projectilePrefab;
 	public float throwSpeed = 20.0f;
-	public float abilityTime = 1.0f;
 	public int maxCount = 1;
 	private int currentCount;
-	private bool Active;
-	private float endTime = -1.0f;
-	
-	void Update ()
-	{
-		if(endTime < 0) return;
-		
-		if(Time.time < endTime) OnAbilityStay();
-		else OnAbilityExit();
-	}
 	
 	public override Character GetAbilityType() { return Character.Bundi; }
-	
-	public override bool IsActive() { return Active; }
 	
 	public override void SetActive(bool active)
 	{
@@ -32,9 +19,9 @@ public class BundiActive : AbilityActive, IAbilityLimitedCount
 		ResetCount();
 	}
 	
-	public override void OnAbilityEnter()
+	protected override bool StartEffect()
 	{
-		if(!Active || endTime >= 0 || currentCount <= 0) return;
+		if(currentCount <= 0) return false;
 		
 		GameObject target = null;
 		foreach(GameObject enemy in GameObject.FindGameObjectsWithTag("Enemy"))
@@ -44,7 +31,7 @@ public class BundiActive : AbilityActive, IAbilityLimitedCount
 				target = enemy;
 			}
 		}
-		if(target == null) return;
+		if(target == null) return false;
 		
 		Vector3 direction = target.transform.position - transform.position;
 		direction.z = 0;
@@ -52,20 +39,7 @@ public class BundiActive : AbilityActive, IAbilityLimitedCount
 		GetComponent<FireProjectileScript>().Fire(new ProjectileData(projectilePrefab, transform.position + direction * transform.lossyScale.x, transform.rotation, direction * throwSpeed));
 		Debug.Log("Bundi throws at " + target.name);
 		decrementCurrentCount();
-		
-		endTime = Time.time + abilityTime;
-		SendMessage("OnAnimationEntered", SendMessageOptions.DontRequireReceiver);
-	}
-	
-	public override void OnAbilityStay()
-	{
-		SendMessage("OnAbilityStayed", SendMessageOptions.DontRequireReceiver);
-	}
-	
-	public override void OnAbilityExit()
-	{
-		endTime = -1.0f;
-		SendMessage("OnAbilityExited", SendMessageOptions.DontRequireReceiver);
+		return true;
 	}
 	
 	public int getMaxCount() { return maxCount; }

@@ -6,8 +6,6 @@ using ZalvaZo;
 /// </summary>
 public class BundiPassive : AbilityPassive
 {
-	private bool Active;
-	
 	void OnCollisionEnter(Collision collision)
 	{
 		if(!Active) return;
@@ -28,8 +26,4 @@ public class BundiPassive : AbilityPassive
 	}
 	
 	public override Character GetAbilityType() { return Character.Bundi; }
-	
-	public override bool IsActive() { return Active; }
-	
-	public override void SetActive(bool active) { Active = active; }
 }

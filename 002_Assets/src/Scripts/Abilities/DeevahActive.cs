@@ -7,18 +7,6 @@ using ZalvaZo;
 /// </summary>
 public class DeevahActive : AbilityActive
 {
-	public float abilityTime = 1.0f;
-	private bool Active;
-	private float endTime = -1.0f;
-	
-	void Update ()
-	{
-		if(endTime < 0) return;
-		
-		if(Time.time < endTime) OnAbilityStay();
-		else OnAbilityExit();
-	}
-	
 	// the crown's trigger (a child of the player) touching something
 	void OnTriggerEnter(Collider other)
 	{
@@ -34,27 +22,9 @@ public class DeevahActive : AbilityActive
 	
 	public override Character GetAbilityType() { return Character.Deevah; }
 	
-	public override bool IsActive() { return Active; }
-	
-	public override void SetActive(bool active) { Active = active; }
-	
-	public override void OnAbilityEnter()
+	protected override bool StartEffect()
 	{
-		if(!Active || endTime >= 0) return;
-		
 		Debug.Log("Deevah drills");
-		endTime = Time.time + abilityTime;
-		SendMessage("OnAnimationEntered", SendMessageOptions.DontRequireReceiver);
-	}
-	
-	public override void OnAbilityStay()
-	{
-		SendMessage("OnAbilityStayed", SendMessageOptions.DontRequireReceiver);
-	}
-	
-	public override void OnAbilityExit()
-	{
-		endTime = -1.0f;
-		SendMessage("OnAbilityExited", SendMessageOptions.DontRequireReceiver);
+		return true;
 	}
 }

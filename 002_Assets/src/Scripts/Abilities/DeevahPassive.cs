@@ -7,11 +7,7 @@ using ZalvaZo;
 /// </summary>
 public class DeevahPassive : AbilityPassive
 {
-	private bool Active;
-	
 	public override Character GetAbilityType() { return Character.Deevah; }
-	
-	public override bool IsActive() { return Active; }
 	
 	public override void SetActive(bool active)
 	{

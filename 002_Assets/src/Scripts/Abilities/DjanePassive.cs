@@ -6,8 +6,6 @@ using ZalvaZo;
 /// </summary>
 public class DjanePassive : AbilityPassive
 {
-	private bool Active;
-	
 	void OnCollisionEnter(Collision collision)
 	{
 		if(!Active) return;
@@ -21,8 +19,4 @@ public class DjanePassive : AbilityPassive
 	}
 	
 	public override Character GetAbilityType() { return Character.Djane; }
-	
-	public override bool IsActive() { return Active; }
-	
-	public override void SetActive(bool active) { Active = active; }
 }

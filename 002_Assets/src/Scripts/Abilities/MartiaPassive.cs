@@ -8,7 +8,6 @@ using ZalvaZo;
 /// </summary>
 public class MartiaPassive : AbilityPassive
 {
-	private bool Active;
 	private List<Magnet> negated = new List<Magnet>();
 	
 	void OnDestroy ()
@@ -20,8 +19,6 @@ public class MartiaPassive : AbilityPassive
 	}
 	
 	public override Character GetAbilityType() { return Character.Martia; }
-	
-	public override bool IsActive() { return Active; }
 	
 	public override void SetActive(bool active)
 	{

@@ -7,7 +7,6 @@ using ZalvaZo;
 public class MeanaPassive : AbilityPassive
 {
 	public float launchSpeed = 15.0f;
-	private bool Active;
 	
 	void OnCollisionEnter(Collision collision)
 	{
@@ -20,8 +19,4 @@ public class MeanaPassive : AbilityPassive
 	}
 	
 	public override Character GetAbilityType() { return Character.Meana; }
-	
-	public override bool IsActive() { return Active; }
-	
-	public override void SetActive(bool active) { Active = active; }
 }
