@@ -101,11 +101,13 @@ public class AbilityTests
 
 		// dropped as the walker turns back from its path's right end: it is away from the middle when she gets there
 		float last;
+		int frames = 0;
 		do
 		{
 			last = walker.transform.position.x;
 			play.Do("wait 0");
-		} while (walker.transform.position.x >= last || walker.transform.position.x < 6f);
+		} while ((walker.transform.position.x >= last || walker.transform.position.x < 6f) && ++frames < 600);
+		Assert.True(frames < 600, "the walker never turned back");
 		GameplayTests.Launch(play, -90f, 1f);
 		Click(play);
 		float height = Ball.transform.position.y;
