@@ -800,7 +800,7 @@ namespace ValtelorServer
 				"sequenceType", "FIRST_AVAILABLE", "packType", p.Type, "authorOverride", "");
 		}
 
-		// LevelResponse, as the account sees it: locked, completed, liked, flagged, its score; its comments and permissions.
+		// LevelResponse, as the account sees it: locked, completed, liked, flagged, its score (a level of the game's own packs earns tickets: allocateTickets); its comments and permissions.
 		object LevelJson(Level l, Account a, Call c)
 		{
 			List<object> comments = Comments.Where(x => x.LevelId == l.Id).OrderBy(x => x.Created)
@@ -818,7 +818,7 @@ namespace ValtelorServer
 				"comments", comments, "locked", Locked(a, l), "gameObjects", List(new object[0]), "hasLiked", a != null && l.Likes.Contains(a.Id),
 				"hasFlagged", HasFlagged(a, "GAME_LEVEL", l.Id), "image", AssetJson(l.AssetId), "gameData", l.GameData, "gameDataSuffix", "xml",
 				"randomizeGameObjects", l.Randomize, "tickets", List(new object[0]), "assignMission", false, "updatedDate", l.Updated, "startDate", l.Created, "endDate", 0,
-				"completed", Completed(a, l), "allocateTickets", false, "authorOverride", "", "splashTitle", "", "splashMessage", "", "owner", OwnerJson(l.OwnerId),
+				"completed", Completed(a, l), "allocateTickets", l.OwnerId == 0, "authorOverride", "", "splashTitle", "", "splashMessage", "", "owner", OwnerJson(l.OwnerId),
 				"userPermissionsList", J("visibility", "PUBLIC", "publicPermissions", Permissions(l.Public), "userPermissions", users), "scores", List(scores));
 		}
 

@@ -123,6 +123,7 @@ public class InitWin : MonoBehaviour
         request.GameLevelId = MenuManager.Instance.ActiveLevel.GameLevelId;
         request.Points = points;
         request.TimeTaken = timeTaken;
+        request.TicketsEarned = initToolbar.GetLevelTickets();
         request.OnRequestCompletion += ScoreUpdated;
         ValtelorAPI.UpdateScore(request);
     }

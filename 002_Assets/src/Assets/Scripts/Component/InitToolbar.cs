@@ -1047,7 +1047,7 @@ public class InitToolbar : MonoBehaviour
         return levelScore;
     }
 
-    private int GetLevelTickets()
+    public int GetLevelTickets()
     {
         int tickets = 0;
         foreach (GameObjectScore score in scores)

@@ -8,6 +8,7 @@
  * Optional Parameters
  * - missionId, gameId, packId (int): where the level was played (0, 0 and the pack for the game's own packs)
  * - timeTaken (int): seconds the run took
+ * - ticketsEarned (int): the tickets the run earned (GameObjectScore)
  *
  * Return Value:
  * - the app response: the profile and the messages 6001, 6002, 5002, 3002, ...
@@ -43,5 +44,8 @@ namespace Valtelor
 
         [Optional, FieldData("timeTaken")]
         public int TimeTaken { get; set; }
+
+        [Optional, FieldData("ticketsEarned")]
+        public int TicketsEarned { get; set; }
     }
 }
