@@ -646,7 +646,7 @@ namespace ValtelorServer
 		// ----- scores -----
 
 		// A completed run of gameLevelId (played in missionId, gameId, packId): points, timeTaken, ticketsEarned. The best points count for the account; tickets only the first time.
-		// The first completion may complete the pack (its rescued character's item is given) and the missions the caller plays holding the level.
+		// The first completion may complete the pack (its rescued character's item is given) and the missions the caller plays holding the level; any win the mission it was played in.
 		// Answers the profile and the messages 6001 (score), 6002 (level completed), 5002 (pack completed), 2005 (item given), 3002 (mission completed), 2007, 2008.
 		object ScoreUpdate(Call c)
 		{
@@ -669,6 +669,7 @@ namespace ValtelorServer
 			string ids = mission + "," + c.Long("gameId") + "," + (mission != 0 ? c.Long("packId") : p != null ? p.Id : l.OwnerId == a.Id ? -1 : -2) + "," + l.Id;
 			List<object> messages = new List<object>();
 			Score s = Scores.Find(x => x.AccountId == a.Id && x.LevelId == l.Id);
+			bool first = s == null;
 			if (s == null)
 			{
 				s = new Score { Id = nextScoreId++, AccountId = a.Id, LevelId = l.Id, TimeTaken = time, TicketsEarned = tickets };
@@ -677,17 +678,17 @@ namespace ValtelorServer
 				messages.Add(Message(6002, ids, "", ""));
 				if (p != null && PackCompleted(a, p))
 				{
-					messages.Add(Message(5002, "0,0," + p.Id, "", ""));
+					messages.Add(Message(5002, ids, "", ""));
 					foreach (long item in p.Rewards.Where(i => a.Items.GetValueOrDefault(i) == 0))
 					{
 						a.Items[item] = 1;
 						messages.Add(Message(2005, item.ToString(), "", ""));
 					}
 				}
-				foreach (Mission m in MissionsOf(a).Where(x => x.Value == "ACTIVE" || x.Value == "ACCEPTED" || x.Value == "UPDATED").Select(x => x.Key).ToList())
-					if (m.Packs.Any(x => x.Levels.Contains(l)) && m.Packs.All(x => PackCompleted(a, x)))
-						CompleteMission(a, m, messages);
 			}
+			foreach (Mission m in MissionsOf(a).Where(x => x.Value == "ACTIVE" || x.Value == "ACCEPTED" || x.Value == "UPDATED").Select(x => x.Key).ToList())
+				if ((first || m.Id == mission) && m.Packs.Any(x => x.Levels.Contains(l)) && m.Packs.All(x => PackCompleted(a, x)))
+					CompleteMission(a, m, messages);
 			if (points > s.Points)
 			{
 				a.Points += points - s.Points;
