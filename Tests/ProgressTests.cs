@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using ServerAccount = ValtelorServer.Account;
 
-// A won level reaches the server (InitWin sends its score), the main menu refreshes the app data once started,
+// A won level reaches the server (InitWin sends its score and tickets), the main menu refreshes the app data once started,
 // and the winner dialog's instant replay: through the game as Game/Program starts it against the server stand-in.
 public class ProgressTests
 {
@@ -15,7 +15,16 @@ public class ProgressTests
 	static string WinFirstLevel(Play play)
 	{
 		play.Do("pick 4 0", "click play", "wait 6");
-		return play.Do("mouse down 512 384", "mouse move 870.7 384", "mouse up 870.7 384", "wait 4");
+		return Launch(play);
+	}
+
+	// On a medium level the camera pans to the start for longer and one wheel step out keeps the launch on the screen.
+	static string Launch(Play play, bool medium = false)
+	{
+		string to = medium ? "1000.7 384" : "870.7 384";
+		if (medium)
+			play.Do("wait 6", "wheel -1");
+		return play.Do("mouse down 512 384", "mouse move " + to, "mouse up " + to, medium ? "wait 6" : "wait 4");
 	}
 
 	[Fact]
@@ -34,12 +43,38 @@ public class ProgressTests
 		Assert.Contains("\"points earned: " + points + "\"", play.Do("click back", "click back", "click leaderboards", "wait 2"));
 	}
 
+	// Tickets won by play: the free pack's wins pay for the Hallway pack, whose win then pays for a character in the shop.
 	[Fact]
-	public void AMissionsLastLevelWonCompletesItAndOffersItsRewards()
+	public void TicketsWonInTheFreePackBuyTheNextPackThenACharacter()
 	{
 		using Play play = new Play();
 		ServerAccount bob = play.Member();
-		// Bob has won the mission pack's other levels
+		LogIn(play);
+		play.Do("click PlayMenuButton", "click LevelTitle");
+		WinFirstLevel(play);
+		play.Do("click next", "wait 6");
+		Launch(play, true);
+		play.Do("click next", "wait 6");
+		Assert.Contains("#9 label \"tickets:\"\n#10 label \"14\"", Launch(play, true));
+		Assert.Equal(42, bob.TicketsAvailable);
+
+		string screen = play.Do("click menu", "wait 2", "click PlayMenuButton", "click 3 Tickets", "click ok", "wait 1");
+		play.Do("click " + PackTests.RowButton(screen, "Hallway"), "pick 4 0", "click play", "wait 6");
+		Assert.Contains("Bundi is free!", Launch(play, true));
+		Assert.Equal(53, bob.TicketsAvailable);
+		screen = play.Do("click menu", "wait 2", "click shop", "wait 4", "click Items");
+		play.Do("click " + PackTests.RowButton(screen, "Meana", true), "click ok", "wait 1");
+		Assert.Equal((1, 3.0), (bob.Items[play.Server.PurchaseItems.Find(i => i.Name == "Meana").Id], bob.TicketsAvailable));
+	}
+
+	// The mission's pack was finished before the mission was accepted: a level won again from the mission completes it.
+	[Fact]
+	public void AMissionsLevelWonCompletesItAndOffersItsRewards()
+	{
+		using Play play = new Play();
+		ServerAccount bob = play.Member();
+		// Bob has won the mission pack's levels
+		play.Server.Scores.Add(new ValtelorServer.Score { Id = 89, AccountId = bob.Id, LevelId = 101, Points = 100 });
 		play.Server.Scores.Add(new ValtelorServer.Score { Id = 90, AccountId = bob.Id, LevelId = 102, Points = 100 });
 		play.Server.Scores.Add(new ValtelorServer.Score { Id = 91, AccountId = bob.Id, LevelId = 103, Points = 100 });
 		LogIn(play);
