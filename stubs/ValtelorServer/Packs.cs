@@ -82,6 +82,8 @@ namespace ValtelorServer
 		// Mission id -> when its status last changed (ms).
 		public Dictionary<int, long> MissionTimes = new Dictionary<int, long>();
 		public List<Offer> Wallet = new List<Offer>();
+		// The character item chosen on the first run (got free).
+		public long Original;
 	}
 
 	public partial class Server
@@ -532,6 +534,8 @@ namespace ValtelorServer
 				return string.Format("Not Enough Tickets! {0} costs {1} tickets; you have {2}.", i.Name, cost, a.TicketsAvailable);
 			a.TicketsUsed += cost;
 			a.Items[i.Id] = held + 1;
+			if (cost == 0 && a.Original == 0)
+				a.Original = i.Id;
 			messages.Add(Message(2003, i.Id.ToString(), (-cost).ToString(), ""));
 			return null;
 		}
@@ -678,7 +682,7 @@ namespace ValtelorServer
 				if (p != null && PackCompleted(a, p))
 				{
 					messages.Add(Message(5002, "0,0," + p.Id, "", ""));
-					foreach (long item in p.Rewards.Where(i => a.Items.GetValueOrDefault(i) == 0))
+					foreach (long item in p.Rewards.Select(i => Rescued(a, i)).Where(i => a.Items.GetValueOrDefault(i) == 0))
 					{
 						a.Items[item] = 1;
 						messages.Add(Message(2005, item.ToString(), "", ""));
@@ -698,6 +702,14 @@ namespace ValtelorServer
 			messages.Add(Message(2007, "", a.TicketsAvailable.ToString(), ""));
 			messages.Add(Message(2008, "", a.TicketsEarned.ToString(), ""));
 			return AppJson(ProfileJson(a, c), new object[0], messages);
+		}
+
+		// The character a pack's completion gives the account: the first pack's and the pack of the character chosen on the first run
+		// change places, so the packs after the first give the others (InitWin.GetNextCharacterToUnlock).
+		long Rescued(Account a, long item)
+		{
+			long first = Packs[0].Rewards.FirstOrDefault();
+			return a.Original == 0 ? item : item == a.Original ? first : item == first ? a.Original : item;
 		}
 
 		// ----- app data -----

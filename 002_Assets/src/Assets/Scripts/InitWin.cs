@@ -137,7 +137,8 @@ public class InitWin : MonoBehaviour
         }
     }
 
-    // the character rescued by finishing the pack: the character item the pack's tickets give
+    // the character rescued by finishing the pack: the character item the pack's tickets give; the pack of the character
+    // chosen on the first run (held already) rescues the first pack's instead, as the server gives it
     public static PurchaseItemData GetNextCharacterToUnlock(DefaultGamePack pack)
     {
         if (pack == null)
@@ -145,7 +146,9 @@ public class InitWin : MonoBehaviour
             return null;
         }
 
-        List<PurchaseItemData> items = MenuManager.Instance.profiles.currentProfile.appInfo.purchaseItems;
+        UserProfile profile = MenuManager.Instance.profiles.currentProfile;
+        string original = PlayerPrefs.GetString("OriginalCharacter" + profile.accountId, string.Empty);
+        List<PurchaseItemData> items = profile.appInfo.purchaseItems;
         foreach (TicketData ticket in pack.tickets)
         {
             if (ticket.ObjectType != TicketObjectType.APPLICATION)
@@ -157,7 +160,7 @@ public class InitWin : MonoBehaviour
             {
                 if (item.Id == ticket.objectId && IsCharacter(item.Name))
                 {
-                    return item;
+                    return item.Name == original && pack != profile.packs[0] ? GetNextCharacterToUnlock(profile.packs[0]) : item;
                 }
             }
         }
