@@ -6,7 +6,7 @@ using Xunit;
 public class AbilityTests
 {
 	// All five characters unlocked (as CharacterOptionsKeepOnlyUnlockedParts does), the level opened, then the parts chosen in the
-	// character dialog: each picker starts at Bundi and goes on to Deevah, Djane, Martia, Meana.
+	// character dialog: each picker starts at Martia (the parts the ball wears) and goes on to Meana, Bundi, Deevah, Djane.
 	static void OpenAs(Play play, string level, ZalvaZo.Character head, ZalvaZo.Character body, ZalvaZo.Character feet)
 	{
 		foreach (string name in System.Enum.GetNames(typeof(ZalvaZo.Character)))
@@ -18,11 +18,11 @@ public class AbilityTests
 		}
 		GameplayTests.Open(play, level);
 		play.Do("click character");
-		for (int i = 0; i < (int)head; i++)
+		for (int i = 0; i < ((int)head + 2) % 5; i++)
 			play.Do("click 4");
-		for (int i = 0; i < (int)body; i++)
+		for (int i = 0; i < ((int)body + 2) % 5; i++)
 			play.Do("click 8");
-		for (int i = 0; i < (int)feet; i++)
+		for (int i = 0; i < ((int)feet + 2) % 5; i++)
 			play.Do("click 12");
 		play.Do("click ok", "click close", "click close", "click close", "wait 0.5");
 	}

@@ -269,6 +269,20 @@ public class GameplayTests
 		Assert.Contains("\"StarAccelerator\"", play.Do("wait 0.5"));
 	}
 
+	// A new member holds no character: the dialog opens on the parts the ball wears, Martia's (the default of InitCharacter).
+	[Fact]
+	public void ANewMembersCharacterOptionsOpenOnThePartsTheBallWears()
+	{
+		using Play play = new Play();
+		play.SignUp("Ann", "ann@example.org", "secret1");
+		play.Do("click PlayMenuButton", "click LevelTitle", "pick 4 0", "click play", "wait 6");
+		Assert.Contains("martia_head", GameObject.Find("StartPoint").transform.FindChild("Head").renderer.material.mainTexture.name);
+		string screen = play.Do("click character");
+		Assert.Contains("\"martia head\"", screen);
+		Assert.Contains("\"martia body\"", screen);
+		Assert.Contains("\"martia feet\"", screen);
+	}
+
 	[Fact]
 	public void TheBallBreaksBlocksGoesThroughPortalsAndDiesOnEnemiesThenTheLevelIsRestored()
 	{

@@ -216,7 +216,7 @@ public class SelectOptionsDialog : MonoBehaviour, IDialogRenderer
 		int value = 0;
 
 		ZalvaZo.Character character = ZalvaZo.Character.Bundi;
-		string text = PlayerPrefs.GetString (name + accountId, ZalvaZo.Character.Bundi.ToString ());
+		string text = PlayerPrefs.GetString (name + accountId, ZalvaZo.Character.Martia.ToString ());
 
 		try {
 			character = (ZalvaZo.Character)Enum.Parse (typeof(ZalvaZo.Character), text);
