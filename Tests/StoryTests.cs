@@ -86,6 +86,7 @@ public class StoryTests
 	}
 
 	// Job 56: the fifth pack won plays the final-pack story, which loads the sixth pack's level; that one won plays the completed-game story.
+	// The fifth pack rescues Meana, whom Bob chose on the first run: it rescues the first pack's Martia instead, and names its villain.
 	[Fact]
 	public void WinningTheFifthAndSixthPacksPlaysTheFinalPackAndCompletedGameStories()
 	{
@@ -101,8 +102,10 @@ public class StoryTests
 		Assert.Contains("You've completed the pack!", Win(play));
 		// the pack opened by the levels finished: its win reaches the server
 		Assert.Contains(play.Server.Scores, s => s.AccountId == bob.Id && s.LevelId == 501);
-		Assert.Contains("ZalvaZo unite!", play.Do("click next", "wait 10"));
-		play.Do("wait 24");
+		Assert.Contains("Meana & Martia: \"ZalvaZo unite!\"", play.Do("click next", "wait 10"));
+		Assert.Equal(1, bob.Items[play.Server.PurchaseItems.Find(i => i.Name == "Martia").Id]);
+		Assert.Contains("Evil Scientist: \"Dratz!", play.Do("wait 5"));
+		play.Do("wait 19");
 		Assert.Equal((Scenes.GameScene, 601), (Application.loadedLevelName, MenuManager.Instance.LevelId));
 
 		Assert.Contains("You've completed the pack!", Win(play));
