@@ -133,6 +133,9 @@ public class PackTests
 		Assert.Contains("your game has been saved.", SaveLevel(play));
 		Assert.DoesNotContain(play.Server.Levels, l => l.OwnerId != 0);
 		Assert.Contains(MenuManager.Instance.profiles.currentProfile.savedPack.Levels, l => l.LevelName == "Big Drop");
+		// closed before going back online: the next start's my levels still lists it
+		play.Start();
+		Assert.Contains("\"Big Drop\"", play.Do("wait 3", "click CreatorMenuButton", "wait 1"));
 	}
 
 	// Job 31 (and 29): a saved level solved in the editor is published to everyone and a friend, with its screenshot; the names are required.

@@ -199,6 +199,7 @@ public class SaveDialog : MonoBehaviour, IDialogRenderer {
 		DefaultGameLevel existingLevel = MenuManager.Instance.profiles.currentProfile.savedPack.getGameLevelByName(MenuManager.Instance.ActiveLevel.levelName);
 		if(existingLevel == null)
 			MenuManager.Instance.profiles.currentProfile.savedPack.Levels.Add(MenuManager.Instance.ActiveLevel);
+		MenuManager.Instance.profiles.SaveProfileToDisk(MenuManager.Instance.profiles.currentProfile.accountId);
 		DialogManager.Instance.ShowAlert("nice work!", "your game has been saved.");
 	}
 	
