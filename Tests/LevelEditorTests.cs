@@ -39,7 +39,7 @@ public class LevelEditorTests
 		Assert.DoesNotContain("publish level?", screen);
 	}
 
-	// Job 40: "create some now!" on my profile opens an empty new level, not the level previewed last.
+	// Job 40: "create some now!" on my profile opens an empty new level, not the level previewed last, published with its screenshot.
 	[Fact]
 	public void CreateSomeNowOpensAnEmptyNewLevel()
 	{
@@ -52,6 +52,12 @@ public class LevelEditorTests
 		Assert.Contains("\"StationaryJanitorTool\"", screen);
 		Assert.Equal("new level", MenuManager.Instance.ActiveLevel.LevelName);
 		Assert.Null(GameObject.Find("FulcrumTool"));
+
+		// tested, won and published, it goes with its screenshot
+		play.Do("click close", "click view", "wait 1", "click close");
+		Launch(play, -8f, 4f);
+		play.Do("click publish level?", "wait 1", "click publish", "type name Big Drop", "type description Drop it big.", "click publish", "wait 1");
+		Assert.Equal(Assert.Single(play.Server.MediaFiles).Id, Assert.Single(play.Server.Levels, l => l.OwnerId != 0).AssetId);
 	}
 
 	// Job 31: a new level, tested and won in the editor, is published with its screenshot and listed once under my levels.

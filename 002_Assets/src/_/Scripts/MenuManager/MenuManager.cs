@@ -178,6 +178,7 @@ public class MenuManager : MonoBehaviour
 				if (levelToPreview == null)
 				{
 					levelToPreview = new DefaultGameLevel();
+					levelToPreview.image = new AssetData();
 				}
 				return levelToPreview;
 			}
