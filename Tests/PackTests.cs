@@ -118,6 +118,8 @@ public class PackTests
 		string screen = play.Do("click ok", "click pause", "click menu", "wait 1");
 		Assert.Contains("window \"my levels\"", screen);
 		Assert.Contains("\"Big Drop\"", screen);
+		// and it opens again in the editor: my levels -> the level -> play -> edit
+		Assert.Contains("\"StationaryJanitorTool\"", play.Do("click ScrollViewItem", "wait 1", "click play", "wait 6", "click close", "click edit", "wait 1"));
 	}
 
 	[Fact]

@@ -30,7 +30,7 @@ public class LevelPreviewExtension : MonoBehaviour
         // a level saved only on this device has no id: LevelId 0 made it a new level, so it is handed over again
         MenuManager.Instance.levelToPreview = level;
         MenuManager.Instance["editorMode"] = false;
-        MenuManager.Instance["Editable"] = false;
+        MenuManager.Instance["Editable"] = MenuManager.Instance.profiles.currentProfile.savedPack.Levels.Contains(level);
         DialogManager.Instance.ShowLoadLevel(level.LevelName);
     }
 
