@@ -293,7 +293,7 @@ public class CommunityTests
 		string liked = play.Do("click most liked", "wait 1");
 		Assert.True(liked.IndexOf("Tricky Drop") < liked.IndexOf("Easy"));
 
-		string found = play.Do("type searchBar drop", "click NavButton", "wait 1");
+		string found = play.Do("type searchBar tricky drop", "click NavButton", "wait 1");
 		Assert.Contains("\"Tricky Drop\"", found);
 		Assert.DoesNotContain("Easy", found);
 		Assert.DoesNotContain("Private Drop", found);

@@ -728,11 +728,11 @@ namespace ValtelorServer
 			return missions;
 		}
 
-		// The players' levels the caller may play, by the filter's ownerships (MINE, PUBLIC, FRIENDS: shared with it, LIKED; any of them), ownerId, q in the name or description.
+		// The players' levels the caller may play, by the filter's ownerships (MINE, PUBLIC, FRIENDS: shared with it, LIKED; any of them), ownerId, q in the name or description (q decoded again: FindLevelRequest url-encodes it itself, inside the encoded form).
 		IEnumerable<Level> CommunityLevels(Account a, Call c)
 		{
 			List<string> filters = c.List("filter");
-			string q = c["q"].Trim();
+			string q = System.Net.WebUtility.UrlDecode(c["q"]).Trim();
 			return Levels.Where(l => l.OwnerId != 0 && CanPlay(a, l) && (c.Long("ownerId") == 0 || l.OwnerId == c.Long("ownerId"))
 				&& (q == "" || l.Name.IndexOf(q, StringComparison.OrdinalIgnoreCase) >= 0 || l.Description.IndexOf(q, StringComparison.OrdinalIgnoreCase) >= 0)
 				&& (filters.Count == 0 || filters.Any(f => f == "MINE" && a != null && l.OwnerId == a.Id || f == "PUBLIC" && l.Public
