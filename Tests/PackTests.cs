@@ -118,6 +118,8 @@ public class PackTests
 		string screen = play.Do("click ok", "click pause", "click menu", "wait 1");
 		Assert.Contains("window \"my levels\"", screen);
 		Assert.Contains("\"Big Drop\"", screen);
+		// and it opens again in the editor: my levels -> the level -> play -> edit
+		Assert.Contains("\"StationaryJanitorTool\"", play.Do("click ScrollViewItem", "wait 1", "click play", "wait 6", "click close", "click edit", "wait 1"));
 	}
 
 	[Fact]
@@ -133,6 +135,9 @@ public class PackTests
 		Assert.Contains("your game has been saved.", SaveLevel(play));
 		Assert.DoesNotContain(play.Server.Levels, l => l.OwnerId != 0);
 		Assert.Contains(MenuManager.Instance.profiles.currentProfile.savedPack.Levels, l => l.LevelName == "Big Drop");
+		// closed before going back online: the next start's my levels still lists it
+		play.Start();
+		Assert.Contains("\"Big Drop\"", play.Do("wait 3", "click CreatorMenuButton", "wait 1"));
 	}
 
 	// Job 31 (and 29): a saved level solved in the editor is published to everyone and a friend, with its screenshot; the names are required.
