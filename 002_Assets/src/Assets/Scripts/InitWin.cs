@@ -111,7 +111,11 @@ public class InitWin : MonoBehaviour
         {
             initToolbar.StopPlay(true);
         }
-        ShowWinnerDialog();
+        // the replay dialog's stop shows the winner dialog itself: it gets its actions back here
+        PCWinnerDialog winner = DialogManager.Instance.GetDialog<PCWinnerDialog>();
+        winner.ShowInstantReplay = true;
+        winner.onPlayAgainPressed += initToolbar.restartLevel;
+        winner.onInstantReplayPressed += InstantReplay;
     }
 
     private void SendScore(int points, int timeTaken)
