@@ -181,9 +181,11 @@ namespace Game
 				SelectLevelScene location = prefab.GetComponent<SelectLevelScene>();
 				item.toolbarTexture = GamePrefabs.Art(location != null ? "Textures/Backgrounds/" + location.levelName : "Textures/Editor/" + prefab.name);
 				buttons.items[i] = item;
-				buttons.buttonPositions[i] = new Vector2(0.03f + 0.055f * i, 0.08f);
+				buttons.buttonPositions[i] = new Vector2(0.075f + 0.0475f * i, 0.11f);
 			}
-			buttons.buttonRect = GameRect(44, 44, 0.5f, 0.5f);
+			// a new item is the camera's panning target (ScrollingBoundsFollow), which pans to one within 50 px of the screen's
+			// edges: the buttons stay clear of them, and of "save"
+			buttons.buttonRect = GameRect(38, 38, 0.5f, 0.5f);
 			return go;
 		}
 
