@@ -426,6 +426,7 @@ public class ProfileMenu : MonoBehaviour {
     void groupsClicked()
     {
         Debug.Log("Groups Clicked");
+        MenuManager.Instance.userProfileId = string.Empty;
         MenuManager.Instance.ActivateMenu<GroupsListMenu>(true);
     }
     
