@@ -250,7 +250,9 @@ public class CommunityTests
 	{
 		using Play play = TwoAccounts();
 		MakeFriends(play);
-		Assert.Contains("You haven't created any groups.", play.Do("click my profile", "wait 1", "click 11", "wait 1"));
+		// Bob's profile seen first: my groups and the friends offered stay mine
+		OpenBob(play);
+		Assert.Contains("You haven't created any groups.", play.Do("click back", "click back", "click my profile", "wait 1", "click 11", "wait 1"));
 
 		play.Do("click +", "wait 1");
 		Assert.Contains("enter a name for your new group", play.Do("click save"));

@@ -71,4 +71,22 @@ public class LevelEditorTests
 		Assert.Contains("window \"my levels\"", screen);
 		Assert.Single(screen.Split('\n'), l => l.EndsWith("\"Big Drop\""));
 	}
+
+	// Issue 21: the palette's first item (the janitor) lands where it is dropped; the camera does not pan to its button.
+	[Fact]
+	public void ThePalettesFirstItemLandsWhereItIsDropped()
+	{
+		using Play play = new Play();
+		play.Member();
+		LogIn(play);
+		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close");
+		EditorButtonsScript buttons = GameObject.Find("EditorButtons").GetComponent<EditorButtonsScript>();
+		Rect r = buttons.buttonRect.GetRectAR(buttons.buttonPositions[0]);
+		Vector3 centre = Camera.main.transform.position;
+		play.Do(GameplayTests.Mouse("down", new Vector3(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f), 0f)),
+			"mouse move 665.6 268.8", "mouse up 665.6 268.8", "wait 1");
+		Vector3 janitor = GameObject.Find("StationaryJanitorTool").transform.position;
+		Assert.Equal(centre.x + 4f, janitor.x, 1);
+		Assert.Equal(centre.y - 3f, janitor.y, 1);
+	}
 }

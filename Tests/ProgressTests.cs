@@ -81,5 +81,8 @@ public class ProgressTests
 		screen = play.Do("click stop");
 		Assert.Contains("Good job! Play the next level!", screen);
 		Assert.DoesNotContain("InstantReplayOverlay", screen);
+		// the winner dialog comes back once, with its replay
+		Assert.Equal(2, play.Server.Analytics.FindAll(a => a.Tag == "Level_Completed").Count);
+		Assert.Contains("window \"InstantReplayOverlay\"", play.Do("click replay", "wait 1"));
 	}
 }
