@@ -105,6 +105,7 @@ public class ProgressTests
 		play.Do("click PlayMenuButton", "click LevelTitle");
 		Assert.Contains("\"instant replay\"", WinFirstLevel(play));
 
+		play.Do("click favorite");
 		string screen = play.Do("click replay", "wait 1");
 		Assert.Contains("window \"InstantReplayOverlay\"", screen);
 		Assert.DoesNotContain("Good job!", screen);
@@ -116,7 +117,8 @@ public class ProgressTests
 		screen = play.Do("click stop");
 		Assert.Contains("Good job! Play the next level!", screen);
 		Assert.DoesNotContain("InstantReplayOverlay", screen);
-		// the winner dialog comes back once, with its replay
+		// the winner dialog comes back once, with its replay, and the level stays favorited
+		Assert.Contains("button \"favorited\"", screen);
 		Assert.Equal(2, play.Server.Analytics.FindAll(a => a.Tag == "Level_Completed").Count);
 		Assert.Contains("window \"InstantReplayOverlay\"", play.Do("click replay", "wait 1"));
 	}

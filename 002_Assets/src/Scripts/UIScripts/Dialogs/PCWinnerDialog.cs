@@ -122,7 +122,7 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
             onCommentRatePressed = null;
             TextureManager.Instance.UnloadLevelWinner();
         }
-        Favorited = false;
+        Favorited = active && MenuManager.Instance.ActiveLevel != null && MenuManager.Instance.ActiveLevel.hasLiked;
     }
 
     public int getDepth()
@@ -529,6 +529,7 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
         request.LikableId = MenuManager.Instance.LevelId;
         request.Like = true;
         APIHandler.Instance.MakeAPIRequest(request);
+        MenuManager.Instance.ActiveLevel.hasLiked = true;
         AnalyticDefinedTags tag = AnalyticDefinedTags.Level_Liked;
         ValtelorAPI.SendAnalytic(tag, MenuManager.Instance.LevelId);
     }
