@@ -53,7 +53,7 @@ namespace Game
 			settings.MainMenuScene = MainMenuScene;
 			settings.GameScene = GameScene;
 			settings.StoryScene = StoryScene;
-			// a plain win (about 570 points) earns 14 tickets: the free pack pays for the Hallway pack, and with its win for a shop character (50)
+			// a plain win (about 570 points) earns 14 tickets: the free pack pays for the Playground pack, and with its win for a shop character (50)
 			settings.pointsToTicketModifier = 0.025;
 			return settings;
 		}

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ServerAccount = ValtelorServer.Account;
 
-// Jobs 18, 27, 31 and 40 around the level editor: its state left behind, a new level from the profile, and a new level published.
+// Jobs 18, 27, 30, 31 and 40 around the level editor: its state left behind, a new level from the profile, and a new level published.
 public class LevelEditorTests
 {
 	static void LogIn(Play play)
@@ -94,5 +94,23 @@ public class LevelEditorTests
 		Vector3 janitor = GameObject.Find("StationaryJanitorTool").transform.position;
 		Assert.Equal(centre.x + 4f, janitor.x, 1);
 		Assert.Equal(centre.y - 3f, janitor.y, 1);
+	}
+
+	// Issue 24 (job 30): the editor's "save" writes an item dropped since the last "view" where it stands, with its scale.
+	[Fact]
+	public void TheEditorsSaveWritesAnItemDroppedSinceTheLastView()
+	{
+		using Play play = new Play();
+		ServerAccount bob = play.Member();
+		LogIn(play);
+		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close");
+		EditorButtonsScript buttons = GameObject.Find("EditorButtons").GetComponent<EditorButtonsScript>();
+		Rect r = buttons.buttonRect.GetRectAR(buttons.buttonPositions[1]);
+		play.Do(GameplayTests.Mouse("down", new Vector3(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f), 0f)),
+			"mouse move 300 300", "mouse up 300 300", "wait 1");
+		Vector3 coach = GameObject.Find("StationaryCoachTool").transform.position;
+		play.Do("click save", "type name Quick Save", "click ok", "wait 1");
+		Assert.Contains(string.Format(CultureInfo.InvariantCulture, "\"StationaryCoachTool\" pos=\"{0},{1},0\" rot=\"0,0,0,1\" scale=\"3,4,1\"", coach.x, coach.y),
+			Assert.Single(play.Server.Levels, l => l.OwnerId == bob.Id).GameData);
 	}
 }

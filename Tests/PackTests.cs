@@ -61,7 +61,7 @@ public class PackTests
 		Assert.Contains(2, bob.PacksRedeemed);
 		Assert.Equal(2, bob.TicketsAvailable);
 		Assert.DoesNotContain("3 Tickets", screen);
-		Assert.Contains("window \"Hallway\"", play.Do("click " + RowButton(screen, "Hallway")));
+		Assert.Contains("window \"Playground\"", play.Do("click " + RowButton(screen, "Playground")));
 	}
 
 	// Jobs 16 and 17 (PC): the first packs open by levels finished, an unlocked one opens its levels; those after the sixth are bought with tickets.

@@ -43,7 +43,7 @@ public class ProgressTests
 		Assert.Contains("\"points earned: " + points + "\"", play.Do("click back", "click back", "click leaderboards", "wait 2"));
 	}
 
-	// Tickets won by play: the free pack's wins pay for the Hallway pack, whose win then pays for a character in the shop.
+	// Tickets won by play: the free pack's wins pay for the Playground pack, whose win then pays for a character in the shop.
 	[Fact]
 	public void TicketsWonInTheFreePackBuyTheNextPackThenACharacter()
 	{
@@ -59,8 +59,8 @@ public class ProgressTests
 		Assert.Equal(42, bob.TicketsAvailable);
 
 		string screen = play.Do("click menu", "wait 2", "click PlayMenuButton", "click 3 Tickets", "click ok", "wait 1");
-		play.Do("click " + PackTests.RowButton(screen, "Hallway"), "pick 4 0", "click play", "wait 6");
-		Assert.Contains("Bundi is free!", Launch(play, true));
+		play.Do("click " + PackTests.RowButton(screen, "Playground"), "pick 4 0", "click play", "wait 6");
+		Assert.Contains("Out of the janitor's reach!", Launch(play, true));
 		Assert.Equal(53, bob.TicketsAvailable);
 		screen = play.Do("click menu", "wait 2", "click shop", "wait 4", "click Items");
 		play.Do("click " + PackTests.RowButton(screen, "Meana", true), "click ok", "wait 1");

@@ -55,7 +55,7 @@ public class StoryTests
 		using Play play = new Play(true);
 		SignUpAndSkipTheFirstRun(play);
 
-		// the last level of the second pack (Hallway, which rescues Bundi) is won, as InitWin shows it
+		// the last level of the second pack (Playground, which rescues Bundi) is won, as InitWin shows it
 		MenuManager.Instance.PackId = 2;
 		MenuManager.Instance.LevelId = 201;
 		DialogManager.Instance.ShowWinnerDialog(false, null, null, null, null, null);
@@ -97,7 +97,7 @@ public class StoryTests
 			play.Server.Scores.Add(new ValtelorServer.Score { AccountId = bob.Id, LevelId = level });
 		PackTests.LogIn(play, true);
 		string screen = play.Do("click Play");
-		play.Do("click " + PackTests.RowButton(screen, "Lair", true), "pick 4 0", "click play", "wait 6");
+		play.Do("click " + PackTests.RowButton(screen, "Gym", true), "pick 4 0", "click play", "wait 6");
 
 		Assert.Contains("You've completed the pack!", Win(play));
 		// the pack opened by the levels finished: its win reaches the server

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The level editor's palette, shown in editor mode (InitToolbar activates its object): a button for each item
-/// (obstacles, enemies, backgrounds, the pen), and "save" (SaveDialog). InitToolbar asks GetPrefab which item the mouse went down on.
+/// (obstacles, enemies, backgrounds, the pen), and "save" (SaveDialog, of the items as they stand). InitToolbar asks GetPrefab which item the mouse went down on.
 /// </summary>
 public class EditorButtonsScript : MonoBehaviour
 {
@@ -24,6 +24,8 @@ public class EditorButtonsScript : MonoBehaviour
 
         if (GUI.Button(buttonRect.GetRectAR(saveButtonPosition), "save"))
         {
+            // SaveFunctions resumes the items' stored state before writing them: store the level as it stands
+            (FindObjectOfType(typeof(InitToolbar)) as InitToolbar).SaveState();
             DialogManager.Instance.ShowDialog<SaveDialog>(-10);
         }
     }
