@@ -21,6 +21,15 @@ public class LevelEditorTests
 		return play.Do(string.Format(CultureInfo.InvariantCulture, "mouse down {0:0.#} {1:0.#}", from.x, from.y), "mouse move " + move, "mouse up " + move, "wait 4");
 	}
 
+	// Drags the palette's i-th item (its button's centre) to a screen point "X Y".
+	static void DragFromPalette(Play play, int i, string to)
+	{
+		EditorButtonsScript buttons = GameObject.Find("EditorButtons").GetComponent<EditorButtonsScript>();
+		Rect r = buttons.buttonRect.GetRectAR(buttons.buttonPositions[i]);
+		play.Do(GameplayTests.Mouse("down", new Vector3(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f), 0f)),
+			"mouse move " + to, "mouse up " + to, "wait 1");
+	}
+
 	// Job 18 after job 27: once the editor is left, a pack level opens without the palette and its win is the player's.
 	[Fact]
 	public void AfterTheEditorAPackLevelPlaysWithoutThePaletteAndItsWinShowsTheWinner()
@@ -86,11 +95,8 @@ public class LevelEditorTests
 		play.Member();
 		LogIn(play);
 		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close");
-		EditorButtonsScript buttons = GameObject.Find("EditorButtons").GetComponent<EditorButtonsScript>();
-		Rect r = buttons.buttonRect.GetRectAR(buttons.buttonPositions[0]);
 		Vector3 centre = Camera.main.transform.position;
-		play.Do(GameplayTests.Mouse("down", new Vector3(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f), 0f)),
-			"mouse move 665.6 268.8", "mouse up 665.6 268.8", "wait 1");
+		DragFromPalette(play, 0, "665.6 268.8");
 		Vector3 janitor = GameObject.Find("StationaryJanitorTool").transform.position;
 		Assert.Equal(centre.x + 4f, janitor.x, 1);
 		Assert.Equal(centre.y - 3f, janitor.y, 1);
@@ -104,10 +110,7 @@ public class LevelEditorTests
 		ServerAccount bob = play.Member();
 		LogIn(play);
 		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close");
-		EditorButtonsScript buttons = GameObject.Find("EditorButtons").GetComponent<EditorButtonsScript>();
-		Rect r = buttons.buttonRect.GetRectAR(buttons.buttonPositions[1]);
-		play.Do(GameplayTests.Mouse("down", new Vector3(r.x + r.width / 2f, Screen.height - (r.y + r.height / 2f), 0f)),
-			"mouse move 300 300", "mouse up 300 300", "wait 1");
+		DragFromPalette(play, 1, "300 300");
 		Vector3 coach = GameObject.Find("StationaryCoachTool").transform.position;
 		play.Do("click save", "type name Quick Save", "click ok", "wait 1");
 		Assert.Contains(string.Format(CultureInfo.InvariantCulture, "\"StationaryCoachTool\" pos=\"{0},{1},0\" rot=\"0,0,0,1\" scale=\"3,4,1\"", coach.x, coach.y),
