@@ -8,7 +8,7 @@ public class ConnectionListResponse {
 	[XmlAttribute("friendCount", typeof(int))] public int friendCount;
 	[XmlAttribute("followingCount", typeof(int))] public int followingCount;
 	[XmlAttribute("valid", typeof(bool))] public bool valid;
-	[XmlAttribute("connections", typeof(Connection[]))] public Connection[] connections;
+	[XmlArray("connections")] public Connection[] connections;
 	[XmlAttribute("message", typeof(string))] public string message;
 	[XmlAttribute("returning", typeof(string))] public string returning;
 	
