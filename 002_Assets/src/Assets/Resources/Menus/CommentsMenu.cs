@@ -157,7 +157,7 @@ public class CommentsMenu : MonoBehaviour
 
         foreach (var l in searchResults)
         {
-            l.comment = WWW.UnEscapeURL(l.comment);
+            var commentText = WWW.UnEscapeURL(l.comment);
 
             // Padding
             GUILayout.Space(profileImageSize.width / 10);
@@ -178,7 +178,7 @@ public class CommentsMenu : MonoBehaviour
             GUILayout.Space(profileImageSize.width / 6);
 
             // Label equal to its name and comment
-            GUILayout.Label(string.Format("{0}: {1}", l.owner.display, l.comment), titleStyle);
+            GUILayout.Label(string.Format("{0}: {1}", l.owner.display, commentText), titleStyle);
 
             GUILayout.Space(profileImageSize.width / 6);
 
