@@ -162,6 +162,16 @@ namespace UnityEngine
 			loadedImage = image;
 		}
 
+		// Loads a PNG or JPEG (its size, and the image for EncodeToPNG); false, the texture unchanged, for other bytes.
+		public bool LoadImage(byte[] data)
+		{
+			int w, h;
+			if (!WWW.ImageSize(data, out w, out h))
+				return false;
+			Load(w, h, data);
+			return true;
+		}
+
 		// Nothing is rendered, so the pixels stay blank (and the image loaded is drawn over).
 		public void ReadPixels(Rect source, int destX, int destY)
 		{

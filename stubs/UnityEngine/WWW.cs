@@ -168,7 +168,7 @@ namespace UnityEngine
 			return result;
 		}
 
-		static bool ImageSize(byte[] data, out int width, out int height)
+		internal static bool ImageSize(byte[] data, out int width, out int height)
 		{
 			return PngSize(data, out width, out height) || JpegSize(data, out width, out height);
 		}

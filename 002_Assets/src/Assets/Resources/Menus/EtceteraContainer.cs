@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using UnityEngine;
 
 /// <summary>
@@ -71,6 +72,7 @@ public class EtceteraContainer : MonoBehaviour
         }
 
         Texture2D texture = new Texture2D(width, height, TextureFormat.RGB24, false);
+        texture.LoadImage(File.ReadAllBytes(path));
         texture.name = fileName;
         if (onPicked != null)
         {
