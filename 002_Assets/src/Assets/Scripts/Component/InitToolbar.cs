@@ -746,7 +746,7 @@ public class InitToolbar : MonoBehaviour
     {
         foreach (GameObject instance in activeToolPrefabs)
         {
-            if (instance.name.Equals(name))
+            if (instance != null && instance.name.Equals(name))
             {
                 return instance;
             }
