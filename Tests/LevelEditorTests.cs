@@ -102,18 +102,32 @@ public class LevelEditorTests
 		Assert.Equal(centre.y - 3f, janitor.y, 1);
 	}
 
-	// Issue 24 (job 30): the editor's "save" writes an item dropped since the last "view" where it stands, with its scale.
+	// The editor's "save" writes an item dropped since the last "view" where it stands, with its scale; the level opens
+	// again with the item there, also where the culture writes decimal commas.
 	[Fact]
 	public void TheEditorsSaveWritesAnItemDroppedSinceTheLastView()
 	{
-		using Play play = new Play();
-		ServerAccount bob = play.Member();
-		LogIn(play);
-		play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close");
-		DragFromPalette(play, 1, "300 300");
-		Vector3 coach = GameObject.Find("StationaryCoachTool").transform.position;
-		play.Do("click save", "type name Quick Save", "click ok", "wait 1");
-		Assert.Contains(string.Format(CultureInfo.InvariantCulture, "\"StationaryCoachTool\" pos=\"{0},{1},0\" rot=\"0,0,0,1\" scale=\"3,4,1\"", coach.x, coach.y),
-			Assert.Single(play.Server.Levels, l => l.OwnerId == bob.Id).GameData);
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try
+		{
+			using Play play = new Play();
+			ServerAccount bob = play.Member();
+			LogIn(play);
+			play.Do("click CreatorMenuButton", "click new level", "wait 1", "click close");
+			DragFromPalette(play, 1, "300 300");
+			Vector3 coach = GameObject.Find("StationaryCoachTool").transform.position;
+			play.Do("click save", "type name Quick Save", "click ok", "wait 1");
+			Assert.Contains(string.Format(CultureInfo.InvariantCulture, "\"StationaryCoachTool\" pos=\"{0},{1},0\" rot=\"0,0,0,1\" scale=\"3,4,1\"", coach.x, coach.y),
+				Assert.Single(play.Server.Levels, l => l.OwnerId == bob.Id).GameData);
+
+			play.Start();
+			play.Do("click CreatorMenuButton", "wait 1", "click ScrollViewItem", "wait 1", "click play", "wait 6");
+			Assert.Equal(coach, GameObject.Find("StationaryCoachTool").transform.position);
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 }

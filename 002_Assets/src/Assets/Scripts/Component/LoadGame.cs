@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using AssemblyCSharpfirstpass;
 using UnityEngine;
@@ -122,7 +123,11 @@ public class LoadGame : MonoBehaviour, ILevelHandler
             {
                 size = location.GetAttribute("size");
             }
-            int.TryParse(location.GetAttribute("layers"), out layers);
+            int parsedLayers;
+            if (int.TryParse(location.GetAttribute("layers"), out parsedLayers))
+            {
+                layers = parsedLayers;
+            }
         }
         initToolbar.InitBackground(locationName, size, layers);
 
@@ -315,7 +320,7 @@ public class LoadGame : MonoBehaviour, ILevelHandler
     private static float ParseFloat(string value)
     {
         float result = 0f;
-        float.TryParse(value, out result);
+        float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result);
         return result;
     }
 
