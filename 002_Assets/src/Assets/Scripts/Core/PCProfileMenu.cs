@@ -202,7 +202,7 @@ public class PCProfileMenu : MonoBehaviour, IShowsTutorialAtStartup
 			MenuManager.Instance.onBack();
 		}
 		rect = navButtonARRect.GetRectAR(settingsButtonPosition);
-		if (MenuManager.Instance.profiles.currentProfile.profileInfo.summaryTitle[0] != 'G')
+		if (MenuManager.Instance.profiles.currentProfile.profileInfo != null && (string.IsNullOrEmpty(MenuManager.Instance.profiles.currentProfile.profileInfo.summaryTitle) || MenuManager.Instance.profiles.currentProfile.profileInfo.summaryTitle[0] != 'G'))
 		{
 			if (GUI.Button(rect, "edit", navButtonStyle))
 			{
