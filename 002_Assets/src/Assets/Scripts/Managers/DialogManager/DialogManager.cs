@@ -489,14 +489,14 @@ public class DialogManager : MonoBehaviour
 
     public void ShowDialog<DialogType>(int depth) where DialogType : IDialogRenderer
     {
-        IDialogRenderer renderer = (IDialogRenderer)GetDialog<DialogType>();
+        IDialogRenderer renderer = GetDialog(typeof(DialogType).Name);
         renderer.setActive(true);
         renderer.setDepth(depth);
     }
 
     public void HideDialog<DialogType>() where DialogType : IDialogRenderer
     {
-        IDialogRenderer dialog = GetDialog<DialogType>();
+        IDialogRenderer dialog = GetDialog(typeof(DialogType).Name);
         dialog.setActive(false);
     }
 
