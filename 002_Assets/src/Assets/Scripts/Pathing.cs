@@ -117,7 +117,7 @@ public class Pathing : MonoBehaviour {
 			Vector3 p2 = point1;
 			Vector3 distanceVector = p2 - p1;
 			Vector3 velocity = distanceVector.normalized * speed;
-			float distanceTraveled = velocity.magnitude * dir * Time.fixedDeltaTime; // right now this is based off the position
+			float distanceTraveled = velocity.magnitude * dir * Time.deltaTime; // right now this is based off the position
 			Vector3 movedPosition = moveblock.transform.position;
 			float distanceTraveledFromPoint1 = (movedPosition - p1).magnitude;
 			float totalDistance = (p2 - p1).magnitude;
