@@ -429,7 +429,7 @@ namespace Game
 			pen.AddComponent<MeshRenderer>();
 			pen.AddComponent<MeshFilter>();
 			pen.AddComponent<MeshCollider>();
-			pen.AddComponent<PolyMeshScript>();
+			pen.AddComponent<PolyMeshScript>().extrude = true;
 			pen.AddComponent<PenComponent>().toolbarTexture = Art("Textures/Pens/" + name);
 			pen.AddComponent<OnDeathScript>();
 			pen.AddComponent<TransformObjectState>();

@@ -89,8 +89,10 @@ public class PolyMeshScript : MonoBehaviour {
 				Vector3.one
 			)
 		};
-		MeshExtrusion.ExtrudeMesh(mesh, extrudedmesh, matrices, false);
-		mesh = extrudedmesh;
+		if (MeshData.ExtrudeMesh) {
+			MeshExtrusion.ExtrudeMesh(mesh, extrudedmesh, matrices, false);
+			mesh = extrudedmesh;
+		}
 		meshFilter.mesh = mesh;
 		meshRenderer.castShadows = false;
 	    meshCollider.sharedMesh = mesh;
