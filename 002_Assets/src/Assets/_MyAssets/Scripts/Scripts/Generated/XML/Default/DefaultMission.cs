@@ -38,9 +38,12 @@ namespace Valtelor
                     }
                 }
 
-                foreach (RulesResponse item in mission.rules.items)
+                if (mission.rules != null && mission.rules.items != null)
                 {
-                    this.rules.Add((RulesData) item);
+                    foreach (RulesResponse item in mission.rules.items)
+                    {
+                        this.rules.Add((RulesData) item);
+                    }
                 }
 
                 this.inviteStatus = mission.inviteStatus;
@@ -48,7 +51,10 @@ namespace Valtelor
                 {
 				    Debug.LogError("Whatever you did, it caused the mission invite status to be empty for mission #" + mission.missionId);
                 }
-                this.hasMoreResults = mission.games.hasMoreResults;
+                if (mission.games != null)
+                {
+                    this.hasMoreResults = mission.games.hasMoreResults;
+                }
                 this.authorOverride = mission.authorOverride;
                 this.icon = (AssetData)mission.icon;
                 this.image = (AssetData) mission.image;
