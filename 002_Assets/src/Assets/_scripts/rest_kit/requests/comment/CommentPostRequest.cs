@@ -56,6 +56,7 @@ namespace Valtelor
 		public void AddAssetIds(params long [] assetIds)
 		{
 			AddParamsToList(ref AssetIdsList, assetIds);
+			AssetIds = String.Join(",", AssetIdsList.ToArray());
 		}
 	}
 }
