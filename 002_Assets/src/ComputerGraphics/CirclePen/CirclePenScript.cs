@@ -43,7 +43,7 @@ public class CirclePenScript : MonoBehaviour {
 		MeshScript = GetComponent<PolyMeshScript>();
 		
 		//Limit angle to 360
-		angleOfCircle = (angleOfCircle+360) % 360;
+		angleOfCircle = Mathf.Clamp(angleOfCircle, 0, 360);
 		rotation = (rotation + 360) % 360;
 		
 		angleIterationDegrees = Mathf.Clamp(angleIterationDegrees, 0.1f, 360);
