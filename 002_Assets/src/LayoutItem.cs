@@ -80,6 +80,12 @@ public abstract class LayoutItem {
 			// setting it to another layout item.
 			if(value != null)
 			{
+				// detach from the previous parent first so the item is only rendered once.
+				if(parent != null && parent != value)
+				{
+					parent.children.Remove(this);
+				}
+				
 				// if the parent doesn't already have this child, add it.
 				// this avoids duplication since a list accepts duplicate values
 				if(!value.children.Contains(this))
@@ -94,6 +100,7 @@ public abstract class LayoutItem {
 			else if(parent != null)
 			{
 				parent.children.Remove(this);
+				parent = null;
 			}
 		}
 	}
