@@ -79,7 +79,7 @@ public class PenTool : MonoBehaviour {
 			Destroy(obj);
 			obj = null;
 		}
-		if(linePoints.Count<2){
+		if(linePoints.Count>0){
 			linePoints.Clear ();
 		}
 	}
