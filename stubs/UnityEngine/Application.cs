@@ -27,6 +27,12 @@ namespace UnityEngine
 			get { return Path.Combine(Path.GetTempPath(), "UnityStandIn"); }
 		}
 
+		// The game runs; there is no editor here.
+		public static bool isPlaying
+		{
+			get { return true; }
+		}
+
 		public static string loadedLevelName
 		{
 			get { return loadedName; }

@@ -80,6 +80,11 @@ namespace UnityEngine
 			Scene.QueueDestroy(obj);
 		}
 
+		public static void DestroyImmediate(Object obj)
+		{
+			Scene.DestroyNow(obj);
+		}
+
 		public static Object FindObjectOfType(Type type)
 		{
 			Object[] found = FindObjectsOfType(type);

@@ -174,12 +174,18 @@ public class NursePortals : MonoBehaviour
 	}
 	
 	void OnDestroy(){
-		Destroy(one);
-		Destroy(two);
+		DestroyObject(one);
+		DestroyObject(two);
 		foreach(GameObject l in lines)
 		{
-			Destroy(l);
+			DestroyObject(l);
 		}
+	}
+
+	private static void DestroyObject(GameObject g)
+	{
+		if(Application.isPlaying) Destroy(g);
+		else DestroyImmediate(g);
 	}
 	
 	private void CalculateEndPoints()
