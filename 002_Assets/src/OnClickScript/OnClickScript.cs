@@ -101,6 +101,8 @@ public class OnClickScript : MonoBehaviour
 				{
 					int zoomDelta = Mathf.RoundToInt((InitialMultiTouchDistance-currentDistance)*pixelToZoomFactor);
 					Camera.main.SendMessage("ZoomInOrOut", zoomDelta, SendMessageOptions.RequireReceiver);
+					if( zoomDelta != 0 )
+						InitialMultiTouchDistance = currentDistance;
 				}
 				return;
 			}
@@ -248,7 +250,7 @@ public class OnClickScript : MonoBehaviour
 					
 					if (InitToolbar.editorMode)
 					{
-						if (!toolbar.penTool.Active)
+						if (toolbar.penTool == null || !toolbar.penTool.Active)
 							ActivateToolEdit(Camera.main.gameObject);
 					}
 					else
