@@ -402,7 +402,7 @@ public class PCUserProfileMenu : MonoBehaviour
 			} else {
 				if (thisProfile.communityPack.hasMoreResults) {
 					if (GUILayout.Button ("load me more", navButtonStyle, GUILayout.MaxWidth (scrollARRect.GetRectAR ().width), GUILayout.Height (boundHeight))) {
-						performGetLevels (lastPage + 1, SortFields.LEVEL_UPDATED);
+						performGetLevels (lastPage + 1, SortFields.LEVEL_CREATED);
 					}
 				} 
 				
