@@ -97,6 +97,21 @@ public class CommunityTests
 		Assert.Contains("Pending Friends (0)", friends);
 	}
 
+	// A request the server refuses (the asker has blocked the user) goes once: the toggle goes back with its stored value.
+	[Fact]
+	public void ARefusedFriendRequestFromAProfileIsNotSentAgain()
+	{
+		using Play play = TwoAccounts();
+		play.Server.FindLink(Ann(play), Bob(play), true).Blocked = true;
+		OpenBob(play);
+		StringWriter log = new StringWriter();
+		play.Server.Log = log;
+
+		Assert.Contains("there was an issue requesting friend", play.Do("click friend request", "wait 1"));
+		play.Do("wait 3");
+		Assert.Single(log.ToString().Split('\n'), l => l.Contains("/consumer/friend/request"));
+	}
+
 	[Fact]
 	public void FollowBlockAndFlagAreEachTakenBack()
 	{

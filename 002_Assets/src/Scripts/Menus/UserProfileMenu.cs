@@ -523,7 +523,7 @@ public class UserProfileMenu : MonoBehaviour {
 		if (thisProfile.communityPack.hasMoreResults) {
 			if (GUILayout.Button("load me more", navButtonStyle, GUILayout.MaxWidth(scrollARRect.GetRectAR().width), GUILayout.Height(height)))
 			{	
-				performGetLevels(lastPage + 1, SortFields.LEVEL_UPDATED);
+				performGetLevels(lastPage + 1, SortFields.LEVEL_CREATED);
 			}
 		}
 
@@ -623,16 +623,16 @@ public class UserProfileMenu : MonoBehaviour {
 	{
 		if(profileInfo == null)
 		{
-			friendSelected = false;
+			setBothFriendValues(false);
 			return;
 		}
 
 		RequestFriendRequest request = new RequestFriendRequest (profileInfo.accountId);
 		request.OnRequestBegin += (obj) => DialogManager.Instance.ShowLoading(obj);
 		request.OnRequestEnd += (obj) => DialogManager.Instance.HideLoading(obj);
-		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); friendSelected = false;};
+		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); setBothFriendValues(false);};
 		request.OnRequestCompletion += onRequestFriendSuccess;
-		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); friendSelected = false;};
+		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); setBothFriendValues(false);};
 		request.OnRequestError += onRequestFriendFailure;
 		request.ExternalData = new APILoadingData(true, true, false, "Requesting user as friend...");
         
@@ -663,14 +663,14 @@ public class UserProfileMenu : MonoBehaviour {
 				Debug.Log (resp.message.ToString());
 			}
 			
-			friendSelected = false;
+			setBothFriendValues(false);
 			ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Request_Friend_Failed);
 		}
 	}
 	
 	public void onRequestFriendFailure(APIRequest obj)
 	{
-		friendSelected = false;
+		setBothFriendValues(false);
 		DialogManager.Instance.ShowTimedDialog(2, "We're sorry, but there was an issue requesting friend.", null);
 		ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Request_Friend_Failed);
 	}
@@ -679,7 +679,7 @@ public class UserProfileMenu : MonoBehaviour {
 	{
 		if (resp == null)
 		{
-			friendSelected = false;
+			setBothFriendValues(false);
 			return;
 		}
 
@@ -687,9 +687,9 @@ public class UserProfileMenu : MonoBehaviour {
 		request.NotifyFriend = true;
 		request.OnRequestBegin += (obj) => DialogManager.Instance.ShowLoading(obj);
 		request.OnRequestEnd += (obj) => DialogManager.Instance.HideLoading(obj);
-		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); friendSelected = false;};
+		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); setBothFriendValues(false);};
 		request.OnRequestCompletion += onAcceptFriendSuccess;
-		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); friendSelected = false;};
+		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); setBothFriendValues(false);};
 		request.OnRequestError += onAcceptFriendFailure;
 		request.ExternalData = new APILoadingData(true, true, false, "Accepting user as friend...");
         
@@ -720,14 +720,14 @@ public class UserProfileMenu : MonoBehaviour {
 				Debug.Log (resp.message.ToString());
 			}
 			
-			friendSelected = false;
+			setBothFriendValues(false);
 			ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Accept_Friend_Failed);
 		}
 	}
 	
 	public void onAcceptFriendFailure(APIRequest obj)
 	{
-		friendSelected = false;
+		setBothFriendValues(false);
 		DialogManager.Instance.ShowTimedDialog(2, "We're sorry, but there was an issue accepting friend.", null);
 		ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Accept_Friend_Failed);
 	}
@@ -736,7 +736,7 @@ public class UserProfileMenu : MonoBehaviour {
 	{
 		if (resp == null)
 		{
-			friendSelected = false;
+			setBothFriendValues(false);
 			return;
 		}
 
@@ -744,9 +744,9 @@ public class UserProfileMenu : MonoBehaviour {
 		request.NotifyFriend = true;
 		request.OnRequestBegin += (obj) => DialogManager.Instance.ShowLoading(obj);
 		request.OnRequestEnd += (obj) => DialogManager.Instance.HideLoading(obj);
-		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); friendSelected = false;};
+		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); setBothFriendValues(false);};
 		request.OnRequestCompletion += onRejectUserSuccess;
-		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); friendSelected = false;};
+		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); setBothFriendValues(false);};
 		request.OnRequestError += onRejectUserFailure;
 		request.ExternalData = new APILoadingData(true, true, false, "Rejecting user...");
         
@@ -779,14 +779,14 @@ public class UserProfileMenu : MonoBehaviour {
 				Debug.Log (resp.message.ToString());
 			}
 			
-			friendSelected = false;
+			setBothFriendValues(false);
 			ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Reject_Friend_Failed);
 		}
 	}
 	
 	public void onRejectUserFailure(APIRequest obj)
 	{
-		friendSelected = false;
+		setBothFriendValues(false);
 		DialogManager.Instance.ShowTimedDialog(2, "We're sorry, but there was an issue rejecting user.", null);
 		ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Reject_Friend_Failed);
 	}
@@ -795,7 +795,7 @@ public class UserProfileMenu : MonoBehaviour {
 	{
 		if (resp == null)
 		{
-			friendSelected = true;
+			setBothFriendValues(true);
 			return;
 		}
 
@@ -803,9 +803,9 @@ public class UserProfileMenu : MonoBehaviour {
 		request.AppName = MenuManager.Instance.AppSettings.AppName;
 		request.OnRequestBegin += (obj) => DialogManager.Instance.ShowLoading(obj);
 		request.OnRequestEnd += (obj) => DialogManager.Instance.HideLoading(obj);
-		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); friendSelected = true;};
+		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); setBothFriendValues(true);};
 		request.OnRequestCompletion += onRemoveFriendSuccess;
-		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); friendSelected = true;};
+		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); setBothFriendValues(true);};
 		request.OnRequestError += onRemoveFriendFailure;
 		request.ExternalData = new APILoadingData(true, true, false, "Removing user as friend...");
         
@@ -843,14 +843,14 @@ public class UserProfileMenu : MonoBehaviour {
 				Debug.Log (resp.message.ToString());
 			}
 			
-			friendSelected = true;
+			setBothFriendValues(true);
 			ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Remove_Friend_Failed);
 		}
 	}
 	
 	public void onRemoveFriendFailure(APIRequest obj)
 	{
-		friendSelected = true;
+		setBothFriendValues(true);
 		DialogManager.Instance.ShowTimedDialog(2, "We're sorry, but there was an issue removing friend.", null);
 		ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Remove_Friend_Failed);
 	}
@@ -859,7 +859,7 @@ public class UserProfileMenu : MonoBehaviour {
 	{
 		if (resp == null)
 		{
-			followSelected = false;
+			setBothFollowValues(false);
 			return;
 		}
 
@@ -869,9 +869,9 @@ public class UserProfileMenu : MonoBehaviour {
 		request.IsTrusted = resp.isTrusted;
 		request.OnRequestBegin += (obj) => DialogManager.Instance.ShowLoading(obj);
 		request.OnRequestEnd += (obj) => DialogManager.Instance.HideLoading(obj);
-		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); followSelected = false;};
+		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); setBothFollowValues(false);};
 		request.OnRequestCompletion += onFollowUserSuccess;
-		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); followSelected = false;};
+		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); setBothFollowValues(false);};
 		request.OnRequestError += onFollowUserFailure;
 		request.ExternalData = new APILoadingData(true, true, false, "Following user...");
         
@@ -902,14 +902,14 @@ public class UserProfileMenu : MonoBehaviour {
 				Debug.Log (resp.message.ToString());
 			}
 			
-			followSelected = false;
+			setBothFollowValues(false);
 			ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Follow_User_Failed);
 		}
 	}
 	
 	public void onFollowUserFailure(APIRequest obj)
 	{
-		followSelected = false;
+		setBothFollowValues(false);
 		DialogManager.Instance.ShowTimedDialog(2, "We're sorry, but there was an issue following user.", null);
 		ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Follow_User_Failed);
 	}
@@ -918,7 +918,7 @@ public class UserProfileMenu : MonoBehaviour {
 	{
 		if (resp == null)
 		{
-			followSelected = true;
+			setBothFollowValues(true);
 			return;
 		}
 
@@ -928,9 +928,9 @@ public class UserProfileMenu : MonoBehaviour {
 		request.IsTrusted = resp.isTrusted;
 		request.OnRequestBegin += (obj) => DialogManager.Instance.ShowLoading(obj);
 		request.OnRequestEnd += (obj) => DialogManager.Instance.HideLoading(obj);
-		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); followSelected = true;};
+		request.OnRequestFailed += (obj) => {DialogManager.Instance.ShowAlert("Not Connected To Internet", "Please turn on wifi or your Internet connection"); setBothFollowValues(true);};
 		request.OnRequestCompletion += onUnfollowUserSuccess;
-		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); followSelected = true;};
+		request.OnRequestInvalid += (obj) => {DialogManager.Instance.ShowTimedDialog(2, "Please provide a DeviceID and AccountID.", null); setBothFollowValues(true);};
 		request.OnRequestError += onUnfollowUserFailure;
 		request.ExternalData = new APILoadingData(true, true, false, "Unfollowing user...");
         
@@ -961,14 +961,14 @@ public class UserProfileMenu : MonoBehaviour {
 				Debug.Log (resp.message.ToString());
 			}
 			
-			followSelected = true;
+			setBothFollowValues(true);
 			ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Unfollow_User_Failed);
 		}
 	}
 	
 	public void onUnfollowUserFailure(APIRequest obj)
 	{
-		followSelected = true;
+		setBothFollowValues(true);
 		DialogManager.Instance.ShowTimedDialog(2, "We're sorry, but there was an issue unfollowing user.", null);
 		ValtelorAPI.SendAnalytic (AnalyticDefinedTags.Unfollow_User_Failed);
 	}
