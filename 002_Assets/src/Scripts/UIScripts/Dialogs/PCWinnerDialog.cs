@@ -319,6 +319,10 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
     private void FBShare()
     {
         DefaultGameLevel level = MenuManager.Instance.ActiveLevel;
+        if (level == null)
+        {
+            return;
+        }
         string thumbURL = level.image.thumbnailURL;
         int levelId = level.GameLevelId;
         string title = level.LevelName;
@@ -529,7 +533,10 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
         request.LikableId = MenuManager.Instance.LevelId;
         request.Like = true;
         APIHandler.Instance.MakeAPIRequest(request);
-        MenuManager.Instance.ActiveLevel.hasLiked = true;
+        if (MenuManager.Instance.ActiveLevel != null)
+        {
+            MenuManager.Instance.ActiveLevel.hasLiked = true;
+        }
         AnalyticDefinedTags tag = AnalyticDefinedTags.Level_Liked;
         ValtelorAPI.SendAnalytic(tag, MenuManager.Instance.LevelId);
     }
