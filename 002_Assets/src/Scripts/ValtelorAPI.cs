@@ -511,14 +511,15 @@ namespace Valtelor
                     Response = string.Empty; // this should never be null
                 }
 
-                if (WebRequest.texture != null)
+                Texture2D tex = WebRequest.texture;
+                if (tex != null)
                 {
                     if (!TextureLock)
                     {
                         TextureLock = true;
-                        ResponseTexture = new Texture2D(WebRequest.texture.width,
-                            WebRequest.texture.height,
-                            WebRequest.texture.format,
+                        ResponseTexture = new Texture2D(tex.width,
+                            tex.height,
+                            tex.format,
                             false);
                         WebRequest.LoadImageIntoTexture(ResponseTexture);
                         TextureLock = false;
@@ -527,6 +528,7 @@ namespace Valtelor
                     {
                         yield return new WaitForSeconds(0.1f);
                     }
+                    UnityEngine.Object.Destroy(tex);
                 }
                 else
                 {
