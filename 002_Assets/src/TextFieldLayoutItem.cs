@@ -29,7 +29,10 @@ public class TextFieldLayoutItem : LayoutItem {
 	
 	protected override void DrawLayout ()
 	{
-		TextString = GUI.TextField(layoutRect.GetRectAR(), TextString, MaxCharacters, layoutStyle);
+		if(MaxCharacters > 0)
+			TextString = GUI.TextField(layoutRect.GetRectAR(), TextString, MaxCharacters, layoutStyle);
+		else
+			TextString = GUI.TextField(layoutRect.GetRectAR(), TextString, layoutStyle);
 		
 		base.DrawLayout ();
 	}
