@@ -106,7 +106,11 @@ public class LevelsListMenu : MonoBehaviour {
     }
 
     void OnEnable() {
-        ResetSearch();
+        bool keepCache = MenuManager.Instance.tempBackStackObject != null && !MenuManager.Instance.GetVariable<bool>("DeleteSearchCache");
+        if (!keepCache)
+        {
+            ResetSearch();
+        }
 
         ValtelorAPI.SendAnalytic(AnalyticDefinedTags.MyProfile_Levels_Viewed);
 
@@ -161,7 +165,10 @@ public class LevelsListMenu : MonoBehaviour {
             isLoggedInUsersLevelsList = true;
             titleString = "Your Levels";
 
-            MenuManager.Instance.profiles.currentProfile.communityPack.Levels.Clear();
+            if (!keepCache)
+            {
+                MenuManager.Instance.profiles.currentProfile.communityPack.Levels.Clear();
+            }
 
             ValtelorAPI.SendAnalytic(AnalyticDefinedTags.MyProfile_Levels_Viewed);
         }
@@ -172,7 +179,10 @@ public class LevelsListMenu : MonoBehaviour {
             titleString = profileInfo.getDisplay() + "'s Levels";
 
             thisProfile = MenuManager.Instance.profiles.getProfile(userAccountId);
-            thisProfile.communityPack.Levels.Clear();
+            if (!keepCache)
+            {
+                thisProfile.communityPack.Levels.Clear();
+            }
 
             long userId;
 
