@@ -17,6 +17,9 @@ public class Score
 
 	[XmlElement("dateCreated")]
 	public long dateCreated{
+		get{
+			return (long)(createdDate.ToUniversalTime() - new System.DateTime(1970,1,1,0,0,0,0)).TotalMilliseconds;
+		}
 		set{
 			createdDate = TStoDT(value);
 		}
