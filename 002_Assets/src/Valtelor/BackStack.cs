@@ -47,10 +47,10 @@ public class BackStack
 	//Pop all objects back to the root
 	public BackStackObject popAll()
 	{
-		menuNameList.RemoveRange (1, menuNameList.Count - 2);
+		menuNameList.RemoveRange (1, menuNameList.Count - 1);
 
 		BackStackObject _b = new BackStackObject(saveStateList [0]  as BackStackObject);
-		saveStateList.RemoveRange (1, saveStateList.Count - 2);
+		saveStateList.RemoveRange (1, saveStateList.Count - 1);
 
 		return _b;
 	}
