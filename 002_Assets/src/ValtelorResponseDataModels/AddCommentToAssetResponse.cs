@@ -7,7 +7,7 @@ public class AddCommentToAssetResponse : Valtelor.DefaultResponse {
 	[XmlElement("noteId")]
 	public int noteId;
 
-	[XmlElement("ocomment")]
+	[XmlElement("comment")]
 	public string comment;
 	
 	[XmlElement("tags", typeof(string))] 
