@@ -57,7 +57,7 @@ public class APIHandler : MonoBehaviour
 			if( string.IsNullOrEmpty(value) ){
 				return result;
 			}
-			double.TryParse(value, NumberStyles.Any , NumberFormatInfo.CurrentInfo, out result );
+			double.TryParse(value, NumberStyles.Any , CultureInfo.InvariantCulture, out result );
 			return result;
 		});
 
