@@ -136,8 +136,9 @@ public class MultibuttonDialog : MonoBehaviour, IDialogRenderer
 				onClicked = buttonActions[i];
 			if ( GUILayout.Button( buttonStr, GUILayout.MaxWidth(viewer.scrollViewARRect.GetRectAR().width), GUILayout.Height(r.height) ) )
 			{
-				if ( onClicked != null ) onClicked();
 				setActive (false);
+				if ( onClicked != null ) onClicked();
+				break;
 			}
 			GUILayout.Space(rowSpacing);
 		}
