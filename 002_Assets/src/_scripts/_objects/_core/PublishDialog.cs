@@ -347,6 +347,7 @@ public class PublishDialog : MonoBehaviour, IDialogRenderer {
 			}
 			
 			foreach(ConnectionEntity entity in selectedMap.Values) {
+				if (entity == null) continue;
 				switch( entity.type ){
 				//CASE: NOTHING TO DO FOR "EVERYONE", WAS HANDLED VIA THE PUBLIC PERMISSIONS ABOVE
 				case ConnectionType.EVERYONE:
