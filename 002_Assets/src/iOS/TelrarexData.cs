@@ -248,9 +248,9 @@ public class LogInMenu : MonoBehaviour {
         ValtelorAPI.SendAnalytic(AnalyticDefinedTags.Login_FB_Android);
 		request.OnRequestBegin    				+= delegate(APIRequest obj){ DialogManager.Instance.ShowLoading(obj); };
 		request.OnRequestCompletion 			+= LoginSuccess;
-        request.OnRequestError                  += delegate(APIRequest obj) { DEBUG_A_PNS = obj.Response.ToString(); DialogManager.Instance.ShowAlert("Couldn't connect to server. Please try again later"); enterPressed = false; };
-        request.OnRequestFailed          		+= delegate(APIRequest obj) { DEBUG_A_PNS = obj.Response.ToString(); DialogManager.Instance.ShowTimedDialog(2f, "Not Connected To Internet.", null); enterPressed = false; };
-        request.OnRequestInvalid         		+= delegate(APIRequest obj) { DEBUG_A_PNS = obj.Response.ToString(); DialogManager.Instance.ShowTimedDialog(2f, "Facebook login failed.", null); enterPressed = false; };
+        request.OnRequestError                  += delegate(APIRequest obj) { DialogManager.Instance.HideLoading(obj); DEBUG_A_PNS = obj.Response.ToString(); DialogManager.Instance.ShowAlert("Couldn't connect to server. Please try again later"); enterPressed = false; };
+        request.OnRequestFailed          		+= delegate(APIRequest obj) { DialogManager.Instance.HideLoading(obj); DEBUG_A_PNS = obj.Response.ToString(); DialogManager.Instance.ShowTimedDialog(2f, "Not Connected To Internet.", null); enterPressed = false; };
+        request.OnRequestInvalid         		+= delegate(APIRequest obj) { DialogManager.Instance.HideLoading(obj); DEBUG_A_PNS = obj.Response.ToString(); DialogManager.Instance.ShowTimedDialog(2f, "Facebook login failed.", null); enterPressed = false; };
         request.ExternalData					 = new APILoadingData(true, true, false, "Signing in . . .");
         ValtelorAPI.LoginWFacebook(request);
 	}
