@@ -221,6 +221,10 @@ public class FriendSelectorMenu : MonoBehaviour {
 		}
 
 		//bad to leave this here	
+		if(selectedFriends == null){
+			selectedFriends = new ConnectionGetResponse();
+			selectedFriends.connections = new List<Connection>();
+		}
 		if(userAccountId.Equals(MenuManager.Instance.LoginAccountId.ToString()) || userAccountId.Equals(string.Empty)) {
 			isLoggedInUsersFriendList = true;
 		} else {
