@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -15,9 +16,9 @@ public class AllyComponent : MonoBehaviour {
 
 		writer.WriteStartElement("ally");
 		writer.WriteAttributeString("type", this.gameObject.name);
-		writer.WriteAttributeString("pos", string.Format("{0},{1},{2}", pos.x, pos.y, pos.z));
-		writer.WriteAttributeString("rot", string.Format("{0},{1},{2},{3}", rot.x, rot.y, rot.z, rot.w));
-		writer.WriteAttributeString("scale", string.Format("{0},{1},{2}", scale.x, scale.y, scale.z));
+		writer.WriteAttributeString("pos", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", pos.x, pos.y, pos.z));
+		writer.WriteAttributeString("rot", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", rot.x, rot.y, rot.z, rot.w));
+		writer.WriteAttributeString("scale", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", scale.x, scale.y, scale.z));
 		writer.WriteEndElement();
 	}
 }
