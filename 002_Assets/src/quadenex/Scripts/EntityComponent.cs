@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -14,8 +15,8 @@ public class EntityComponent : MonoBehaviour {
 
 		writer.WriteStartElement("entity");
 		writer.WriteAttributeString("type", this.gameObject.name);
-		writer.WriteAttributeString("pos", string.Format("{0},{1},{2}", pos.x, pos.y, pos.z));
-		writer.WriteAttributeString("rot", string.Format("{0},{1},{2},{3}", rot.x, rot.y, rot.z, rot.w));
+		writer.WriteAttributeString("pos", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", pos.x, pos.y, pos.z));
+		writer.WriteAttributeString("rot", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", rot.x, rot.y, rot.z, rot.w));
 		writer.WriteEndElement();
 	}
 }
