@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -15,15 +16,15 @@ public class ObstacleComponent : MonoBehaviour {
 
 		writer.WriteStartElement("obstacle");
 		writer.WriteAttributeString("type", this.gameObject.name);
-		writer.WriteAttributeString("pos", string.Format("{0},{1},{2}", pos.x, pos.y, pos.z));
-		writer.WriteAttributeString("rot", string.Format("{0},{1},{2},{3}", rot.x, rot.y, rot.z, rot.w));
-		writer.WriteAttributeString("scale", string.Format("{0},{1},{2}", scale.x, scale.y, scale.z));
+		writer.WriteAttributeString("pos", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", pos.x, pos.y, pos.z));
+		writer.WriteAttributeString("rot", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", rot.x, rot.y, rot.z, rot.w));
+		writer.WriteAttributeString("scale", string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", scale.x, scale.y, scale.z));
 
 		InitialDirectionScript direction = this.gameObject.GetComponent<InitialDirectionScript>();
 		if (direction != null)
 		{
-			writer.WriteAttributeString("magnitude", string.Format("{0}", direction.magnitude));
-			writer.WriteAttributeString("rotation", string.Format("{0}", direction.rotation));
+			writer.WriteAttributeString("magnitude", string.Format(CultureInfo.InvariantCulture, "{0}", direction.magnitude));
+			writer.WriteAttributeString("rotation", string.Format(CultureInfo.InvariantCulture, "{0}", direction.rotation));
 		}
 
 		writer.WriteEndElement();
