@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -76,9 +77,9 @@ public class SaveFunctions : MonoBehaviour {
 			entity = entities[i];
 			writer.WriteStartElement("entity");
 			writer.WriteAttributeString("type", entity.name);
-			writer.WriteAttributeString("pos", string.Format ("{0},{1},{2}", entity.pos.x, entity.pos.y, entity.pos.z));
-			writer.WriteAttributeString("rot", string.Format ("{0},{1},{2},{3}", entity.rot.x, entity.rot.y, entity.rot.z, entity.rot.w));
-			writer.WriteAttributeString("angle", string.Format ("{0}", entity.angle));
+			writer.WriteAttributeString("pos", string.Format (CultureInfo.InvariantCulture, "{0},{1},{2}", entity.pos.x, entity.pos.y, entity.pos.z));
+			writer.WriteAttributeString("rot", string.Format (CultureInfo.InvariantCulture, "{0},{1},{2},{3}", entity.rot.x, entity.rot.y, entity.rot.z, entity.rot.w));
+			writer.WriteAttributeString("angle", string.Format (CultureInfo.InvariantCulture, "{0}", entity.angle));
 			writer.WriteEndElement();
 		}
 		writer.WriteEndElement ();
