@@ -161,6 +161,10 @@ public class TouchScrollViewer
 				if (mouseTouch.phase != TouchPhase.Began || (mouseTouch.position-temp.position).magnitude >= GetMoveSensitivity())
 					mouseTouch = temp;
 				break;
+			case TouchPhase.Stationary:
+				if (mouseTouch != null && mouseTouch.phase == TouchPhase.Moved)
+					mouseTouch.deltaPosition = Vector2.zero;
+				break;
 		}
 		return mouseTouch;
 	}
