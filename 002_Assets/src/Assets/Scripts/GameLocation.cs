@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Xml.Serialization;
 
@@ -17,9 +18,9 @@ public class GameLocation{
     public string locationDescription;
 
 
-    public string latitude { set { _latitude = float.Parse (value); } }
+    public string latitude { set { _latitude = float.Parse (value, CultureInfo.InvariantCulture); } }
 
-    public string longitude { set { _longitude = float.Parse (value); } }
+    public string longitude { set { _longitude = float.Parse (value, CultureInfo.InvariantCulture); } }
 
 
     // Save data to XML file
