@@ -1,4 +1,4 @@
-// GameScene, built in code as the Unity scene would hold it (jobs.md "Objects a scene needs"): InitToolbar,
+// GameScene, built in code as the Unity scene would hold it: InitToolbar,
 // OnClickScript and LoadGame on "GameScene" (the level's zone, tagged "Background", with its zone walls), the start
 // and goal points, the camera, the editor's palette and pen, the background layers, and the game's dialogs.
 // The level itself (tools, obstacles, allies, pens) is made by LoadGame from the prefabs (GamePrefabs).

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Issue 16: the characters' head abilities (AbilityActive, a click during the run) and feet abilities (AbilityPassive, on
+// The characters' head abilities (AbilityActive, a click during the run) and feet abilities (AbilityPassive, on
 // their event), the parts chosen in the character dialog of a level. Positions and speeds follow the stand-in's physics.
 public class AbilityTests
 {

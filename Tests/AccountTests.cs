@@ -1,6 +1,6 @@
 using Xunit;
 
-// Jobs 1, 3 and 6: sign up, log in and log out through the real menus against the server stand-in.
+// Sign up, log in and log out through the real menus against the server stand-in.
 public class AccountTests
 {
 	[Fact]

@@ -3,7 +3,7 @@ using UnityEngine;
 using ValtelorServer;
 using Xunit;
 
-// Jobs 33 to 49: community levels and users, friends, follow, block, flag, profiles, groups, comments and leaderboards,
+// Community levels and users, friends, follow, block, flag, profiles, groups, comments and leaderboards,
 // with two accounts made through the game on one device (one logs out, the other logs in) against the server stand-in.
 public class CommunityTests
 {
@@ -353,7 +353,7 @@ public class CommunityTests
 		Assert.Contains("window \"User Profile\"", play.Do("click ScrollViewItem", "wait 1"));
 	}
 
-	// Job 42: a search in another account's levels list narrows the list to what it finds.
+	// A search in another account's levels list narrows the list to what it finds.
 	[Fact]
 	public void ASearchInAnotherUsersLevelsNarrowsTheList()
 	{
@@ -370,7 +370,7 @@ public class CommunityTests
 		play.Do("type searchBar");
 	}
 
-	// Job 46: a group saved with nobody chosen in the friend picker gets the alert, and the requests after it still go.
+	// A group saved with nobody chosen in the friend picker gets the alert, and the requests after it still go.
 	[Fact]
 	public void AGroupSavedWithNobodyChosenAsksForAMember()
 	{

@@ -2,7 +2,7 @@ using System.Globalization;
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 and 18-23 and 57-76: a level played in the game scene (as Game builds it) from the level XML SaveFunctions writes,
+// A level played in the game scene (as Game builds it) from the level XML SaveFunctions writes,
 // the level editor, and the behaviours of the objects in a level. The mouse is typed at the objects' screen places.
 public class GameplayTests
 {
@@ -138,7 +138,7 @@ public class GameplayTests
 		Assert.True(play.Menu<SelectGameMenu>().enabled);
 	}
 
-	// The whole job from the start (jobs 16 and 18 on the way): a member chooses the first pack, then its first level (the others
+	// The whole job from the start: a member chooses the first pack, then its first level (the others
 	// locked), previews and opens it, places a tool, launches, wins, and goes on to the next level.
 	[Fact]
 	public void APackLevelIsPlayedFromThePackMenuToTheNextLevel()
@@ -169,7 +169,7 @@ public class GameplayTests
 		Assert.Contains("\"FulcrumTool\"", Host.Screen);
 	}
 
-	// Job 70: the background dragged pans the camera (its ConstrainedCameraGizmo), within the level.
+	// The background dragged pans the camera (its ConstrainedCameraGizmo), within the level.
 	[Fact]
 	public void DraggingTheBackgroundPansTheCamera()
 	{
@@ -185,7 +185,7 @@ public class GameplayTests
 		Assert.Equal(0f, Camera.main.WorldToScreenPoint(new Vector3(-64f, 0f, 0f)).x, 1);
 	}
 
-	// Job 76: the polygon prototype triangulates and extrudes its outline into a mesh with a collider.
+	// The polygon prototype triangulates and extrudes its outline into a mesh with a collider.
 	[Fact]
 	public void ThePolygonPrototypeBuildsItsMesh()
 	{
@@ -397,7 +397,7 @@ public class GameplayTests
 		Assert.Contains("\"edit\"", Host.Screen);
 	}
 
-	// Job 61: a zone wall turns a walker back before its path's end (FlipPathDirectionLink turns its Pathing) and throws
+	// A zone wall turns a walker back before its path's end (FlipPathDirectionLink turns its Pathing) and throws
 	// a flying enemy back.
 	[Fact]
 	public void EnemiesTurnBackAtTheZoneWalls()
@@ -423,7 +423,7 @@ public class GameplayTests
 		Assert.InRange(flying.transform.position.x, 55f, 62.5f);
 	}
 
-	// Job 68: the ball holds the collision while it passes through a placed tool (OnCollision), and lets it go after.
+	// The ball holds the collision while it passes through a placed tool (OnCollision), and lets it go after.
 	[Fact]
 	public void TheBallHoldsTheCollisionWhileItTouchesATool()
 	{
@@ -446,7 +446,7 @@ public class GameplayTests
 		Assert.Null(collision.CollisionObj);
 	}
 
-	// Job 72: the editor's polygon and tube pens, placed from the palette, build their meshes with colliders; the tube's
+	// The editor's polygon and tube pens, placed from the palette, build their meshes with colliders; the tube's
 	// open ends get colliders of their own (UpdateTubeEnds).
 	[Fact]
 	public void ThePolygonAndTubePensBuildTheirMeshesInTheEditor()
@@ -480,7 +480,7 @@ public class GameplayTests
 		Assert.Equal(5.5f, tube.transform.FindChild("Top").localPosition.x, 2);
 	}
 
-	// Job 74: the small helpers in a played level of the player's own: the goal shows the character its location rescues
+	// The small helpers in a played level of the player's own: the goal shows the character its location rescues
 	// (InitRescueCharacter), an enemy above the floor stands on a platform (RenderPlatform), the ball's crown spins (Rotation).
 	[Fact]
 	public void TheGoalShowsTheRescuedCharacterEnemiesStandOnPlatformsAndTheCrownSpins()

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using ServerAccount = ValtelorServer.Account;
 
-// Jobs 18, 27, 30, 31 and 40 around the level editor: its state left behind, a new level from the profile, and a new level published.
+// Around the level editor: its state left behind, a new level from the profile, and a new level published.
 public class LevelEditorTests
 {
 	static void LogIn(Play play)
@@ -30,7 +30,7 @@ public class LevelEditorTests
 			"mouse move " + to, "mouse up " + to, "wait 1");
 	}
 
-	// Job 18 after job 27: once the editor is left, a pack level opens without the palette and its win is the player's.
+	// Once the editor is left, a pack level opens without the palette and its win is the player's.
 	[Fact]
 	public void AfterTheEditorAPackLevelPlaysWithoutThePaletteAndItsWinShowsTheWinner()
 	{
@@ -48,7 +48,7 @@ public class LevelEditorTests
 		Assert.DoesNotContain("publish level?", screen);
 	}
 
-	// Job 40: "create some now!" on my profile opens an empty new level, not the level previewed last, published with its screenshot.
+	// "Create some now!" on my profile opens an empty new level, not the level previewed last, published with its screenshot.
 	[Fact]
 	public void CreateSomeNowOpensAnEmptyNewLevel()
 	{
@@ -69,7 +69,7 @@ public class LevelEditorTests
 		Assert.Equal(Assert.Single(play.Server.MediaFiles).Id, Assert.Single(play.Server.Levels, l => l.OwnerId != 0).AssetId);
 	}
 
-	// Job 31: a new level, tested and won in the editor, is published with its screenshot and listed once under my levels.
+	// A new level, tested and won in the editor, is published with its screenshot and listed once under my levels.
 	[Fact]
 	public void ANewLevelIsPublishedWithItsScreenshotAndListedOnce()
 	{
@@ -87,7 +87,7 @@ public class LevelEditorTests
 		Assert.Single(screen.Split('\n'), l => l.EndsWith("\"Big Drop\""));
 	}
 
-	// Issue 21: the palette's first item (the janitor) lands where it is dropped; the camera does not pan to its button.
+	// The palette's first item (the janitor) lands where it is dropped; the camera does not pan to its button.
 	[Fact]
 	public void ThePalettesFirstItemLandsWhereItIsDropped()
 	{

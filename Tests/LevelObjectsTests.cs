@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static GameplayTests;
 
-// Jobs 21, 28, 62, 63, 70 and 71 (issue 15): the camera zoom, the gizmos of the flying teacher and the break block, the portal
+// The camera zoom, the gizmos of the flying teacher and the break block, the portal
 // allies, the accelerator and the ball's parts, through the game scene as Game builds it.
 public class LevelObjectsTests
 {

@@ -7,7 +7,7 @@ using Xunit;
 using ServerAccount = ValtelorServer.Account;
 using ServerMission = ValtelorServer.Mission;
 
-// Jobs 4, 7, 9 and 11 to 15 (job 8: StoryTests; job 10, the legacy SettingsMenu, is opened by nothing): the main menus of both sets, the settings menus, dialogs, tutorials, scene loads,
+// The main menus of both sets, the settings menus, dialogs, tutorials, scene loads,
 // volume and textures, and analytics, through the game as Game/Program starts it against the server stand-in.
 public class MainMenuTests
 {
@@ -32,7 +32,6 @@ public class MainMenuTests
 		return tutorial;
 	}
 
-	// Job 4
 	[Fact]
 	public void LogInOffersToResumeAnActiveMissionAndDecliningTellsTheServer()
 	{
@@ -69,7 +68,7 @@ public class MainMenuTests
 		Assert.Contains("button \"Create\"", play.Do("wait 2"));
 	}
 
-	// Job 7, mobile set
+	// The mobile set
 	[Fact]
 	public void MainMenuShowsAGuestHowToJoinAndAMemberItsTicketsAndMenus()
 	{
@@ -91,7 +90,7 @@ public class MainMenuTests
 		Assert.Contains("window \"Settings\"", play.Do("click settings"));
 	}
 
-	// Job 7, PC set: a guest is welcomed and registers; an account without a character goes to the intro story first. Once it has
+	// The PC set: a guest is welcomed and registers; an account without a character goes to the intro story first. Once it has
 	// picked one (in the story scene's character selection, the only way in the code: stored as that menu stores it), the reopened
 	// main menu offers it the academy, Play, Create and the slide menu.
 	[Fact]
@@ -119,7 +118,7 @@ public class MainMenuTests
 		Assert.Contains("window \"choose a pack\"", play.Do("click Play"));
 	}
 
-	// Job 9: the sound slider, the contact address, and the tutorials seen (the editor's first) shown again.
+	// The sound slider, the contact address, and the tutorials seen (the editor's first) shown again.
 	[Fact]
 	public void SettingsSetTheSoundAndReEnableTheTutorialsAlreadySeen()
 	{
@@ -137,7 +136,7 @@ public class MainMenuTests
 		Assert.Contains("box \"Creating your level\"", play.Do("click CreatorMenuButton", "click new level", "wait 1"));
 	}
 
-	// Job 7: offline (F11, APIHandler's switch), the main menu's buttons say so instead of going on.
+	// Offline (F11, APIHandler's switch), the main menu's buttons say so instead of going on.
 	[Fact]
 	public void OfflineTheMainMenuAsksForAnInternetConnection()
 	{
@@ -149,7 +148,6 @@ public class MainMenuTests
 		Assert.Contains("please find an active Internet connection", screen);
 	}
 
-	// Job 11
 	[Fact]
 	public void DialogsRunTheActionOfTheButtonPressedThenClose()
 	{
@@ -175,7 +173,7 @@ public class MainMenuTests
 		Assert.Equal("timed", done.Last());
 	}
 
-	// Job 12: a menu that names a tutorial shows it when opened, page by page, once.
+	// A menu that names a tutorial shows it when opened, page by page, once.
 	[Fact]
 	public void AMenuShowsItsTutorialPageByPageOnlyUntilItIsClosed()
 	{
@@ -196,7 +194,6 @@ public class MainMenuTests
 		Assert.DoesNotContain("Place tools", play.Do("click back"));
 	}
 
-	// Job 13
 	[Fact]
 	public void LoadLevelLoadsTheGameSceneOrTheSceneNamed()
 	{
@@ -212,7 +209,7 @@ public class MainMenuTests
 		Assert.Equal(Scenes.StoryScene, Application.loadedLevelName);
 	}
 
-	// Job 14: no fonts ship (FontLoader loads none), so the volume and the textures are what shows.
+	// No fonts ship (FontLoader loads none), so the volume and the textures are what shows.
 	[Fact]
 	public void ScenesApplyTheSavedVolumeAndLoadTexturesForTheScreenResolution()
 	{
@@ -231,7 +228,6 @@ public class MainMenuTests
 		Assert.Equal(0.25f, music.volume);
 	}
 
-	// Job 15
 	[Fact]
 	public void TheServerHoldsTheAnalyticsTheMenusSend()
 	{

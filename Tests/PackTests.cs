@@ -5,7 +5,7 @@ using Valtelor;
 using Xunit;
 using ServerAccount = ValtelorServer.Account;
 
-// Jobs 16 (PC), 17, 24, 26, 29 to 32, 50, 52 and 53 (jobs 16 and 18 on the mobile menus: GameplayTests): packs, levels, saving and publishing, missions and the shop,
+// Packs, levels, saving and publishing, missions and the shop,
 // through the game as Game/Program starts it against the server stand-in.
 public class PackTests
 {
@@ -27,7 +27,7 @@ public class PackTests
 		return play.Do("click " + (pc ? "login" : "SignInMenuButton"), "type email bob@example.org", "type password secret1", "click sign in", "wait 3");
 	}
 
-	// Jobs 26 and 24: the preview flags the level; once played and won, the winner dialog likes it.
+	// The preview flags the level; once played and won, the winner dialog likes it.
 	[Fact]
 	public void APreviewedLevelIsFlaggedThenLikedOnceWon()
 	{
@@ -47,7 +47,7 @@ public class PackTests
 		Assert.Contains(bob.Id, play.Server.FindLevel(101).Likes);
 	}
 
-	// Job 17: a locked pack for its tickets; with too few, the offer to buy more, whose purchase the store refuses.
+	// A locked pack for its tickets; with too few, the offer to buy more, whose purchase the store refuses.
 	[Fact]
 	public void UnlockingALockedPackSpendsItsTickets()
 	{
@@ -64,7 +64,7 @@ public class PackTests
 		Assert.Contains("window \"Playground\"", play.Do("click " + RowButton(screen, "Playground")));
 	}
 
-	// Jobs 16 and 17 (PC): the first packs open by levels finished, an unlocked one opens its levels; those after the sixth are bought with tickets.
+	// On the PC the first packs open by levels finished, an unlocked one opens its levels; those after the sixth are bought with tickets.
 	[Fact]
 	public void OnThePcAPackAfterTheSixthIsBoughtWithTicketsAndAnUnlockedOneOpensItsLevels()
 	{
@@ -100,7 +100,7 @@ public class PackTests
 		Assert.Equal(0, bob.TicketsPurchased);
 	}
 
-	// Job 30: a new level, saved from the editor's "save", is kept by the server with its scene and listed under my levels.
+	// A new level, saved from the editor's "save", is kept by the server with its scene and listed under my levels.
 	[Fact]
 	public void ANewLevelIsSavedOnlineAndListedUnderMyLevels()
 	{
@@ -140,7 +140,7 @@ public class PackTests
 		Assert.Contains("\"Big Drop\"", play.Do("wait 3", "click CreatorMenuButton", "wait 1"));
 	}
 
-	// Job 31 (and 29): a saved level solved in the editor is published to everyone and a friend, with its screenshot; the names are required.
+	// A saved level solved in the editor is published to everyone and a friend, with its screenshot; the names are required.
 	[Fact]
 	public void ASolvedLevelIsPublishedToEveryoneAndAFriendWithItsScreenshot()
 	{
@@ -175,7 +175,7 @@ public class PackTests
 		Assert.Contains("window \"my levels\"", play.Do("click no", "wait 1"));
 	}
 
-	// Job 32: a mission of Bob's shared with his friend from its preview; a share with nobody is refused.
+	// A mission of Bob's shared with his friend from its preview; a share with nobody is refused.
 	[Fact]
 	public void AMissionIsSharedWithAFriend()
 	{
@@ -196,7 +196,7 @@ public class PackTests
 		Assert.Equal("PENDING", cat.Missions[50]);
 	}
 
-	// Job 50: a mission offered is accepted from the list, previewed, then played: it becomes the active one and opens its pack.
+	// A mission offered is accepted from the list, previewed, then played: it becomes the active one and opens its pack.
 	[Fact]
 	public void AMissionIsAcceptedPreviewedAndPlayed()
 	{
@@ -219,7 +219,7 @@ public class PackTests
 		Assert.Same(MenuManager.Instance.ActiveMission.games[0].packs[0], MenuManager.Instance.ActivePack);
 	}
 
-	// Job 50 (PC): accept, then cancel (quit) a mission.
+	// On the PC: accept, then cancel (quit) a mission.
 	[Fact]
 	public void OnThePcAMissionIsAcceptedThenQuit()
 	{
@@ -235,7 +235,7 @@ public class PackTests
 		Assert.DoesNotContain("Recess Champion", screen);
 	}
 
-	// Job 52: a store purchase adds its tickets (the billing stand-in is told by the test to take the payment).
+	// A store purchase adds its tickets (the billing stand-in is told by the test to take the payment).
 	[Fact]
 	public void BuyingTicketsInTheShopAddsThem()
 	{
@@ -258,7 +258,7 @@ public class PackTests
 		}
 	}
 
-	// Job 53: an item of the shop for tickets; the server refuses it once held.
+	// An item of the shop for tickets; the server refuses it once held.
 	[Fact]
 	public void RedeemingAShopItemGivesItOnce()
 	{

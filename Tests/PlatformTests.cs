@@ -2,7 +2,7 @@ using System;
 using ValtelorServer;
 using Xunit;
 
-// Jobs 2, 5 and 25 and the location sent with log in and sign up: the device stand-ins (Platform.Facebook, Push, Location)
+// Facebook sign-in and sharing, push, and the location sent with log in and sign up: the device stand-ins (Platform.Facebook, Push, Location)
 // through the game's FacebookContainer, EtceteraContainer and LocationContainer, against the server stand-in.
 public class PlatformTests : IDisposable
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xunit;
 using ServerAccount = ValtelorServer.Account;
 
-// Job 53 on the PC menus: the shop's characters for their ticket price.
+// On the PC menus: the shop's characters for their ticket price.
 public class ShopTests
 {
 	[Fact]

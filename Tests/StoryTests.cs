@@ -3,7 +3,7 @@ using Game;
 using UnityEngine;
 using Xunit;
 
-// Jobs 55 and 56, and job 8 (the about menu and its intro replay): the stories of the StoryScene on the PC menus.
+// The about menu and its intro replay, and the stories of the StoryScene on the PC menus.
 public class StoryTests
 {
 	[Fact]
@@ -85,7 +85,7 @@ public class StoryTests
 		return Regex.Matches(screen, "^#(\\d+) button \"\"$", RegexOptions.Multiline)[k].Groups[1].Value;
 	}
 
-	// Job 56: the fifth pack won plays the final-pack story, which loads the sixth pack's level; that one won plays the completed-game story.
+	// The fifth pack won plays the final-pack story, which loads the sixth pack's level; that one won plays the completed-game story.
 	// The fifth pack rescues Meana, whom Bob chose on the first run: it rescues the first pack's Martia instead, and names its villain.
 	[Fact]
 	public void WinningTheFifthAndSixthPacksPlaysTheFinalPackAndCompletedGameStories()
