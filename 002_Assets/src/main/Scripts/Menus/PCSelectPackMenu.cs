@@ -268,7 +268,7 @@ public class PCSelectPackMenu : MonoBehaviour {
 		
 		bool restore = false;
 		
-		if ( MenuManager.Instance.LoginStatus && (MenuManager.Instance.profiles.currentProfile.profileInfo.summaryTitle[0] != 'G' ) )
+		if ( MenuManager.Instance.LoginStatus && (string.IsNullOrEmpty(MenuManager.Instance.profiles.currentProfile.profileInfo.summaryTitle) || MenuManager.Instance.profiles.currentProfile.profileInfo.summaryTitle[0] != 'G' ) )
 		{
 			if ( index >= 1 && index <= 5 && completedTotal < pack.costToReedeem )
 			{
