@@ -174,15 +174,15 @@ public class NursePortals : MonoBehaviour
 	}
 	
 	void OnDestroy(){
-		DestroyObject(one);
-		DestroyObject(two);
+		DestroyInAnyMode(one);
+		DestroyInAnyMode(two);
 		foreach(GameObject l in lines)
 		{
-			DestroyObject(l);
+			DestroyInAnyMode(l);
 		}
 	}
 
-	private static void DestroyObject(GameObject g)
+	private static void DestroyInAnyMode(GameObject g)
 	{
 		if(Application.isPlaying) Destroy(g);
 		else DestroyImmediate(g);
