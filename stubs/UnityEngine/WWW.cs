@@ -81,9 +81,8 @@ namespace UnityEngine
 		// Loads the downloaded PNG or JPEG into tex; leaves it as it is when the body is neither.
 		public void LoadImageIntoTexture(Texture2D tex)
 		{
-			int w, h;
-			if (tex != null && done && ImageSize(body, out w, out h))
-				tex.Load(w, h, body);
+			if (tex != null && done)
+				tex.LoadImage(body);
 		}
 
 		public static string EscapeURL(string s)
