@@ -365,7 +365,10 @@ public class PCWinnerDialog : MonoBehaviour, IDialogRenderer
             if (GUI.Button(buttonRect.GetRectAR(nextButtonPos), nextButtonTexture, buttonRedStyle))
             {
                 int nextIndex = MenuManager.Instance.ActivePack.Levels.IndexOf(MenuManager.Instance.ActiveLevel) + 1;
-                MenuManager.Instance.LevelId = MenuManager.Instance.ActivePack.Levels[nextIndex].GameLevelId;
+                if (nextIndex < maxLevels)
+                {
+                    MenuManager.Instance.LevelId = MenuManager.Instance.ActivePack.Levels[nextIndex].GameLevelId;
+                }
 
                 if (onNextLevelPressed != null)
                 {
