@@ -166,6 +166,7 @@ public class FontManager
 		}
 		
 		int[] availableFonts = GetAvailableFontSizes(fontName);
+		Array.Sort(availableFonts);
 		
 		bool foundMatch = false;
 		int fontKey = -1;
