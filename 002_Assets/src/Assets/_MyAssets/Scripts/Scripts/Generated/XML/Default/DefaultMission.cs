@@ -124,7 +124,7 @@ namespace Valtelor
         [XmlIgnore]
         public SequenceType SequenceType
         {
-            get { return (SequenceType)Enum.Parse(typeof(SequenceType), sequenceType, true); }
+            get { return string.IsNullOrEmpty(sequenceType) ? SequenceType.FIRST_AVAILABLE : (SequenceType)Enum.Parse(typeof(SequenceType), sequenceType, true); }
             set { this.sequenceType = value.ToString(); }
         }
 
